@@ -1,0 +1,15 @@
+using System;
+
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+using Console = DigitalRubyShared.Logger;
+
+namespace com.digitalruby.youdoodle
+{
+    public delegate void ColorPickerGridViewColorSelectedDelegate(ColorPickerGridView g, ColorPickerIndividualColorView v);
+}
