@@ -170,7 +170,7 @@ namespace DigitalRubyShared.YouDoodle
 			// first fill immediate, then stroke immediate
             this.Color = Settings.Instance.CalligraphyPenFillColor;
 			Width = Settings.Instance.CalligraphyPenWidth;
-			this.DrawManager.Canvas.Painter.LineDrawMode = LineDrawMode.FillAndStroke;
+			LineDrawMode = LineDrawMode.FillAndStroke;
             base.UpdateFromSettings();
         }
     }

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 namespace DigitalRubyShared.YouDoodle
 {
-    public delegate void DrawManagerCanvasChangedDelegate(DrawManager drawManager, IDrawCanvas oldCanvas, IDrawCanvas newCanvas);
-
     /// <summary>
     /// Supports various drawing tools
     /// </summary>

@@ -74,8 +74,17 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f010008
 			public const int adUnitId = 2130771976;
 			
+			// aapt resource value: 0x7f010012
+			public const int attr_image = 2130771986;
+			
+			// aapt resource value: 0x7f010011
+			public const int attr_text = 2130771985;
+			
 			// aapt resource value: 0x7f010003
 			public const int buttonSize = 2130771971;
+			
+			// aapt resource value: 0x7f01000e
+			public const int caption = 2130771982;
 			
 			// aapt resource value: 0x7f010002
 			public const int circleCrop = 2130771970;
@@ -89,8 +98,14 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f010000
 			public const int imageAspectRatioAdjust = 2130771968;
 			
+			// aapt resource value: 0x7f010010
+			public const int integerValue = 2130771984;
+			
 			// aapt resource value: 0x7f010005
 			public const int scopeUris = 2130771973;
+			
+			// aapt resource value: 0x7f01000f
+			public const int showCircle = 2130771983;
 			
 			static Attribute() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -174,6 +189,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f080012
 			public const int navigation_bar_background = 2131230738;
 			
+			// aapt resource value: 0x7f080018
+			public const int white = 2131230744;
+			
 			static Color() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -196,6 +214,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f020003
 			public const int background_transparency_small = 2130837507;
 			
+			// aapt resource value: 0x7f0200e7
+			public const int Border = 2130837735;
+			
 			// aapt resource value: 0x7f020004
 			public const int border = 2130837508;
 			
@@ -210,6 +231,15 @@ namespace com.digitalruby.youdoodle {
 			
 			// aapt resource value: 0x7f020008
 			public const int border_top = 2130837512;
+			
+			// aapt resource value: 0x7f0200ed
+			public const int bottombarbutton = 2130837741;
+			
+			// aapt resource value: 0x7f0200ee
+			public const int bottombarselected = 2130837742;
+			
+			// aapt resource value: 0x7f0200ef
+			public const int cancel = 2130837743;
 			
 			// aapt resource value: 0x7f020009
 			public const int common_full_open_on_phone = 2130837513;
@@ -337,6 +367,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f020032
 			public const int common_plus_signin_btn_text_light_pressed = 2130837554;
 			
+			// aapt resource value: 0x7f0200e8
+			public const int DarkTransparentGrid = 2130837736;
+			
 			// aapt resource value: 0x7f020033
 			public const int drcolorpicker_add_to_favorites = 2130837555;
 			
@@ -364,11 +397,29 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f02003b
 			public const int drcolorpicker_wheel_light = 2130837563;
 			
+			// aapt resource value: 0x7f0200f0
+			public const int erasepalette = 2130837744;
+			
 			// aapt resource value: 0x7f02003c
 			public const int Icon = 2130837564;
 			
+			// aapt resource value: 0x7f0200f1
+			public const int icon = 2130837745;
+			
 			// aapt resource value: 0x7f02003d
 			public const int icon_video_camera = 2130837565;
+			
+			// aapt resource value: 0x7f0200e9
+			public const int MoreView = 2130837737;
+			
+			// aapt resource value: 0x7f0200ea
+			public const int ResizeRotateDoodleIcon = 2130837738;
+			
+			// aapt resource value: 0x7f0200eb
+			public const int ScaleDoodleIcon = 2130837739;
+			
+			// aapt resource value: 0x7f0200f2
+			public const int spinner = 2130837746;
 			
 			// aapt resource value: 0x7f02003e
 			public const int text_button = 2130837566;
@@ -865,6 +916,51 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0200e2
 			public const int theme_light_x_icon = 2130837730;
 			
+			// aapt resource value: 0x7f0200ec
+			public const int ThumbnailFocused = 2130837740;
+			
+			// aapt resource value: 0x7f0200f3
+			public const int tool_blend = 2130837747;
+			
+			// aapt resource value: 0x7f0200f4
+			public const int tool_brush = 2130837748;
+			
+			// aapt resource value: 0x7f0200f5
+			public const int tool_circle = 2130837749;
+			
+			// aapt resource value: 0x7f0200f6
+			public const int tool_eraser = 2130837750;
+			
+			// aapt resource value: 0x7f0200f7
+			public const int tool_eyedropper = 2130837751;
+			
+			// aapt resource value: 0x7f0200f8
+			public const int tool_floodfill = 2130837752;
+			
+			// aapt resource value: 0x7f0200f9
+			public const int tool_line = 2130837753;
+			
+			// aapt resource value: 0x7f0200fa
+			public const int tool_rectangle = 2130837754;
+			
+			// aapt resource value: 0x7f0200fb
+			public const int tool_ruler = 2130837755;
+			
+			// aapt resource value: 0x7f0200fc
+			public const int tool_selection = 2130837756;
+			
+			// aapt resource value: 0x7f0200fd
+			public const int tool_shape_brush = 2130837757;
+			
+			// aapt resource value: 0x7f0200fe
+			public const int tool_smudge = 2130837758;
+			
+			// aapt resource value: 0x7f0200ff
+			public const int tool_text = 2130837759;
+			
+			// aapt resource value: 0x7f020100
+			public const int tool_triangle = 2130837760;
+			
 			// aapt resource value: 0x7f0200e3
 			public const int toolbar_button = 2130837731;
 			
@@ -877,6 +973,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0200e6
 			public const int transparency_small = 2130837734;
 			
+			// aapt resource value: 0x7f020101
+			public const int transparent = 2130837761;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -887,8 +986,401 @@ namespace com.digitalruby.youdoodle {
 		
 		public class Id {
 			
+			// aapt resource value: 0x7f0c00d9
+			public const int ActionBarTitle = 2131493081;
+			
+			// aapt resource value: 0x7f0c00da
+			public const int AdContainer = 2131493082;
+			
+			// aapt resource value: 0x7f0c00db
+			public const int AirBrush = 2131493083;
+			
+			// aapt resource value: 0x7f0c00dc
+			public const int AirBrushColorPicker = 2131493084;
+			
+			// aapt resource value: 0x7f0c00dd
+			public const int AirBrushOpacitySlider = 2131493085;
+			
+			// aapt resource value: 0x7f0c00de
+			public const int AirBrushSoftnessSlider = 2131493086;
+			
+			// aapt resource value: 0x7f0c00df
+			public const int AirBrushWidthSlider = 2131493087;
+			
+			// aapt resource value: 0x7f0c00e0
+			public const int BackgroundButton = 2131493088;
+			
+			// aapt resource value: 0x7f0c00e1
+			public const int BackgroundFillColorPicker = 2131493089;
+			
+			// aapt resource value: 0x7f0c00e2
+			public const int BackgroundOpacitySlider = 2131493090;
+			
+			// aapt resource value: 0x7f0c00e3
+			public const int BackgroundView = 2131493091;
+			
+			// aapt resource value: 0x7f0c00e4
+			public const int Blur = 2131493092;
+			
+			// aapt resource value: 0x7f0c00e5
+			public const int BorderColorPicker = 2131493093;
+			
+			// aapt resource value: 0x7f0c00e6
+			public const int BorderCornerRadiusSlider = 2131493094;
+			
+			// aapt resource value: 0x7f0c00e7
+			public const int BorderWidthSlider = 2131493095;
+			
+			// aapt resource value: 0x7f0c00e8
+			public const int BottomBar = 2131493096;
+			
+			// aapt resource value: 0x7f0c00e9
+			public const int BrushButton = 2131493097;
+			
+			// aapt resource value: 0x7f0c00ea
+			public const int ButtonAlignLeftAfter = 2131493098;
+			
+			// aapt resource value: 0x7f0c00eb
+			public const int ButtonAlignLeftBefore = 2131493099;
+			
+			// aapt resource value: 0x7f0c00ec
+			public const int ButtonAlignLeftCenter = 2131493100;
+			
+			// aapt resource value: 0x7f0c00ed
+			public const int ButtonAlignRightAfter = 2131493101;
+			
+			// aapt resource value: 0x7f0c00ee
+			public const int ButtonAlignRightBefore = 2131493102;
+			
+			// aapt resource value: 0x7f0c00ef
+			public const int ButtonAlignRightCenter = 2131493103;
+			
+			// aapt resource value: 0x7f0c00f0
+			public const int CalligraphyPen = 2131493104;
+			
+			// aapt resource value: 0x7f0c00f1
+			public const int CalligraphyPenFillColor = 2131493105;
+			
+			// aapt resource value: 0x7f0c00f2
+			public const int CalligraphyPenWidth = 2131493106;
+			
+			// aapt resource value: 0x7f0c00f3
+			public const int CancelButton = 2131493107;
+			
+			// aapt resource value: 0x7f0c00f4
+			public const int Chalk = 2131493108;
+			
+			// aapt resource value: 0x7f0c00f5
+			public const int ChalkColorPicker = 2131493109;
+			
+			// aapt resource value: 0x7f0c00f6
+			public const int ChalkDensitySlider = 2131493110;
+			
+			// aapt resource value: 0x7f0c00f7
+			public const int ChalkOpacitySlider = 2131493111;
+			
+			// aapt resource value: 0x7f0c00f8
+			public const int ChalkWidthSlider = 2131493112;
+			
+			// aapt resource value: 0x7f0c00f9
+			public const int CloneStamp = 2131493113;
+			
+			// aapt resource value: 0x7f0c00fa
+			public const int CloneStampOpacitySlider = 2131493114;
+			
+			// aapt resource value: 0x7f0c00fb
+			public const int CloneStampSoftnessSlider = 2131493115;
+			
+			// aapt resource value: 0x7f0c00fc
+			public const int CloneStampWidthSlider = 2131493116;
+			
+			// aapt resource value: 0x7f0c00fd
+			public const int ColorPickerCancelButton = 2131493117;
+			
+			// aapt resource value: 0x7f0c00fe
+			public const int ColorPickerGridView = 2131493118;
+			
+			// aapt resource value: 0x7f0c00ff
+			public const int ColorPickerHueColorGuide = 2131493119;
+			
+			// aapt resource value: 0x7f0c0100
+			public const int ColorPickerHueCrossHairs = 2131493120;
+			
+			// aapt resource value: 0x7f0c0101
+			public const int ColorPickerHueSlider = 2131493121;
+			
+			// aapt resource value: 0x7f0c0102
+			public const int ColorPickerHueViewGrid = 2131493122;
+			
+			// aapt resource value: 0x7f0c0103
+			public const int ColorPickerWheelViewBrightnessCrossHair = 2131493123;
+			
+			// aapt resource value: 0x7f0c0104
+			public const int ColorPickerWheelViewBrightnessImage = 2131493124;
+			
+			// aapt resource value: 0x7f0c0105
+			public const int ColorPickerWheelViewBubbleView = 2131493125;
+			
+			// aapt resource value: 0x7f0c0106
+			public const int ColorPickerWheelViewHueImage = 2131493126;
+			
+			// aapt resource value: 0x7f0c0107
+			public const int ColorPickerWheelViewPreview = 2131493127;
+			
+			// aapt resource value: 0x7f0c0108
+			public const int ColorPickerWheelViewRGBEditText = 2131493128;
+			
+			// aapt resource value: 0x7f0c0109
+			public const int ColorPickerWheelViewSaturationCrossHair = 2131493129;
+			
+			// aapt resource value: 0x7f0c010a
+			public const int ColorPickerWheelViewSaturationImage = 2131493130;
+			
+			// aapt resource value: 0x7f0c010b
+			public const int ContentView = 2131493131;
+			
+			// aapt resource value: 0x7f0c010c
+			public const int CropAspectRatioButton = 2131493132;
+			
+			// aapt resource value: 0x7f0c010d
+			public const int CropContainer = 2131493133;
+			
+			// aapt resource value: 0x7f0c010e
+			public const int CropFlipHorizontalButton = 2131493134;
+			
+			// aapt resource value: 0x7f0c010f
+			public const int CropFlipVerticalButton = 2131493135;
+			
+			// aapt resource value: 0x7f0c0110
+			public const int CropImageView = 2131493136;
+			
+			// aapt resource value: 0x7f0c0111
+			public const int CropOverlayView = 2131493137;
+			
+			// aapt resource value: 0x7f0c0112
+			public const int CropRotateButton = 2131493138;
+			
+			// aapt resource value: 0x7f0c0113
+			public const int CurrentToolName = 2131493139;
+			
+			// aapt resource value: 0x7f0c0114
+			public const int DonateButton = 2131493140;
+			
+			// aapt resource value: 0x7f0c0115
+			public const int DoodleOptionsRotateXSlider = 2131493141;
+			
+			// aapt resource value: 0x7f0c0116
+			public const int DoodleOptionsRotateYSlider = 2131493142;
+			
+			// aapt resource value: 0x7f0c0117
+			public const int DoodleOptionsRotateZSlider = 2131493143;
+			
+			// aapt resource value: 0x7f0c0118
+			public const int Eraser = 2131493144;
+			
+			// aapt resource value: 0x7f0c0119
+			public const int Eyedropper = 2131493145;
+			
+			// aapt resource value: 0x7f0c011a
+			public const int Fill = 2131493146;
+			
+			// aapt resource value: 0x7f0c011b
+			public const int FillColor = 2131493147;
+			
+			// aapt resource value: 0x7f0c011c
+			public const int FontName = 2131493148;
+			
+			// aapt resource value: 0x7f0c011d
+			public const int GlowColorPicker = 2131493149;
+			
+			// aapt resource value: 0x7f0c011e
+			public const int GlowWidthSlider = 2131493150;
+			
+			// aapt resource value: 0x7f0c011f
+			public const int GlowXOffsetSlider = 2131493151;
+			
+			// aapt resource value: 0x7f0c0120
+			public const int GlowYOffsetSlider = 2131493152;
+			
+			// aapt resource value: 0x7f0c0121
+			public const int InnerToolContent = 2131493153;
+			
+			// aapt resource value: 0x7f0c0122
+			public const int LayersButton = 2131493154;
+			
+			// aapt resource value: 0x7f0c0123
+			public const int MenuBlankCanvasNormal = 2131493155;
+			
+			// aapt resource value: 0x7f0c0124
+			public const int MenuBlankCanvasTransparent = 2131493156;
+			
+			// aapt resource value: 0x7f0c0125
+			public const int MenuHelp = 2131493157;
+			
+			// aapt resource value: 0x7f0c0126
+			public const int MenuImportImageBackground = 2131493158;
+			
+			// aapt resource value: 0x7f0c0127
+			public const int MenuImportImageNormal = 2131493159;
+			
+			// aapt resource value: 0x7f0c0128
+			public const int MenuRemoveAds = 2131493160;
+			
+			// aapt resource value: 0x7f0c0129
+			public const int MenuSave = 2131493161;
+			
+			// aapt resource value: 0x7f0c012a
+			public const int MenuShare = 2131493162;
+			
+			// aapt resource value: 0x7f0c012b
+			public const int NavigationBar = 2131493163;
+			
+			// aapt resource value: 0x7f0c012c
+			public const int NavigationBarSelectAddButton = 2131493164;
+			
+			// aapt resource value: 0x7f0c012d
+			public const int NavigationBarSelectCancelButton = 2131493165;
+			
+			// aapt resource value: 0x7f0c012e
+			public const int NavigationBarSelectDoneButton = 2131493166;
+			
+			// aapt resource value: 0x7f0c012f
+			public const int NavigationBarSelectImageButton = 2131493167;
+			
+			// aapt resource value: 0x7f0c0130
+			public const int OpacitySlider = 2131493168;
+			
+			// aapt resource value: 0x7f0c0131
+			public const int PackageImageCategoriesView = 2131493169;
+			
+			// aapt resource value: 0x7f0c0132
+			public const int PackageImageCategoryImageView = 2131493170;
+			
+			// aapt resource value: 0x7f0c0133
+			public const int PackageImageCategoryLabel = 2131493171;
+			
+			// aapt resource value: 0x7f0c0134
+			public const int PackageImagesForCategoryGridView = 2131493172;
+			
+			// aapt resource value: 0x7f0c0135
+			public const int Pencil = 2131493173;
+			
+			// aapt resource value: 0x7f0c0136
+			public const int ProjectContainerLayout = 2131493174;
+			
+			// aapt resource value: 0x7f0c0137
+			public const int Recolor = 2131493175;
+			
+			// aapt resource value: 0x7f0c0138
+			public const int RedoButton = 2131493176;
+			
+			// aapt resource value: 0x7f0c0139
+			public const int Scissors = 2131493177;
+			
+			// aapt resource value: 0x7f0c013a
+			public const int ScrollView = 2131493178;
+			
+			// aapt resource value: 0x7f0c013b
+			public const int ScrollViewContainer = 2131493179;
+			
+			// aapt resource value: 0x7f0c013c
+			public const int ShapeBrushColorPicker = 2131493180;
+			
+			// aapt resource value: 0x7f0c013d
+			public const int ShapeBrushMaskPicker = 2131493181;
+			
+			// aapt resource value: 0x7f0c013e
+			public const int ShapeBrushOpacitySlider = 2131493182;
+			
+			// aapt resource value: 0x7f0c013f
+			public const int ShapeBrushSpacingSlider = 2131493183;
+			
+			// aapt resource value: 0x7f0c0140
+			public const int ShapeBrushWidthSlider = 2131493184;
+			
+			// aapt resource value: 0x7f0c0141
+			public const int ShapePencil = 2131493185;
+			
+			// aapt resource value: 0x7f0c0142
+			public const int Smudge = 2131493186;
+			
+			// aapt resource value: 0x7f0c0143
+			public const int SmudgeToolSoftnessSlider = 2131493187;
+			
+			// aapt resource value: 0x7f0c0144
+			public const int SmudgeToolWidthSlider = 2131493188;
+			
+			// aapt resource value: 0x7f0c0145
+			public const int SprayPaint = 2131493189;
+			
+			// aapt resource value: 0x7f0c0146
+			public const int SprayPaintColorPicker = 2131493190;
+			
+			// aapt resource value: 0x7f0c0147
+			public const int SprayPaintDensitySlider = 2131493191;
+			
+			// aapt resource value: 0x7f0c0148
+			public const int SprayPaintOpacitySlider = 2131493192;
+			
+			// aapt resource value: 0x7f0c0149
+			public const int SprayPaintWidthSlider = 2131493193;
+			
+			// aapt resource value: 0x7f0c014a
+			public const int StyleButton = 2131493194;
+			
+			// aapt resource value: 0x7f0c014b
+			public const int TextButton = 2131493195;
+			
+			// aapt resource value: 0x7f0c014c
+			public const int TextEntry = 2131493196;
+			
+			// aapt resource value: 0x7f0c014d
+			public const int TextFillColorPicker = 2131493197;
+			
+			// aapt resource value: 0x7f0c014e
+			public const int TextOpacitySlider = 2131493198;
+			
+			// aapt resource value: 0x7f0c014f
+			public const int TextOutlineColorPicker = 2131493199;
+			
+			// aapt resource value: 0x7f0c0150
+			public const int TextOutlineSizeSlider = 2131493200;
+			
+			// aapt resource value: 0x7f0c0151
+			public const int TextPreview = 2131493201;
+			
+			// aapt resource value: 0x7f0c0152
+			public const int TextSizeSlider = 2131493202;
+			
+			// aapt resource value: 0x7f0c0153
+			public const int TextSubView1 = 2131493203;
+			
+			// aapt resource value: 0x7f0c0154
+			public const int TextView = 2131493204;
+			
+			// aapt resource value: 0x7f0c0155
+			public const int Tools = 2131493205;
+			
+			// aapt resource value: 0x7f0c0156
+			public const int ToolsButton = 2131493206;
+			
+			// aapt resource value: 0x7f0c0157
+			public const int UndoButton = 2131493207;
+			
+			// aapt resource value: 0x7f0c0158
+			public const int ViewFlipper = 2131493208;
+			
+			// aapt resource value: 0x7f0c0159
+			public const int Width = 2131493209;
+			
+			// aapt resource value: 0x7f0c015a
+			public const int WidthSlider = 2131493210;
+			
 			// aapt resource value: 0x7f0c00a0
 			public const int addButton = 2131493024;
+			
+			// aapt resource value: 0x7f0c015b
+			public const int addLayerView = 2131493211;
 			
 			// aapt resource value: 0x7f0c0000
 			public const int adjust_height = 2131492864;
@@ -908,6 +1400,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c000b
 			public const int airBrushWidthSlider = 2131492875;
 			
+			// aapt resource value: 0x7f0c015c
+			public const int applyFilterButton = 2131493212;
+			
 			// aapt resource value: 0x7f0c0006
 			public const int auto = 2131492870;
 			
@@ -925,6 +1420,9 @@ namespace com.digitalruby.youdoodle {
 			
 			// aapt resource value: 0x7f0c0016
 			public const int brushOpacitySlider = 2131492886;
+			
+			// aapt resource value: 0x7f0c015d
+			public const int buttonSwap = 2131493213;
 			
 			// aapt resource value: 0x7f0c005c
 			public const int cancelButton = 2131492956;
@@ -944,6 +1442,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c0019
 			public const int chalkWidthSlider = 2131492889;
 			
+			// aapt resource value: 0x7f0c015e
+			public const int changeBackgroundView = 2131493214;
+			
 			// aapt resource value: 0x7f0c001f
 			public const int cloneStampHelpLabel = 2131492895;
 			
@@ -956,8 +1457,14 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c001c
 			public const int cloneStampWidthSlider = 2131492892;
 			
+			// aapt resource value: 0x7f0c015f
+			public const int colorPicker = 2131493215;
+			
 			// aapt resource value: 0x7f0c0025
 			public const int colorPickerAddToFavorites = 2131492901;
+			
+			// aapt resource value: 0x7f0c0160
+			public const int colorPickerBorder = 2131493216;
 			
 			// aapt resource value: 0x7f0c0036
 			public const int colorPickerBrightnessBar = 2131492918;
@@ -992,11 +1499,35 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c002c
 			public const int colorPickerImport = 2131492908;
 			
+			// aapt resource value: 0x7f0c0161
+			public const int colorPickerMainAddFavorite = 2131493217;
+			
 			// aapt resource value: 0x7f0c0026
 			public const int colorPickerMainColors = 2131492902;
 			
+			// aapt resource value: 0x7f0c0162
+			public const int colorPickerMainCurrentColorView = 2131493218;
+			
+			// aapt resource value: 0x7f0c0163
+			public const int colorPickerMainFavoritesButton = 2131493219;
+			
+			// aapt resource value: 0x7f0c0164
+			public const int colorPickerMainHueButton = 2131493220;
+			
+			// aapt resource value: 0x7f0c0165
+			public const int colorPickerMainImportButton = 2131493221;
+			
+			// aapt resource value: 0x7f0c0166
+			public const int colorPickerMainLastButton = 2131493222;
+			
+			// aapt resource value: 0x7f0c0167
+			public const int colorPickerMainStandardColors = 2131493223;
+			
 			// aapt resource value: 0x7f0c0022
 			public const int colorPickerMainTopBar = 2131492898;
+			
+			// aapt resource value: 0x7f0c0168
+			public const int colorPickerMainWheelButton = 2131493224;
 			
 			// aapt resource value: 0x7f0c0033
 			public const int colorPickerRGBColorPreview = 2131492915;
@@ -1058,8 +1589,14 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c009b
 			public const int contentViewSprayPaintSettings = 2131493019;
 			
+			// aapt resource value: 0x7f0c0169
+			public const int createNewAnimationButton = 2131493225;
+			
 			// aapt resource value: 0x7f0c003e
 			public const int cropAspectRatio = 2131492926;
+			
+			// aapt resource value: 0x7f0c016a
+			public const int cropButton = 2131493226;
 			
 			// aapt resource value: 0x7f0c003a
 			public const int cropContainer = 2131492922;
@@ -1166,6 +1703,21 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c0079
 			public const int imageView = 2131492985;
 			
+			// aapt resource value: 0x7f0c016b
+			public const int imageViewBg = 2131493227;
+			
+			// aapt resource value: 0x7f0c016c
+			public const int imageViewFg = 2131493228;
+			
+			// aapt resource value: 0x7f0c016d
+			public const int imageViewResult = 2131493229;
+			
+			// aapt resource value: 0x7f0c016e
+			public const int insertStampButton = 2131493230;
+			
+			// aapt resource value: 0x7f0c016f
+			public const int insertTextButton = 2131493231;
+			
 			// aapt resource value: 0x7f0c0063
 			public const int layersOptionsChangeBackground = 2131492963;
 			
@@ -1205,8 +1757,26 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c006b
 			public const int layersPreviewSwap = 2131492971;
 			
+			// aapt resource value: 0x7f0c0170
+			public const int layout_resize_dialog_height_box = 2131493232;
+			
+			// aapt resource value: 0x7f0c0171
+			public const int layout_resize_dialog_height_slider = 2131493233;
+			
+			// aapt resource value: 0x7f0c0172
+			public const int layout_resize_dialog_option_aspect = 2131493234;
+			
+			// aapt resource value: 0x7f0c0173
+			public const int layout_resize_dialog_width_box = 2131493235;
+			
+			// aapt resource value: 0x7f0c0174
+			public const int layout_resize_dialog_width_slider = 2131493236;
+			
 			// aapt resource value: 0x7f0c0008
 			public const int light = 2131492872;
+			
+			// aapt resource value: 0x7f0c0175
+			public const int linear = 2131493237;
 			
 			// aapt resource value: 0x7f0c0027
 			public const int linearLayout1 = 2131492903;
@@ -1247,6 +1817,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c005a
 			public const int mainScrollView = 2131492954;
 			
+			// aapt resource value: 0x7f0c0176
+			public const int maskUpView = 2131493238;
+			
 			// aapt resource value: 0x7f0c00cf
 			public const int menu_blank_canvas = 2131493071;
 			
@@ -1280,6 +1853,33 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f0c00d0
 			public const int menu_transparent_canvas = 2131493072;
 			
+			// aapt resource value: 0x7f0c0177
+			public const int mergeDownView = 2131493239;
+			
+			// aapt resource value: 0x7f0c0178
+			public const int mergeUpView = 2131493240;
+			
+			// aapt resource value: 0x7f0c0179
+			public const int modalContentCancelButton = 2131493241;
+			
+			// aapt resource value: 0x7f0c017a
+			public const int modalContentOkButton = 2131493242;
+			
+			// aapt resource value: 0x7f0c017b
+			public const int modalContentPadding = 2131493243;
+			
+			// aapt resource value: 0x7f0c017c
+			public const int modalContentTitle = 2131493244;
+			
+			// aapt resource value: 0x7f0c017d
+			public const int modalContentView = 2131493245;
+			
+			// aapt resource value: 0x7f0c017e
+			public const int navCancelButton = 2131493246;
+			
+			// aapt resource value: 0x7f0c017f
+			public const int navSaveButton = 2131493247;
+			
 			// aapt resource value: 0x7f0c005b
 			public const int navigationBar = 2131492955;
 			
@@ -1294,6 +1894,15 @@ namespace com.digitalruby.youdoodle {
 			
 			// aapt resource value: 0x7f0c007d
 			public const int paintBucketOpacitySlider = 2131492989;
+			
+			// aapt resource value: 0x7f0c0180
+			public const int previewView = 2131493248;
+			
+			// aapt resource value: 0x7f0c0181
+			public const int recordButton = 2131493249;
+			
+			// aapt resource value: 0x7f0c0182
+			public const int resizeButton = 2131493250;
 			
 			// aapt resource value: 0x7f0c0082
 			public const int resizeHeightSlider = 2131492994;
@@ -1354,6 +1963,21 @@ namespace com.digitalruby.youdoodle {
 			
 			// aapt resource value: 0x7f0c0015
 			public const int sizeSlider = 2131492885;
+			
+			// aapt resource value: 0x7f0c0183
+			public const int sliderWithTextBlurIntensity = 2131493251;
+			
+			// aapt resource value: 0x7f0c0184
+			public const int sliderWithTextOpacity = 2131493252;
+			
+			// aapt resource value: 0x7f0c0185
+			public const int sliderWithTextPen = 2131493253;
+			
+			// aapt resource value: 0x7f0c0186
+			public const int sliderWithTextTolerance = 2131493254;
+			
+			// aapt resource value: 0x7f0c0187
+			public const int sliderWithTextWidth = 2131493255;
 			
 			// aapt resource value: 0x7f0c0099
 			public const int smudgeHelpLabel = 2131493017;
@@ -1585,17 +2209,38 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f030007
 			public const int ColorPickerFavorites = 2130903047;
 			
+			// aapt resource value: 0x7f03002b
+			public const int ColorPickerFavoritesView = 2130903083;
+			
 			// aapt resource value: 0x7f030008
 			public const int ColorPickerHue = 2130903048;
+			
+			// aapt resource value: 0x7f03002c
+			public const int ColorPickerHueView = 2130903084;
 			
 			// aapt resource value: 0x7f030009
 			public const int ColorPickerRecent = 2130903049;
 			
+			// aapt resource value: 0x7f03002d
+			public const int ColorPickerRecentView = 2130903085;
+			
 			// aapt resource value: 0x7f03000a
 			public const int ColorPickerWheel = 2130903050;
 			
+			// aapt resource value: 0x7f03002e
+			public const int ColorPickerWheelView = 2130903086;
+			
 			// aapt resource value: 0x7f03000b
 			public const int Crop = 2130903051;
+			
+			// aapt resource value: 0x7f03002f
+			public const int CropView = 2130903087;
+			
+			// aapt resource value: 0x7f030030
+			public const int DoodleOptionsRotate = 2130903088;
+			
+			// aapt resource value: 0x7f030031
+			public const int DoodleOptionsScale = 2130903089;
 			
 			// aapt resource value: 0x7f03000c
 			public const int DrawSettings = 2130903052;
@@ -1612,6 +2257,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f030010
 			public const int FilterActivity = 2130903056;
 			
+			// aapt resource value: 0x7f030032
+			public const int FontNameListItem = 2130903090;
+			
 			// aapt resource value: 0x7f030011
 			public const int FrameActivity = 2130903057;
 			
@@ -1621,20 +2269,41 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f030013
 			public const int LayerOptions = 2130903059;
 			
+			// aapt resource value: 0x7f030033
+			public const int LayersOptionsView = 2130903091;
+			
 			// aapt resource value: 0x7f030014
 			public const int LayersPreview = 2130903060;
 			
 			// aapt resource value: 0x7f030015
 			public const int Main = 2130903061;
 			
+			// aapt resource value: 0x7f030034
+			public const int MenuItem_Finish = 2130903092;
+			
+			// aapt resource value: 0x7f030035
+			public const int NavbarSideLayout = 2130903093;
+			
 			// aapt resource value: 0x7f030016
 			public const int NavigationBar = 2130903062;
+			
+			// aapt resource value: 0x7f030036
+			public const int NavigationBarInsertImage = 2130903094;
+			
+			// aapt resource value: 0x7f030037
+			public const int NavigationBarInsertText = 2130903095;
+			
+			// aapt resource value: 0x7f030038
+			public const int PackageImageCategoriesContainerView = 2130903096;
 			
 			// aapt resource value: 0x7f030017
 			public const int PackageImageCategoriesView = 2130903063;
 			
 			// aapt resource value: 0x7f030018
 			public const int PackageImageCategoryView = 2130903064;
+			
+			// aapt resource value: 0x7f030039
+			public const int PackageImageGridView = 2130903097;
 			
 			// aapt resource value: 0x7f030019
 			public const int PackageImagesForCategoryView = 2130903065;
@@ -1690,6 +2359,60 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f03002a
 			public const int ToolsOptions = 2130903082;
 			
+			// aapt resource value: 0x7f03003a
+			public const int ToolsOptionsView = 2130903098;
+			
+			// aapt resource value: 0x7f03003b
+			public const int airbrushsettingsview = 2130903099;
+			
+			// aapt resource value: 0x7f03003c
+			public const int blursettingsview = 2130903100;
+			
+			// aapt resource value: 0x7f03003d
+			public const int brushsettingsview = 2130903101;
+			
+			// aapt resource value: 0x7f03003e
+			public const int calligraphypensettingsview = 2130903102;
+			
+			// aapt resource value: 0x7f03003f
+			public const int chalksettingsview = 2130903103;
+			
+			// aapt resource value: 0x7f030040
+			public const int clonestampsettingsview = 2130903104;
+			
+			// aapt resource value: 0x7f030041
+			public const int colorpicker = 2130903105;
+			
+			// aapt resource value: 0x7f030042
+			public const int drawsettingsview = 2130903106;
+			
+			// aapt resource value: 0x7f030043
+			public const int erasersettingsview = 2130903107;
+			
+			// aapt resource value: 0x7f030044
+			public const int eyedroppersettingsview = 2130903108;
+			
+			// aapt resource value: 0x7f030045
+			public const int floodfillsettingsview = 2130903109;
+			
+			// aapt resource value: 0x7f030046
+			public const int layout_resize_dialog = 2130903110;
+			
+			// aapt resource value: 0x7f030047
+			public const int recoloractionsettingsview = 2130903111;
+			
+			// aapt resource value: 0x7f030048
+			public const int scissorssettingsview = 2130903112;
+			
+			// aapt resource value: 0x7f030049
+			public const int shapesettingsview = 2130903113;
+			
+			// aapt resource value: 0x7f03004a
+			public const int smudgesettingsview = 2130903114;
+			
+			// aapt resource value: 0x7f03004b
+			public const int sprayaerosettingsview = 2130903115;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1716,6 +2439,12 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f060048
 			public const int Align = 2131099720;
 			
+			// aapt resource value: 0x7f0600ba
+			public const int ApplyToAll = 2131099834;
+			
+			// aapt resource value: 0x7f0600bb
+			public const int BackTitle = 2131099835;
+			
 			// aapt resource value: 0x7f060043
 			public const int Background = 2131099715;
 			
@@ -1725,8 +2454,32 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f06002a
 			public const int Cancel = 2131099690;
 			
+			// aapt resource value: 0x7f0600bc
+			public const int CancelTitle = 2131099836;
+			
+			// aapt resource value: 0x7f0600bd
+			public const int ChooseAspectRatio = 2131099837;
+			
 			// aapt resource value: 0x7f060049
 			public const int Color = 2131099721;
+			
+			// aapt resource value: 0x7f0600be
+			public const int ColorPickerCancel = 2131099838;
+			
+			// aapt resource value: 0x7f0600bf
+			public const int ColorPickerFavoriteColors = 2131099839;
+			
+			// aapt resource value: 0x7f0600c0
+			public const int ColorPickerHueColors = 2131099840;
+			
+			// aapt resource value: 0x7f0600c1
+			public const int ColorPickerInfoAddFavorite = 2131099841;
+			
+			// aapt resource value: 0x7f0600c2
+			public const int ColorPickerRecentColors = 2131099842;
+			
+			// aapt resource value: 0x7f0600c3
+			public const int ColorPickerRemoveFavorite = 2131099843;
 			
 			// aapt resource value: 0x7f060099
 			public const int ColorPicker_Cancel = 2131099801;
@@ -1764,14 +2517,53 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f060039
 			public const int Crop = 2131099705;
 			
+			// aapt resource value: 0x7f0600c4
+			public const int CropProgressTitle = 2131099844;
+			
+			// aapt resource value: 0x7f0600c5
+			public const int CropTitle = 2131099845;
+			
+			// aapt resource value: 0x7f0600c6
+			public const int CustomSliderMinMaxRange = 2131099846;
+			
 			// aapt resource value: 0x7f06003b
 			public const int Cut = 2131099707;
 			
 			// aapt resource value: 0x7f060037
 			public const int Downloading = 2131099703;
 			
+			// aapt resource value: 0x7f0600c7
+			public const int DrawText_Copy = 2131099847;
+			
+			// aapt resource value: 0x7f0600c8
+			public const int DrawText_Debug = 2131099848;
+			
+			// aapt resource value: 0x7f0600c9
+			public const int DrawText_Error = 2131099849;
+			
+			// aapt resource value: 0x7f0600ca
+			public const int DrawText_ErrorFileNotFound = 2131099850;
+			
+			// aapt resource value: 0x7f0600cb
+			public const int DrawText_ErrorInsufficientStorage = 2131099851;
+			
+			// aapt resource value: 0x7f0600cc
+			public const int DrawText_ErrorMalformedJSON = 2131099852;
+			
+			// aapt resource value: 0x7f0600cd
+			public const int DrawText_Paste = 2131099853;
+			
+			// aapt resource value: 0x7f0600ce
+			public const int DrawText_SelectAll = 2131099854;
+			
+			// aapt resource value: 0x7f0600cf
+			public const int DrawText_Settings = 2131099855;
+			
 			// aapt resource value: 0x7f060059
 			public const int Edit = 2131099737;
+			
+			// aapt resource value: 0x7f0600d0
+			public const int EditColor = 2131099856;
 			
 			// aapt resource value: 0x7f06005c
 			public const int Email = 2131099740;
@@ -1847,6 +2639,9 @@ namespace com.digitalruby.youdoodle {
 			
 			// aapt resource value: 0x7f060050
 			public const int Frames = 2131099728;
+			
+			// aapt resource value: 0x7f0600d1
+			public const int FreeSpaceLow = 2131099857;
 			
 			// aapt resource value: 0x7f06004e
 			public const int GoBack = 2131099726;
@@ -1980,8 +2775,20 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f060040
 			public const int Loading = 2131099712;
 			
+			// aapt resource value: 0x7f0600d2
+			public const int LoadingPackagesTitle = 2131099858;
+			
+			// aapt resource value: 0x7f0600d3
+			public const int LoadingPath = 2131099859;
+			
+			// aapt resource value: 0x7f0600d4
+			public const int Menu_Item_Layers = 2131099860;
+			
 			// aapt resource value: 0x7f060053
 			public const int More = 2131099731;
+			
+			// aapt resource value: 0x7f0600d5
+			public const int MoveUp = 2131099861;
 			
 			// aapt resource value: 0x7f060025
 			public const int New = 2131099685;
@@ -2003,6 +2810,9 @@ namespace com.digitalruby.youdoodle {
 			
 			// aapt resource value: 0x7f06003d
 			public const int Paste = 2131099709;
+			
+			// aapt resource value: 0x7f0600d6
+			public const int PhotoToolsRemoveDoodle = 2131099862;
 			
 			// aapt resource value: 0x7f060038
 			public const int Processing = 2131099704;
@@ -2163,11 +2973,38 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f060021
 			public const int accept = 2131099681;
 			
+			// aapt resource value: 0x7f0600d7
+			public const int airbrush = 2131099863;
+			
 			// aapt resource value: 0x7f060001
 			public const int auth_google_play_services_client_facebook_display_name = 2131099649;
 			
 			// aapt resource value: 0x7f060000
 			public const int auth_google_play_services_client_google_display_name = 2131099648;
+			
+			// aapt resource value: 0x7f0600d8
+			public const int background = 2131099864;
+			
+			// aapt resource value: 0x7f0600d9
+			public const int blur = 2131099865;
+			
+			// aapt resource value: 0x7f0600da
+			public const int calligraphypen = 2131099866;
+			
+			// aapt resource value: 0x7f0600db
+			public const int cancel = 2131099867;
+			
+			// aapt resource value: 0x7f0600dc
+			public const int chalk = 2131099868;
+			
+			// aapt resource value: 0x7f0600dd
+			public const int clonestamp = 2131099869;
+			
+			// aapt resource value: 0x7f0600de
+			public const int colorPickerAddImportSuccess = 2131099870;
+			
+			// aapt resource value: 0x7f0600df
+			public const int colorPickerCustomColors = 2131099871;
 			
 			// aapt resource value: 0x7f060018
 			public const int common_google_play_services_api_unavailable_text = 2131099672;
@@ -2262,14 +3099,128 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f060023
 			public const int create_calendar_title = 2131099683;
 			
+			// aapt resource value: 0x7f0600e0
+			public const int creatingfile = 2131099872;
+			
 			// aapt resource value: 0x7f060022
 			public const int decline = 2131099682;
+			
+			// aapt resource value: 0x7f0600e1
+			public const int default_custom_text = 2131099873;
+			
+			// aapt resource value: 0x7f0600e2
+			public const int delete = 2131099874;
+			
+			// aapt resource value: 0x7f0600e3
+			public const int eraser = 2131099875;
+			
+			// aapt resource value: 0x7f0600e4
+			public const int eyedropper = 2131099876;
+			
+			// aapt resource value: 0x7f0600e5
+			public const int fill = 2131099877;
+			
+			// aapt resource value: 0x7f0600e6
+			public const int foreground = 2131099878;
+			
+			// aapt resource value: 0x7f0600e7
+			public const int importing = 2131099879;
+			
+			// aapt resource value: 0x7f0600e8
+			public const int jpg = 2131099880;
+			
+			// aapt resource value: 0x7f0600e9
+			public const int lasso = 2131099881;
+			
+			// aapt resource value: 0x7f0600ea
+			public const int layers_alert_title = 2131099882;
+			
+			// aapt resource value: 0x7f0600eb
+			public const int layout_resize_dialog_title = 2131099883;
+			
+			// aapt resource value: 0x7f0600ec
+			public const int loading = 2131099884;
+			
+			// aapt resource value: 0x7f0600ed
+			public const int ok = 2131099885;
+			
+			// aapt resource value: 0x7f0600ee
+			public const int pencil = 2131099886;
+			
+			// aapt resource value: 0x7f0600ef
+			public const int png = 2131099887;
+			
+			// aapt resource value: 0x7f0600f0
+			public const int problem_getting_image = 2131099888;
+			
+			// aapt resource value: 0x7f0600f1
+			public const int progress_generic_text = 2131099889;
+			
+			// aapt resource value: 0x7f0600f2
+			public const int recolor = 2131099890;
+			
+			// aapt resource value: 0x7f0600f3
+			public const int savefailed = 2131099891;
+			
+			// aapt resource value: 0x7f0600f4
+			public const int savefile = 2131099892;
+			
+			// aapt resource value: 0x7f0600f5
+			public const int savesucceeded = 2131099893;
+			
+			// aapt resource value: 0x7f0600f6
+			public const int savesucceeded_title = 2131099894;
+			
+			// aapt resource value: 0x7f0600f7
+			public const int select_photo = 2131099895;
+			
+			// aapt resource value: 0x7f0600f8
+			public const int selectfiletype = 2131099896;
+			
+			// aapt resource value: 0x7f0600f9
+			public const int shapebrush = 2131099897;
+			
+			// aapt resource value: 0x7f0600fa
+			public const int share = 2131099898;
+			
+			// aapt resource value: 0x7f0600fb
+			public const int sharedrawing = 2131099899;
+			
+			// aapt resource value: 0x7f0600fc
+			public const int shareraw = 2131099900;
+			
+			// aapt resource value: 0x7f0600fd
+			public const int smudge = 2131099901;
+			
+			// aapt resource value: 0x7f0600fe
+			public const int spraypaint = 2131099902;
+			
+			// aapt resource value: 0x7f0600ff
+			public const int stamp_title = 2131099903;
 			
 			// aapt resource value: 0x7f060020
 			public const int store_picture_message = 2131099680;
 			
 			// aapt resource value: 0x7f06001f
 			public const int store_picture_title = 2131099679;
+			
+			// aapt resource value: 0x7f060100
+			public const int text_options_title = 2131099904;
+			
+			// aapt resource value: 0x7f060101
+			public const int tools_alert_title = 2131099905;
+			
+			// aapt resource value: 0x7f060102
+			public const int tools_options_filters = 2131099906;
+			
+			// aapt resource value: 0x7f060103
+			public const int video = 2131099907;
+			
+			// aapt resource value: 0x7f060104
+			public const int view = 2131099908;
+			
+			// aapt resource value: 0x7f060105
+			public const int wait_saving = 2131099909;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -2302,6 +3253,9 @@ namespace com.digitalruby.youdoodle {
 			// aapt resource value: 0x7f090006
 			public const int MyActionBar_TitleTextStyle = 2131296262;
 			
+			// aapt resource value: 0x7f09000c
+			public const int MyTheme = 2131296268;
+			
 			// aapt resource value: 0x7f09000a
 			public const int PopupAnimation = 2131296266;
 			
@@ -2313,6 +3267,9 @@ namespace com.digitalruby.youdoodle {
 			
 			// aapt resource value: 0x7f090000
 			public const int Theme_IAPTheme = 2131296256;
+			
+			// aapt resource value: 0x7f09000d
+			public const int Theme_Start = 2131296269;
 			
 			// aapt resource value: 0x7f090004
 			public const int ToolbarButton = 2131296260;
@@ -2360,13 +3317,21 @@ namespace com.digitalruby.youdoodle {
 			
 			public static int[] ImageButtonWithText = new int[] {
 						2130771980,
-						2130771981};
+						2130771981,
+						2130771985,
+						2130771986};
 			
 			// aapt resource value: 1
 			public const int ImageButtonWithText_Source = 1;
 			
 			// aapt resource value: 0
 			public const int ImageButtonWithText_Text = 0;
+			
+			// aapt resource value: 3
+			public const int ImageButtonWithText_attr_image = 3;
+			
+			// aapt resource value: 2
+			public const int ImageButtonWithText_attr_text = 2;
 			
 			public static int[] LoadingImageView = new int[] {
 						2130771968,
@@ -2399,7 +3364,10 @@ namespace com.digitalruby.youdoodle {
 			public static int[] SliderWithText = new int[] {
 						2130771977,
 						2130771978,
-						2130771979};
+						2130771979,
+						2130771982,
+						2130771983,
+						2130771984};
 			
 			// aapt resource value: 0
 			public const int SliderWithText_Caption = 0;
@@ -2409,6 +3377,15 @@ namespace com.digitalruby.youdoodle {
 			
 			// aapt resource value: 1
 			public const int SliderWithText_ShowCircle = 1;
+			
+			// aapt resource value: 3
+			public const int SliderWithText_caption = 3;
+			
+			// aapt resource value: 5
+			public const int SliderWithText_integerValue = 5;
+			
+			// aapt resource value: 4
+			public const int SliderWithText_showCircle = 4;
 			
 			static Styleable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

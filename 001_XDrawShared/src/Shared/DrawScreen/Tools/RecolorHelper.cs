@@ -172,7 +172,7 @@ namespace DigitalRubyShared.YouDoodle
                 Color* right = ptr + rectWidth;
                 PixelRange circle = CircleHelper.Instance.CirclesX[yOffsetCircle++];
                 left += circle.Start;
-                right -= circle.Start;
+                right = left + circle.Diff;
                 for (; left != right; left++)
                 {
                     min = left->Blue;

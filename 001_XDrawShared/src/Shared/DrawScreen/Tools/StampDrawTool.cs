@@ -41,7 +41,8 @@ namespace DigitalRubyShared.YouDoodle
         {
             base.Tapped(x, y);
 
-            leftOverDistance = Spacing = Math.Min(Width * SpacingModifier, Math.Max(1.0f, MaxSpacing));
+            leftOverDistance = 0.0f;
+            Spacing = Math.Max(1.0f, Math.Min(Width * SpacingModifier, MaxSpacing));
             bool oldStampAtEndPoint = StampAtEndPoint;
             StampAtEndPoint = true;
             DoStamps(x, y, x, y);

@@ -7,9 +7,6 @@ using Microsoft.Graphics.Canvas.Text;
 using Microsoft.Graphics.Canvas.UI;
 using Microsoft.Graphics.Canvas.UI.Xaml;
 using Windows.Storage;
-#else
-using SpriteBatch = Microsoft.Xna.Framework.Graphics.SpriteBatch;
-using Texture2D = Microsoft.Xna.Framework.Graphics.Texture2D;
 #endif
 
 namespace DigitalRubyShared.YouDoodle

@@ -33,6 +33,15 @@ namespace DigitalRubyShared.YouDoodle
         /// <summary>
         /// Circle, counter clockwise
         /// </summary>
-        CircleCC
+        CircleCC,
+
+        LeftBefore,
+        LeftCenter,
+        LeftAfter,
+        RightBefore,
+        RightCenter,
+        RightAfter,
+        Justify = Full,
+        ReverseCircle = CircleCC
     }
 }

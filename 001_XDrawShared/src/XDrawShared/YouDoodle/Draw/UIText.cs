@@ -53,6 +53,15 @@ namespace DigitalRubyShared.YouDoodle
         /// <summary>
         /// Draw tools work on the foreground only
         /// </summary>
-        DrawToolsWorkOnTheForegroundOnly
+        DrawToolsWorkOnTheForegroundOnly,
+
+        SelectAll,
+        Error,
+        ErrorFileNotFound,
+        ErrorInsufficientStorage,
+        ErrorMalformedJSON,
+        Settings,
+        Debug,
+        None = Null
     }
 }

@@ -28,6 +28,10 @@ namespace DigitalRubyShared.YouDoodle
         /// <summary>
         /// Draw layer
         /// </summary>
-        Draw
+        Draw,
+
+        ColorLayer = Color,
+        ImageLayer = Image,
+        DrawLayer = Draw
     }
 }

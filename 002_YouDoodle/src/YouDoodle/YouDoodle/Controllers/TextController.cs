@@ -3,6 +3,7 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
+using Color = Android.Graphics.Color;
 using Android.OS;
 using Android.Runtime;
 using Android.Text;

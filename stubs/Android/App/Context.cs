@@ -1,0 +1,45 @@
+// Stands in for Android.Content.Context and ContextWrapper: the app's resources, assets, folders under the host's data folder, system services.
+using System;
+using Android.Content.Res;
+
+namespace Android.Content
+{
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string ClipboardService = "clipboard";
+        public const string InputMethodService = "input_method";
+        public const string NotificationService = "notification";
+        public const string WindowService = "window";
+        public const string MediaProjectionService = "media_projection";
+        public const string DownloadService = "download";
+        public const string ActivityService = "activity";
+
+        public virtual Resources Resources => Resources.System;
+        public virtual AssetManager Assets => Resources.Assets;
+        public virtual Context ApplicationContext => Android.App.Application.Current ?? this;
+        public virtual string PackageName => "com.digitalruby.youdoodle";
+        public virtual Java.IO.File FilesDir => AndroidStub.Host.Folder(AndroidStub.Host.FilesFolder);
+        public virtual Java.IO.File CacheDir => AndroidStub.Host.Folder("internal/cache");
+        public virtual Java.IO.File ExternalCacheDir => AndroidStub.Host.Folder("external/Android/data/com.digitalruby.youdoodle/cache");
+        public virtual Java.IO.File GetExternalFilesDir(string type) =>
+            AndroidStub.Host.Folder("external/Android/data/com.digitalruby.youdoodle/files" + (type == null ? "" : "/" + type));
+        public virtual ContentResolver ContentResolver { get; } = new ContentResolver();
+        public virtual Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
+        public virtual Android.Content.PM.ApplicationInfo ApplicationInfo { get; } = new Android.Content.PM.ApplicationInfo();
+
+        public virtual object GetSystemService(string name) => AndroidStub.Host.GetSystemService(this, name);
+        public virtual string GetString(int resId) => Resources.GetString(resId);
+
+        public virtual void StartActivity(Intent intent) => AndroidStub.Host.StartActivity(this, intent, -1);
+        public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));
+        public virtual ComponentName StartService(Intent service) => AndroidStub.Host.StartService(this, service);
+        public virtual bool StopService(Intent service) => AndroidStub.Host.StopService(service);
+        public virtual void SendBroadcast(Intent intent) => AndroidStub.Host.Print("broadcast: " + intent);
+    }
+
+    public class ContextWrapper : Context
+    {
+        public ContextWrapper() { }
+        public ContextWrapper(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
+    }
+}

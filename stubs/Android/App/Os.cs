@@ -1,0 +1,235 @@
+// Stands in for Android.OS: Build, Bundle, Environment (folders under the host's data folder), StatFs (real free space),
+// and Looper/Handler: the UI thread is one main looper queue on a virtual clock that the host runs.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace Android.OS
+{
+    public static class Build
+    {
+        public static string Model => "AndroidStub";
+        public static string Manufacturer => "YouDoodle";
+        public static class VERSION
+        {
+            public static BuildVersionCodes SdkInt => BuildVersionCodes.P;
+            public static string Sdk => ((int)SdkInt).ToString();
+            public static string Release => "9";
+        }
+    }
+
+    public enum BuildVersionCodes
+    {
+        IceCreamSandwich = 14, JellyBean = 16, JellyBeanMr1 = 17, JellyBeanMr2 = 18, Kitkat = 19,
+        Lollipop = 21, LollipopMr1 = 22, M = 23, N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29
+    }
+
+    public interface IParcelable { }
+    public interface IBinder { }
+
+    public class Bundle : Java.Lang.Object
+    {
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public void PutString(string key, string value) => values[key] = value;
+        public void PutInt(string key, int value) => values[key] = value;
+        public void PutBoolean(string key, bool value) => values[key] = value;
+        public string GetString(string key) => values.TryGetValue(key, out object v) ? v as string : null;
+        public int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public bool GetBoolean(string key, bool defaultValue = false) => values.TryGetValue(key, out object v) && v is bool b ? b : defaultValue;
+        public bool ContainsKey(string key) => values.ContainsKey(key);
+    }
+
+    public static class Environment
+    {
+        public const string DirectoryPictures = "Pictures";
+        public const string DirectoryDcim = "DCIM";
+        public const string DirectoryMovies = "Movies";
+        public const string MediaMounted = "mounted";
+        public static Java.IO.File DataDirectory => AndroidStub.Host.Folder("internal");
+        public static Java.IO.File RootDirectory => AndroidStub.Host.Folder("system");
+        public static Java.IO.File ExternalStorageDirectory => AndroidStub.Host.Folder("external");
+        public static string ExternalStorageState => MediaMounted;
+        public static Java.IO.File GetExternalStoragePublicDirectory(string type) => AndroidStub.Host.Folder("external/" + type);
+    }
+
+    /// <summary>Free and total space of the drive that holds the path (the real figures of the host machine).</summary>
+    public class StatFs : Java.Lang.Object
+    {
+        private readonly System.IO.DriveInfo drive;
+        public StatFs(string path)
+        {
+            string full = System.IO.Path.GetFullPath(path);
+            System.IO.DriveInfo best = null;
+            foreach (System.IO.DriveInfo d in System.IO.DriveInfo.GetDrives())
+            {
+                string root = d.RootDirectory.FullName;
+                if (full.StartsWith(root, StringComparison.Ordinal) && (best == null || root.Length > best.RootDirectory.FullName.Length))
+                {
+                    try { long _ = d.AvailableFreeSpace; best = d; } catch { }
+                }
+            }
+            drive = best ?? new System.IO.DriveInfo(System.IO.Path.GetPathRoot(full));
+        }
+        public long AvailableBytes => AndroidStub.Host.FreeSpaceOverride ?? drive.AvailableFreeSpace;
+        public long FreeBytes => AvailableBytes;
+        public long TotalBytes => drive.TotalSize;
+        public long BlockSizeLong => 4096;
+        public long AvailableBlocksLong => AvailableBytes / 4096;
+        public long BlockCountLong => TotalBytes / 4096;
+    }
+
+    /// <summary>The main looper: a queue of (due time, action) on a virtual clock in milliseconds.</summary>
+    public sealed class Looper : Java.Lang.Object
+    {
+        private sealed class Message { public long When; public long Seq; public Action Action; public object Token; }
+
+        private static Looper main;
+        private readonly object gate = new object();
+        private readonly List<Message> queue = new List<Message>();
+        private long seq;
+        private int pendingAsync;
+
+        public static Looper MainLooper => main ??= new Looper();
+        public static Looper MyLooper() => Thread.CurrentThread == MainLooper.Thread ? MainLooper : null;
+        public static void Prepare() { }
+
+        /// <summary>Makes the calling thread the UI thread: it runs the queue, and async code of the app started on it
+        /// continues through the queue.</summary>
+        public static void PrepareMainLooper()
+        {
+            MainLooper.Thread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(LooperSynchronizationContext.Instance);
+        }
+
+        /// <summary>Drops every queued message (a new boot of the device); the clock goes on.</summary>
+        internal void Clear()
+        {
+            lock (gate) { queue.Clear(); pendingAsync = 0; }
+        }
+
+        /// <summary>The thread that runs the queue (the one that created the looper or last ran it).</summary>
+        public Thread Thread { get; private set; } = Thread.CurrentThread;
+
+        /// <summary>Virtual time in milliseconds since start.</summary>
+        public long Now { get; private set; }
+
+        /// <summary>Number of async void operations started on the UI thread and not yet completed.</summary>
+        public int PendingAsync => Volatile.Read(ref pendingAsync);
+
+        internal void Enqueue(Action action, long delayMs, object token = null)
+        {
+            lock (gate)
+            {
+                queue.Add(new Message { When = Now + Math.Max(0, delayMs), Seq = seq++, Action = action, Token = token });
+                Monitor.PulseAll(gate);
+            }
+        }
+
+        internal void Remove(object token, Action action)
+        {
+            lock (gate) { queue.RemoveAll(m => (token != null && m.Token == token) || (action != null && m.Action == action)); }
+        }
+
+        private Message TakeDue()
+        {
+            lock (gate)
+            {
+                Message best = null;
+                foreach (Message m in queue)
+                {
+                    if (m.When <= Now && (best == null || m.When < best.When || (m.When == best.When && m.Seq < best.Seq))) { best = m; }
+                }
+                if (best != null) { queue.Remove(best); }
+                return best;
+            }
+        }
+
+        /// <summary>Runs every message due now; while async void work of the app is pending, waits (real time, up to
+        /// asyncWaitMs without news) for its continuations. Returns the number of messages run.</summary>
+        public int RunUntilIdle(int asyncWaitMs = 10000)
+        {
+            PrepareMainLooper();
+            int count = 0;
+            while (true)
+            {
+                Message m = TakeDue();
+                if (m != null)
+                {
+                    count++;
+                    try { m.Action(); }
+                    catch (Exception ex) { AndroidStub.Host.Crash(ex); }
+                    continue;
+                }
+                if (PendingAsync == 0) { break; }
+                lock (gate)
+                {
+                    if (!queue.Exists(q => q.When <= Now) && !Monitor.Wait(gate, asyncWaitMs)) { break; }
+                }
+            }
+            return count;
+        }
+
+        /// <summary>Advances the virtual clock by ms, running each delayed message at its time.</summary>
+        public void Advance(long ms, int asyncWaitMs = 10000)
+        {
+            long end = Now + ms;
+            RunUntilIdle(asyncWaitMs);
+            while (true)
+            {
+                long next;
+                lock (gate)
+                {
+                    next = long.MaxValue;
+                    foreach (Message m in queue) { next = Math.Min(next, m.When); }
+                }
+                if (next > end) { break; }
+                Now = Math.Max(Now, next);
+                RunUntilIdle(asyncWaitMs);
+            }
+            Now = end;
+            RunUntilIdle(asyncWaitMs);
+        }
+
+        internal sealed class LooperSynchronizationContext : SynchronizationContext
+        {
+            public static readonly LooperSynchronizationContext Instance = new LooperSynchronizationContext();
+            public override void Post(SendOrPostCallback d, object state) => MainLooper.Enqueue(() => d(state), 0);
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (Thread.CurrentThread == MainLooper.Thread) { d(state); return; }
+                using (var done = new ManualResetEventSlim())
+                {
+                    MainLooper.Enqueue(() => { try { d(state); } finally { done.Set(); } }, 0);
+                    done.Wait();
+                }
+            }
+            public override void OperationStarted() => Interlocked.Increment(ref MainLooper.pendingAsync);
+            public override void OperationCompleted()
+            {
+                Interlocked.Decrement(ref MainLooper.pendingAsync);
+                lock (MainLooper.gate) { Monitor.PulseAll(MainLooper.gate); }
+            }
+            public override SynchronizationContext CreateCopy() => this;
+        }
+    }
+
+    public class Handler : Java.Lang.Object
+    {
+        public Handler() { Looper = Looper.MainLooper; }
+        public Handler(Looper looper) { Looper = looper ?? Looper.MainLooper; }
+        public Looper Looper { get; }
+        public bool Post(Action action) { Looper.Enqueue(action, 0, this); return true; }
+        public bool Post(Java.Lang.IRunnable r) { Looper.Enqueue(r.Run, 0, r); return true; }
+        public bool PostDelayed(Action action, long delayMillis) { Looper.Enqueue(action, delayMillis, this); return true; }
+        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) { Looper.Enqueue(r.Run, delayMillis, r); return true; }
+        public void RemoveCallbacks(Java.Lang.IRunnable r) => Looper.Remove(r, null);
+        public void RemoveCallbacks(Action action) => Looper.Remove(null, action);
+        public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Looper.Remove(this, null);
+    }
+
+    public static class SystemClock
+    {
+        public static long UptimeMillis() => Looper.MainLooper.Now;
+        public static long ElapsedRealtime() => Looper.MainLooper.Now;
+    }
+}

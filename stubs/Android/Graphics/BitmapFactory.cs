@@ -1,0 +1,98 @@
+// Stands in for Android.Graphics.BitmapFactory (+ Options): decodes PNG/JPEG/WebP/GIF/BMP through SkiaSharp's SKCodec into
+// Android-layout bitmaps (immutable unless InMutable). Resource drawables are the files Resources/drawable*/<name>.*.
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using SkiaSharp;
+
+namespace Android.Graphics
+{
+    public class BitmapFactory : Java.Lang.Object
+    {
+        public class Options : Java.Lang.Object
+        {
+            public bool InJustDecodeBounds { get; set; }
+            public int InSampleSize { get; set; }
+            public bool InMutable { get; set; }
+            public Bitmap.Config InPreferredConfig { get; set; } = Bitmap.Config.Argb8888;
+            public bool InScaled { get; set; } = true;
+            public int InDensity { get; set; }
+            public int InTargetDensity { get; set; }
+            public bool InPremultiplied { get; set; } = true;
+            public int OutWidth { get; set; }
+            public int OutHeight { get; set; }
+            public string OutMimeType { get; set; }
+        }
+
+        public static Bitmap DecodeFile(string pathName) { return DecodeFile(pathName, null); }
+        public static Bitmap DecodeFile(string pathName, Options opts)
+        {
+            try
+            {
+                if (pathName == null || !File.Exists(pathName)) return Fail(opts);
+                using (FileStream fs = File.OpenRead(pathName)) return DecodeStream(fs, null, opts);
+            }
+            catch (IOException) { return Fail(opts); }
+            catch (UnauthorizedAccessException) { return Fail(opts); }
+        }
+        public static Task<Bitmap> DecodeFileAsync(string pathName) { return Task.Run(() => DecodeFile(pathName)); }
+        public static Task<Bitmap> DecodeFileAsync(string pathName, Options opts) { return Task.Run(() => DecodeFile(pathName, opts)); }
+
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) { return DecodeResource(res, id, null); }
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
+        {
+            string path = AndroidStub.ResourceNames.DrawablePath(id);
+            if (path == null || path.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)) return Fail(opts);
+            return DecodeFile(path, opts);
+        }
+
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return DecodeByteArray(data, offset, length, null); }
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
+        {
+            using (MemoryStream ms = new MemoryStream(data, offset, length, false)) return DecodeStream(ms, null, opts);
+        }
+
+        public static Bitmap DecodeStream(Stream stream) { return DecodeStream(stream, null, null); }
+        public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
+        {
+            if (stream == null) return Fail(opts);
+            // SKCodec wants to seek: read the whole stream into memory
+            byte[] bytes;
+            using (MemoryStream ms = new MemoryStream())
+            {
+                stream.CopyTo(ms);
+                bytes = ms.ToArray();
+            }
+            using (SKData data = SKData.CreateCopy(bytes))
+            using (SKCodec codec = SKCodec.Create(data))
+            {
+                if (codec == null) return Fail(opts);
+                int w = codec.Info.Width, h = codec.Info.Height;
+                int sample = opts == null || opts.InSampleSize <= 1 ? 1 : opts.InSampleSize;
+                int ow = Math.Max(1, w / sample), oh = Math.Max(1, h / sample);
+                if (opts != null)
+                {
+                    opts.OutWidth = ow; opts.OutHeight = oh;
+                    opts.OutMimeType = "image/" + codec.EncodedFormat.ToString().ToLowerInvariant();
+                    if (opts.InJustDecodeBounds) return null;
+                }
+                Bitmap.Config config = opts?.InPreferredConfig == Bitmap.Config.Alpha8 ? Bitmap.Config.Alpha8 : Bitmap.Config.Argb8888;
+                SKImageInfo info = new SKImageInfo(w, h, SKColorType.Rgba8888, SKAlphaType.Premul);
+                using (SKBitmap decoded = new SKBitmap(info))
+                {
+                    SKCodecResult r = codec.GetPixels(info, decoded.GetPixels());
+                    if (r != SKCodecResult.Success && r != SKCodecResult.IncompleteInput) return Fail(opts);
+                    if (sample == 1) return Bitmap.FromSK(decoded, opts != null && opts.InMutable, config);
+                    using (SKBitmap scaled = decoded.Resize(new SKImageInfo(ow, oh, SKColorType.Rgba8888, SKAlphaType.Premul), new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None)))
+                        return Bitmap.FromSK(scaled, opts != null && opts.InMutable, config);
+                }
+            }
+        }
+
+        private static Bitmap Fail(Options opts)
+        {
+            if (opts != null) { opts.OutWidth = -1; opts.OutHeight = -1; opts.OutMimeType = null; }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,169 @@
+// Stands in for Android.Graphics.Canvas: draws into a Bitmap through a SkiaSharp SKCanvas over the bitmap's pixels.
+using System;
+using SkiaSharp;
+
+namespace Android.Graphics
+{
+    public class Canvas : Java.Lang.Object
+    {
+        private SKCanvas sk;
+        private Bitmap bitmap;
+
+        /// <summary>A canvas with no bitmap: it draws nothing until SetBitmap.</summary>
+        public Canvas() { sk = new SKNoDrawCanvas(0, 0); }
+        public Canvas(Bitmap bitmap) { SetBitmap(bitmap); }
+
+        public void SetBitmap(Bitmap bitmap)
+        {
+            if (bitmap != null && !bitmap.IsMutable) throw new InvalidOperationException("Immutable bitmap passed to Canvas constructor");
+            sk?.Dispose();
+            this.bitmap = bitmap;
+            sk = bitmap == null ? new SKNoDrawCanvas(0, 0) : new SKCanvas(bitmap.Sk);
+        }
+
+        internal SKCanvas Sk { get { return sk; } }
+        internal Bitmap Bitmap { get { return bitmap; } }
+
+        public int Width { get { return bitmap == null ? 0 : bitmap.Width; } }
+        public int Height { get { return bitmap == null ? 0 : bitmap.Height; } }
+        public bool IsHardwareAccelerated { get { return false; } }
+        public int Density { get; set; } = 160;
+
+        protected override void Dispose(bool disposing) { if (disposing) { sk?.Dispose(); sk = null; } base.Dispose(disposing); }
+
+        // ---- state ----
+        public int Save() { return sk.Save(); }
+        public int SaveLayer(RectF bounds, Paint paint)
+        {
+            using (SKPaint p = paint?.ToSKPaint())
+                return bounds == null ? sk.SaveLayer(p) : sk.SaveLayer(Path.ToSK(bounds), p);
+        }
+        public void Restore() { sk.Restore(); }
+        public void RestoreToCount(int count) { sk.RestoreToCount(count); }
+        public int SaveCount { get { return sk.SaveCount; } }
+
+        public void Translate(float dx, float dy) { sk.Translate(dx, dy); }
+        public void Scale(float sx, float sy) { sk.Scale(sx, sy); }
+        public void Scale(float sx, float sy, float px, float py) { sk.Scale(sx, sy, px, py); }
+        public void Rotate(float degrees) { sk.RotateDegrees(degrees); }
+        public void Rotate(float degrees, float px, float py) { sk.RotateDegrees(degrees, px, py); }
+        public void Skew(float sx, float sy) { sk.Skew(sx, sy); }
+        public void Concat(Matrix m) { if (m != null) sk.Concat(in m.Sk); }
+        public Matrix Matrix
+        {
+            get { return new Matrix(sk.TotalMatrix); }
+            set { sk.SetMatrix(value == null ? SKMatrix.Identity : value.Sk); }
+        }
+        public void SetMatrix(Matrix m) { Matrix = m; }
+        public void GetMatrix(Matrix m) { m.Sk = sk.TotalMatrix; }
+
+        // ---- clip (Region.Op.Replace cannot widen a Skia clip: it intersects) ----
+        private static SKClipOperation Op(Region.Op op) { return op == Region.Op.Difference ? SKClipOperation.Difference : SKClipOperation.Intersect; }
+        public bool ClipRect(Rect r) { sk.ClipRect(new SKRect(r.Left, r.Top, r.Right, r.Bottom), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
+        public bool ClipRect(RectF r) { sk.ClipRect(Path.ToSK(r), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
+        public bool ClipRect(float left, float top, float right, float bottom) { sk.ClipRect(new SKRect(left, top, right, bottom), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
+        public bool ClipRect(int left, int top, int right, int bottom) { return ClipRect((float)left, top, right, bottom); }
+        public bool ClipRect(float left, float top, float right, float bottom, Region.Op op) { sk.ClipRect(new SKRect(left, top, right, bottom), Op(op), true); return !sk.IsClipEmpty; }
+        public bool ClipRect(Rect r, Region.Op op) { return ClipRect(r.Left, r.Top, r.Right, r.Bottom, op); }
+        public bool ClipRect(RectF r, Region.Op op) { return ClipRect(r.Left, r.Top, r.Right, r.Bottom, op); }
+        public bool ClipPath(Path path) { sk.ClipPath(path.Sk, SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
+        public bool ClipPath(Path path, Region.Op op) { sk.ClipPath(path.Sk, Op(op), true); return !sk.IsClipEmpty; }
+        public bool GetClipBounds(Rect bounds)
+        {
+            SKRectI r = sk.DeviceClipBounds;
+            SKRect l = sk.LocalClipBounds;
+            bounds.Set((int)Math.Floor(l.Left), (int)Math.Floor(l.Top), (int)Math.Ceiling(l.Right), (int)Math.Ceiling(l.Bottom));
+            return !r.IsEmpty;
+        }
+
+        // ---- drawing ----
+        private void WithPaint(Paint paint, Action<SKPaint> draw)
+        {
+            using (SKPaint p = paint != null ? paint.ToSKPaint() : new SKPaint()) draw(p);
+        }
+
+        public void DrawColor(Color color) { sk.DrawColor(new SKColor((uint)color.ToArgb()), SKBlendMode.SrcOver); }
+        public void DrawColor(int color) { sk.DrawColor(new SKColor((uint)color), SKBlendMode.SrcOver); }
+        public void DrawColor(Color color, PorterDuff.Mode mode) { sk.DrawColor(new SKColor((uint)color.ToArgb()), (mode ?? PorterDuff.Mode.SrcOver).Sk); }
+        public void DrawColor(int color, PorterDuff.Mode mode) { sk.DrawColor(new SKColor((uint)color), (mode ?? PorterDuff.Mode.SrcOver).Sk); }
+        public void DrawARGB(int a, int r, int g, int b) { DrawColor(new Color(r, g, b, a)); }
+        public void DrawRGB(int r, int g, int b) { DrawColor(new Color(r, g, b)); }
+        public void DrawPaint(Paint paint) { WithPaint(paint, p => sk.DrawPaint(p)); }
+
+        public void DrawRect(float left, float top, float right, float bottom, Paint paint) { WithPaint(paint, p => sk.DrawRect(new SKRect(left, top, right, bottom), p)); }
+        public void DrawRect(Rect r, Paint paint) { DrawRect(r.Left, r.Top, r.Right, r.Bottom, paint); }
+        public void DrawRect(RectF r, Paint paint) { DrawRect(r.Left, r.Top, r.Right, r.Bottom, paint); }
+        public void DrawRoundRect(float left, float top, float right, float bottom, float rx, float ry, Paint paint)
+        {
+            WithPaint(paint, p => sk.DrawRoundRect(new SKRect(left, top, right, bottom), rx, ry, p));
+        }
+        public void DrawRoundRect(RectF r, float rx, float ry, Paint paint) { DrawRoundRect(r.Left, r.Top, r.Right, r.Bottom, rx, ry, paint); }
+        public void DrawCircle(float cx, float cy, float radius, Paint paint) { WithPaint(paint, p => sk.DrawCircle(cx, cy, radius, p)); }
+        public void DrawOval(RectF oval, Paint paint) { WithPaint(paint, p => sk.DrawOval(Path.ToSK(oval), p)); }
+        public void DrawArc(RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint)
+        {
+            WithPaint(paint, p => sk.DrawArc(Path.ToSK(oval), startAngle, sweepAngle, useCenter, p));
+        }
+        public void DrawPath(Path path, Paint paint) { WithPaint(paint, p => sk.DrawPath(path.Sk, p)); }
+        public void DrawPoint(float x, float y, Paint paint) { WithPaint(paint, p => sk.DrawPoint(x, y, p)); }
+
+        public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint)
+        {
+            WithPaint(paint, p => { p.Style = SKPaintStyle.Stroke; sk.DrawLine(startX, startY, stopX, stopY, p); });
+        }
+        /// <summary>Lines from each 4 values x0,y0,x1,y1.</summary>
+        public void DrawLines(float[] pts, Paint paint) { DrawLines(pts, 0, pts.Length, paint); }
+        public void DrawLines(float[] pts, int offset, int count, Paint paint)
+        {
+            WithPaint(paint, p =>
+            {
+                p.Style = SKPaintStyle.Stroke;
+                for (int i = offset; i + 3 < offset + count; i += 4) sk.DrawLine(pts[i], pts[i + 1], pts[i + 2], pts[i + 3], p);
+            });
+        }
+
+        // ---- bitmaps ----
+        private static SKSamplingOptions Sampling(Paint paint)
+        {
+            return paint == null || paint.FilterBitmap ? new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None) : SKSamplingOptions.Default;
+        }
+
+        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint)
+        {
+            using (SKImage img = bitmap.ToSKImage())
+                WithPaint(paint, p => { p.Style = SKPaintStyle.Fill; sk.DrawImage(img, left, top, Sampling(paint), p); });
+        }
+        public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint)
+        {
+            DrawBitmap(bitmap, src, new SKRect(dst.Left, dst.Top, dst.Right, dst.Bottom), paint);
+        }
+        public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) { DrawBitmap(bitmap, src, Path.ToSK(dst), paint); }
+        private void DrawBitmap(Bitmap bitmap, Rect src, SKRect dst, Paint paint)
+        {
+            SKRect s = src == null ? new SKRect(0, 0, bitmap.Width, bitmap.Height) : new SKRect(src.Left, src.Top, src.Right, src.Bottom);
+            using (SKImage img = bitmap.ToSKImage())
+                WithPaint(paint, p => { p.Style = SKPaintStyle.Fill; sk.DrawImage(img, s, dst, Sampling(paint), p); });
+        }
+        public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint)
+        {
+            sk.Save();
+            if (matrix != null) sk.Concat(in matrix.Sk);
+            DrawBitmap(bitmap, 0f, 0f, paint);
+            sk.Restore();
+        }
+
+        // ---- text (x is the start, y the baseline, as on Android) ----
+        public void DrawText(string text, float x, float y, Paint paint)
+        {
+            if (string.IsNullOrEmpty(text) || paint == null) return;
+            using (SKFont f = paint.ToSKFont())
+                WithPaint(paint, p => sk.DrawText(text, x, y, paint.TextAlign.Sk, f, p));
+        }
+        public void DrawText(string text, int start, int end, float x, float y, Paint paint)
+        {
+            if (text == null || end <= start) return;
+            DrawText(text.Substring(start, end - start), x, y, paint);
+        }
+        public void DrawText(char[] text, int index, int count, float x, float y, Paint paint) { DrawText(new string(text, index, count), x, y, paint); }
+    }
+}

@@ -1,0 +1,253 @@
+// Part of the Android stand-in (not Android API): the state the host program (stubs/AndroidHost) hands to the stand-in,
+// the device's state (activity stack, shown dialogs, the pending outside request, notifications, clipboard)
+// and the stand-in's way to print what the device would show.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.OS;
+
+namespace AndroidStub
+{
+    public static class Host
+    {
+        /// <summary>The app's assembly (YouDoodle): its Resource class and its view and activity classes.</summary>
+        public static Assembly AppAssembly { get; set; }
+
+        /// <summary>Folder holding the app's Resources/ and Assets/ (the app's build output).</summary>
+        public static string AppPath { get; set; } = AppContext.BaseDirectory;
+
+        /// <summary>Folder holding the device's storage (files, cache, external storage, pictures).</summary>
+        public static string DataPath { get; set; }
+
+        /// <summary>Where the device prints what it shows (dialogs, toasts, intents sent outside, files written).</summary>
+        public static Action<string> Print { get; set; } = Console.WriteLine;
+
+        /// <summary>When set, StatFs reports this many available bytes (to try the low storage warning).</summary>
+        public static long? FreeSpaceOverride { get; set; }
+
+        /// <summary>The application object (the app's [Application] class).</summary>
+        public static Application Application { get; internal set; }
+
+        /// <summary>Started activities, the top one is shown.</summary>
+        public static readonly List<Activity> Activities = new List<Activity>();
+        public static Activity CurrentActivity => Activities.Count == 0 ? null : Activities[Activities.Count - 1];
+
+        /// <summary>Shown dialogs, the last one is on top.</summary>
+        public static readonly List<Dialog> Dialogs = new List<Dialog>();
+        public static Dialog CurrentDialog => Dialogs.Count == 0 ? null : Dialogs[Dialogs.Count - 1];
+
+        /// <summary>An intent for an outside app sent with StartActivityForResult, waiting for `pick FILE` or `cancel`.</summary>
+        public sealed class OutsideRequest { public Activity Caller; public int RequestCode; public Intent Intent; }
+        public static OutsideRequest PendingRequest { get; internal set; }
+
+        /// <summary>Intents sent to outside apps (newest last), and notifications posted.</summary>
+        public static readonly List<Intent> SentIntents = new List<Intent>();
+        public static readonly List<Notification> Notifications = new List<Notification>();
+        public static ClipData Clip { get; set; }
+
+        /// <summary>Exceptions the app let escape onto the UI thread.</summary>
+        public static readonly List<Exception> Crashes = new List<Exception>();
+
+        private static readonly Dictionary<string, object> services = new Dictionary<string, object>();
+
+        /// <summary>Forgets all device state (a new boot of the device; the data folder stays).</summary>
+        public static void Reset()
+        {
+            foreach (ViewRoot r in ViewRoot.All) { ViewRoot.Detach(r.View); }
+            Looper.MainLooper.Clear();
+            Activities.Clear(); Dialogs.Clear(); SentIntents.Clear(); Notifications.Clear(); Crashes.Clear();
+            services.Clear(); Services.Clear(); PendingRequest = null; Clip = null; Application = null; FreeSpaceOverride = null;
+        }
+
+        /// <summary>The app's files folder under DataPath; .NET's Personal folder ($HOME/Documents) is the same folder,
+        /// as on Xamarin.Android where Personal is the files folder.</summary>
+        public const string FilesFolder = "internal/Documents";
+
+        /// <summary>Sets the data folder and points HOME at it, so Environment.SpecialFolder.Personal is FilesDir.</summary>
+        public static void SetDataPath(string dataPath)
+        {
+            DataPath = System.IO.Path.GetFullPath(dataPath);
+            System.Environment.SetEnvironmentVariable("HOME", System.IO.Path.Combine(DataPath, "internal"));
+            System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", System.IO.Path.Combine(DataPath, "internal", ".config"));
+            Folder(FilesFolder);
+        }
+
+        public static Java.IO.File Folder(string relative)
+        {
+            string path = System.IO.Path.Combine(DataPath ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "androidstub"), relative);
+            System.IO.Directory.CreateDirectory(path);
+            return new Java.IO.File(path);
+        }
+
+        internal static object GetSystemService(Context context, string name)
+        {
+            lock (services)
+            {
+                if (!services.TryGetValue(name, out object service))
+                {
+                    service = name switch
+                    {
+                        Context.ClipboardService => new ClipboardManager(),
+                        Context.NotificationService => new NotificationManager(),
+                        Context.InputMethodService => Create("Android.Views.InputMethods.InputMethodManager"),
+                        Context.MediaProjectionService => new Android.Media.Projection.MediaProjectionManager(),
+                        Context.WindowService => new Android.Views.WindowManagerImpl(),
+                        _ => null
+                    };
+                    services[name] = service;
+                }
+                return service;
+            }
+        }
+
+        private static object Create(string typeName)
+        {
+            Type t = typeof(Host).Assembly.GetType(typeName);
+            return t == null ? null : Activator.CreateInstance(t, nonPublic: true);
+        }
+
+        public static void Crash(Exception ex)
+        {
+            Crashes.Add(ex);
+            Print("crash: " + ex);
+        }
+
+        /// <summary>Finds the app's activity class an intent names (by its component class), or null for an outside app.</summary>
+        private static Type ActivityClass(Intent intent)
+        {
+            Type t = intent.ComponentType;
+            if (t == null && intent.Component != null && AppAssembly != null)
+            {
+                t = AppAssembly.GetTypes().FirstOrDefault(x => string.Equals(x.FullName, intent.Component.ClassName, StringComparison.OrdinalIgnoreCase));
+            }
+            return t != null && typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract ? t : null;
+        }
+
+        internal static void StartActivity(Context from, Intent intent, int requestCode)
+        {
+            Type type = ActivityClass(intent);
+            if (type == null)
+            {
+                SentIntents.Add(intent);
+                Print("intent sent outside: " + intent + (requestCode >= 0 ? " (waiting for `pick FILE` or `cancel`)" : string.Empty));
+                if (requestCode >= 0)
+                {
+                    PendingRequest = new OutsideRequest { Caller = from as Activity ?? CurrentActivity, RequestCode = requestCode, Intent = intent };
+                }
+                return;
+            }
+            Activity caller = from as Activity ?? CurrentActivity;
+            Activity activity = (Activity)Activator.CreateInstance(type);
+            activity.Intent = intent;
+            activity.caller = caller;
+            activity.requestCode = requestCode;
+            Print("activity started: " + type.Name);
+            caller?.PerformPause();
+            Launch(activity);
+            caller?.PerformStop();
+        }
+
+        /// <summary>Running services of the app, by class.</summary>
+        public static readonly Dictionary<Type, Service> Services = new Dictionary<Type, Service>();
+
+        internal static ComponentName StartService(Context from, Intent intent)
+        {
+            Type type = intent.ComponentType;
+            if (type == null || !typeof(Service).IsAssignableFrom(type)) { Print("service intent sent outside: " + intent); return null; }
+            if (!Services.TryGetValue(type, out Service service))
+            {
+                service = (Service)Activator.CreateInstance(type);
+                Services[type] = service;
+                Print("service started: " + type.Name);
+                service.OnCreate();
+            }
+            service.OnStartCommand(intent, 0, 1);
+            return new ComponentName(from?.PackageName, type.FullName);
+        }
+
+        internal static bool StopService(Intent intent)
+        {
+            Type type = intent.ComponentType;
+            if (type == null || !Services.TryGetValue(type, out Service service)) { return false; }
+            Services.Remove(type);
+            Print("service stopped: " + type.Name);
+            service.OnDestroy();
+            return true;
+        }
+
+        /// <summary>Creates the app's [Application] class (if any) and calls its OnCreate.</summary>
+        public static void CreateApplication()
+        {
+            Type appType = AppAssembly?.GetTypes().FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract
+                && t.GetCustomAttribute<ApplicationAttribute>() != null);
+            Application = appType == null ? new Application() : (Application)Activator.CreateInstance(appType);
+            Application.OnCreate();
+        }
+
+        /// <summary>The activity class with MainLauncher = true.</summary>
+        public static Type LauncherActivity() => AppAssembly?.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t)
+            && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+
+        /// <summary>Starts an activity and brings it to the front: OnCreate(null), OnStart, OnResume.</summary>
+        public static void Launch(Activity activity)
+        {
+            Activities.Add(activity);
+            activity.PerformCreate();
+            if (!activity.IsFinishing) { activity.PerformStart(); }
+            if (!activity.IsFinishing) { activity.PerformResume(); }
+        }
+
+        /// <summary>The activity finished: it goes, and its caller gets the result and comes back.</summary>
+        internal static void Finished(Activity activity)
+        {
+            bool top = CurrentActivity == activity;
+            if (!Activities.Remove(activity)) { return; }
+            foreach (Dialog d in Dialogs.Where(d => d.Context == activity).ToList()) { d.Dismiss(); }
+            if (activity.created)
+            {
+                activity.PerformPause();
+                activity.PerformStop();
+                activity.PerformDestroy();
+            }
+            if (activity.Window.PeekDecorView() != null) { ViewRoot.Detach(activity.Window.DecorView); }
+            Print("activity finished: " + activity.GetType().Name);
+            Activity caller = activity.caller;
+            if (caller != null && Activities.Contains(caller))
+            {
+                if (activity.requestCode >= 0) { caller.PerformActivityResult(activity.requestCode, activity.resultCode, activity.resultData); }
+                if (top && CurrentActivity == caller) { caller.PerformRestart(); caller.PerformStart(); caller.PerformResume(); }
+            }
+        }
+
+        /// <summary>Answers the pending outside request: Ok with the data, or Canceled.</summary>
+        public static bool AnswerRequest(Result result, Intent data)
+        {
+            OutsideRequest req = PendingRequest;
+            if (req == null) { return false; }
+            PendingRequest = null;
+            req.Caller.PerformActivityResult(req.RequestCode, result, data);
+            return true;
+        }
+
+        /// <summary>The device goes to the background: OnPause, OnStop of the shown activity.</summary>
+        public static void Pause() { CurrentActivity?.PerformPause(); CurrentActivity?.PerformStop(); }
+
+        /// <summary>The device comes back: OnRestart, OnStart, OnResume of the shown activity.</summary>
+        public static void Resume() { CurrentActivity?.PerformRestart(); CurrentActivity?.PerformStart(); CurrentActivity?.PerformResume(); }
+
+        /// <summary>The back key: cancels the shown dialog if cancelable, else calls the activity's OnBackPressed.</summary>
+        public static void Back()
+        {
+            Dialog d = CurrentDialog;
+            if (d != null)
+            {
+                if (d.Cancelable) { d.Cancel(); }
+                return;
+            }
+            CurrentActivity?.OnBackPressed();
+        }
+    }
+}
