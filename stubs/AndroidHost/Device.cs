@@ -21,7 +21,7 @@ namespace AndroidHost
         public const int LaunchMillis = 1000;
 
         public const string Help = "commands: click ID | menu ID | touch down|move|up X Y | touch2 down|move|up X1 Y1 X2 Y2 | "
-            + "text ID WORDS | option N | button N | pick FILE | cancel | back | pause | resume | views | wait MS | quit";
+            + "text ID WORDS (or text WORDS: the edit box of the top window) | option N | button N | pick FILE | cancel | back | pause | resume | views | wait MS | quit";
 
         private readonly StringBuilder output = new StringBuilder();
         private readonly object outputLock = new object();
@@ -32,10 +32,17 @@ namespace AndroidHost
         {
             Host.Reset();
             Host.AppAssembly = typeof(com.digitalruby.youdoodle.Resource).Assembly;
-            Host.AppPath = appPath ?? Path.GetDirectoryName(Host.AppAssembly.Location);
+            Host.AppPath = appPath ?? AppFolder(Path.GetDirectoryName(Host.AppAssembly.Location));
             Host.SetDataPath(dataFolder);
             Host.Print = line => { lock (outputLock) { output.AppendLine(line); } };
             ResetAppStatics();
+        }
+
+        /// <summary>The folder of the app's output that holds Resources/ and Assets/ (beside the assembly or under src/YouDoodle).</summary>
+        public static string AppFolder(string outputFolder)
+        {
+            string nested = Path.Combine(outputFolder, "src", "YouDoodle");
+            return Directory.Exists(Path.Combine(outputFolder, "Resources")) || !Directory.Exists(nested) ? outputFolder : nested;
         }
 
         public Looper Looper => Looper.MainLooper;
@@ -115,7 +122,15 @@ namespace AndroidHost
                 case "text":
                     int space = arg?.IndexOf(' ') ?? -1;
                     string name = space < 0 ? arg : arg.Substring(0, space);
-                    if (Need(FindView(name), name) is TextView t) { t.Text = space < 0 ? string.Empty : arg.Substring(space + 1); }
+                    View target = FindView(name);
+                    string words = space < 0 ? string.Empty : arg.Substring(space + 1);
+                    if (target == null && ResourceNames.Id("Id", name ?? string.Empty) == 0)
+                    {
+                        // no such id: the words go to the edit box of the top window (e.g. a file name dialog's)
+                        target = Find(ViewRoot.All.LastOrDefault()?.View, x => x is EditText);
+                        words = arg ?? string.Empty;
+                    }
+                    if (Need(target, name) is TextView t) { t.Text = words; }
                     break;
                 case "option":
                 case "button":

@@ -6,6 +6,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
+using Color = Android.Graphics.Color;
 using Android.Runtime;
 using Android.Text;
 using Android.Util;

@@ -5,6 +5,7 @@ using System.Text;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
+using Color = Android.Graphics.Color;
 using Android.OS;
 using Android.Text;
 using Android.Util;
@@ -101,7 +102,7 @@ namespace com.digitalruby.youdoodle
             if (IsFirstLineOfParagraph(lineStart, line))
             {
                 canvas.DrawText("  ", x, lineY, paint);
-                float measureWidth = Layout.GetDesiredWidth("  ", paint);
+                float measureWidth = Android.Text.Layout.GetDesiredWidth("  ", paint);
                 x += measureWidth;
                 line = line.Substring(2);
             }
@@ -112,7 +113,7 @@ namespace com.digitalruby.youdoodle
             for (int i = 0; i < line.Length; i++)
             {
                 string c = line.Substring(i, 1);
-                float charWidth = Layout.GetDesiredWidth(c, paint);
+                float charWidth = Android.Text.Layout.GetDesiredWidth(c, paint);
 
                 canvas.DrawText(c, x, lineY, paint);
                 x += charWidth + spacePerChar;
@@ -138,7 +139,7 @@ namespace com.digitalruby.youdoodle
                 int lineStart = layout.GetLineStart(i);
                 int lineEnd = layout.GetLineEnd(i);
                 string lineText = text.Substring(lineStart, lineEnd - lineStart);
-                float realLineWidth = Layout.GetDesiredWidth(text, lineStart, lineEnd, paint);
+                float realLineWidth = Android.Text.Layout.GetDesiredWidth(text, lineStart, lineEnd, paint);
 
                 if (NeedScale(lineText))
                 {
@@ -404,15 +405,15 @@ namespace com.digitalruby.youdoodle
                     textAlignment = value;
                     if (value == TextAlignment.Left)
                     {
-                        layoutAlignment = Layout.Alignment.AlignNormal;
+                        layoutAlignment = Android.Text.Layout.Alignment.AlignNormal;
                     }
                     else if (value == TextAlignment.Right)
                     {
-                        layoutAlignment = Layout.Alignment.AlignOpposite;
+                        layoutAlignment = Android.Text.Layout.Alignment.AlignOpposite;
                     }
                     else
                     {
-                        layoutAlignment = Layout.Alignment.AlignCenter;
+                        layoutAlignment = Android.Text.Layout.Alignment.AlignCenter;
                     }
                     Invalidate();
                 }

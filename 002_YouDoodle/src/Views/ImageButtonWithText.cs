@@ -54,7 +54,7 @@ namespace com.digitalruby.youdoodle
                 AddView(label);
                 label.LayoutParameters.Width = w;
                 label.LayoutParameters.Height = h / 2;
-                label.TextAlignment = TextAlignment.Center;
+                label.TextAlignment = Android.Views.TextAlignment.Center;
                 label.SetSingleLine(false);
                 label.SetTextColor(UIUtility.Activity.Resources.GetColor(Resource.Color.white));
                 label.Gravity = GravityFlags.Center;

@@ -20,7 +20,7 @@ using Uri = Android.Net.Uri;
 
 namespace com.digitalruby.youdoodle
 {
-    [Activity(Label = "YouDoodle", MainLauncher = false, Icon = "@drawable/icon", Theme = "@style/Theme.Start")]
+    [Activity(Label = "YouDoodle", MainLauncher = true, Icon = "@drawable/icon", Theme = "@style/Theme.Start")]
     public class MainActivity : BaseActivity, IProjectListener
     {
         private readonly AppState appState = new AppState();

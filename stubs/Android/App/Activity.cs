@@ -32,7 +32,12 @@ namespace Android.App
         public virtual Application Application => AndroidStub.Host.Application;
         public virtual bool IsFinishing { get; private set; }
         public virtual bool IsDestroyed { get; private set; }
-        public virtual string Title { get; set; }
+        private string title;
+        public virtual string Title
+        {
+            get => title ?? System.Reflection.CustomAttributeExtensions.GetCustomAttribute<ActivityAttribute>(GetType())?.Label;
+            set => title = value;
+        }
         public virtual Activity Parent => null;
         public virtual Activity CallingActivity => caller;
 

@@ -29,6 +29,8 @@ namespace Android.Content
 
         public virtual object GetSystemService(string name) => AndroidStub.Host.GetSystemService(this, name);
         public virtual string GetString(int resId) => Resources.GetString(resId);
+        public TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs) => new TypedArray(Resources, set, attrs);
+        public TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => ObtainStyledAttributes(set, attrs);
 
         public virtual void StartActivity(Intent intent) => AndroidStub.Host.StartActivity(this, intent, -1);
         public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));

@@ -101,7 +101,7 @@ namespace Android.Content
         public override string ToString()
         {
             var sb = new StringBuilder();
-            sb.Append(Action ?? "(no action)");
+            sb.Append(Action);
             if (ComponentType != null) { sb.Append(" class=").Append(ComponentType.Name); }
             if (Component != null) { sb.Append(" component=").Append(Component.PackageName).Append('/').Append(Component.ClassName); }
             if (Data != null) { sb.Append(" data=").Append(Data); }
@@ -112,7 +112,7 @@ namespace Android.Content
                 string text = v is Intent i ? "{" + i + "}" : v is Array a ? "[" + string.Join(", ", a.Cast<object>()) + "]" : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
                 sb.Append(' ').Append(kv.Key).Append('=').Append(text);
             }
-            return sb.ToString();
+            return sb.ToString().TrimStart();
         }
     }
 

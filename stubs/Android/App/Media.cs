@@ -60,6 +60,7 @@ namespace Android.Media
         public void SetVideoEncoder(VideoEncoder encoder) { }
         public void SetVideoSize(int width, int height) { }
         public void SetVideoFrameRate(int rate) { }
+        public void SetCaptureRate(double fps) { }
         public void SetVideoEncodingBitRate(int bitRate) { }
         public void SetAudioEncodingBitRate(int bitRate) { }
         public void SetAudioSamplingRate(int samplingRate) { }

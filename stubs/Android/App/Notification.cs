@@ -98,7 +98,7 @@ namespace Android.App
 
 namespace Android
 {
-    /// <summary>Android's own resources the app names (system icons): ids only.</summary>
+    /// <summary>Android's own resources the app names (system icons and item layouts): ids only.</summary>
     public sealed class Resource
     {
         public sealed class Drawable
@@ -107,6 +107,13 @@ namespace Android
             public const int IcMenuEdit = 17301566;
             public const int IcMenuGallery = 17301567;
             public const int IcMenuShare = 17301586;
+        }
+
+        public sealed class Layout
+        {
+            public const int SimpleListItem1 = 17367043;
+            public const int SimpleSpinnerItem = 17367048;
+            public const int SimpleSpinnerDropDownItem = 17367049;
         }
     }
 }

@@ -2,6 +2,7 @@
 // and Looper/Handler: the UI thread is one main looper queue on a virtual clock that the host runs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 
 namespace Android.OS
@@ -144,12 +145,14 @@ namespace Android.OS
             }
         }
 
-        /// <summary>Runs every message due now; while async void work of the app is pending, waits (real time, up to
-        /// asyncWaitMs without news) for its continuations. Returns the number of messages run.</summary>
-        public int RunUntilIdle(int asyncWaitMs = 10000)
+        /// <summary>Runs every message due now. While async void work of the app is pending (real work: files, tasks,
+        /// Task.Delay), waits for its continuations, and the clock runs with real time meanwhile (up to limit), so delayed
+        /// messages run in their order among them. Gives up after asyncWaitMs of real time without news.</summary>
+        public int RunUntilIdle(int asyncWaitMs = 10000, long limit = long.MaxValue)
         {
             PrepareMainLooper();
             int count = 0;
+            var quiet = System.Diagnostics.Stopwatch.StartNew();
             while (true)
             {
                 Message m = TakeDue();
@@ -160,10 +163,17 @@ namespace Android.OS
                     catch (Exception ex) { AndroidStub.Host.Crash(ex); }
                     continue;
                 }
-                if (PendingAsync == 0) { break; }
+                if (PendingAsync == 0 || quiet.ElapsedMilliseconds > asyncWaitMs) { break; }
                 lock (gate)
                 {
-                    if (!queue.Exists(q => q.When <= Now) && !Monitor.Wait(gate, asyncWaitMs)) { break; }
+                    if (queue.Exists(q => q.When <= Now)) { continue; }
+                    long next = Math.Min(limit, queue.Count == 0 ? long.MaxValue : queue.Min(q => q.When));
+                    long budget = next - Now;
+                    int wait = (int)Math.Max(1, Math.Min(asyncWaitMs, budget));
+                    var sw = System.Diagnostics.Stopwatch.StartNew();
+                    bool news = Monitor.Wait(gate, wait);
+                    if (budget > 0) { Now = Math.Min(next, Now + Math.Max(sw.ElapsedMilliseconds, news ? 0 : wait)); }
+                    if (news) { quiet.Restart(); }
                 }
             }
             return count;
@@ -173,21 +183,16 @@ namespace Android.OS
         public void Advance(long ms, int asyncWaitMs = 10000)
         {
             long end = Now + ms;
-            RunUntilIdle(asyncWaitMs);
             while (true)
             {
+                RunUntilIdle(asyncWaitMs, end);
                 long next;
-                lock (gate)
-                {
-                    next = long.MaxValue;
-                    foreach (Message m in queue) { next = Math.Min(next, m.When); }
-                }
+                lock (gate) { next = queue.Count == 0 ? long.MaxValue : queue.Min(q => q.When); }
                 if (next > end) { break; }
                 Now = Math.Max(Now, next);
-                RunUntilIdle(asyncWaitMs);
             }
-            Now = end;
-            RunUntilIdle(asyncWaitMs);
+            Now = Math.Max(Now, end);
+            RunUntilIdle(asyncWaitMs, end);
         }
 
         internal sealed class LooperSynchronizationContext : SynchronizationContext

@@ -17,7 +17,6 @@ namespace Android.Graphics
             public static readonly Config Alpha8 = new Config(SKColorType.Alpha8, 1, "ALPHA_8");
             public static readonly Config Argb8888 = new Config(SKColorType.Rgba8888, 4, "ARGB_8888");
             public override string ToString() { return name; }
-            public string Name() { return name; }
         }
 
         public sealed class CompressFormat : Java.Lang.Object
@@ -72,12 +71,8 @@ namespace Android.Graphics
         public int AllocationByteCount { get { return ByteCount; } }
         public bool IsMutable { get { return mutable; } }
         public bool IsRecycled { get { return sk == null; } }
-        public bool HasAlpha { get { return true; } }
-        public bool HasMipMap { get; set; }
-        public int Density { get; set; } = 160;
         public Config GetConfig() { return config; }
-        public int GetScaledWidth(int targetDensity) { return width; }
-        public int GetScaledHeight(int targetDensity) { return height; }
+        internal void SetMutable(bool value) { mutable = value; }
 
         public void Recycle()
         {
@@ -95,14 +90,12 @@ namespace Android.Graphics
 
         // ---- creation ----
         public static Bitmap CreateBitmap(int width, int height, Config config) { return new Bitmap(width, height, config, true); }
-        public static Bitmap CreateBitmap(int width, int height, Config config, bool hasAlpha) { return new Bitmap(width, height, config, true); }
 
         /// <summary>An immutable bitmap holding the given ARGB colours (row after row).</summary>
-        public static Bitmap CreateBitmap(int[] colors, int width, int height, Config config) { return CreateBitmap(colors, 0, width, width, height, config); }
-        public static Bitmap CreateBitmap(int[] colors, int offset, int stride, int width, int height, Config config)
+        public static Bitmap CreateBitmap(int[] colors, int width, int height, Config config)
         {
             Bitmap b = new Bitmap(width, height, config, true);
-            b.SetPixels(colors, offset, stride, 0, 0, width, height);
+            b.SetPixels(colors, 0, width, 0, 0, width, height);
             b.mutable = false;
             return b;
         }
@@ -190,12 +183,6 @@ namespace Android.Graphics
             return b;
         }
 
-        public Bitmap ExtractAlpha(Paint paint, int[] offsetXY)
-        {
-            if (offsetXY != null && offsetXY.Length >= 2) { offsetXY[0] = 0; offsetXY[1] = 0; }
-            return ExtractAlpha();
-        }
-
         // ---- pixels (Android ints: ARGB, not premultiplied) ----
         public int GetPixel(int x, int y)
         {
@@ -242,13 +229,6 @@ namespace Android.Graphics
                     SetPixel(x + i, y + j, colors[offset + j * stride + i]);
         }
 
-        public void EraseColor(int color)
-        {
-            CheckMutable();
-            for (int j = 0; j < height; j++) for (int i = 0; i < width; i++) SetPixel(i, j, color);
-        }
-        public void EraseColor(Color color) { EraseColor(color.ToArgb()); }
-
         private static byte Premul(int c, int a) { return (byte)((c * a + 127) / 255); }
         private static int Unpremultiply(byte r, byte g, byte b, byte a)
         {
@@ -260,12 +240,6 @@ namespace Android.Graphics
                 b = (byte)Math.Min(255, (b * 255 + a / 2) / a);
             }
             return (a << 24) | (r << 16) | (g << 8) | b;
-        }
-
-        public bool SameAs(Bitmap other)
-        {
-            if (other == null || other.width != width || other.height != height || other.config != config) return false;
-            unsafe { return new ReadOnlySpan<byte>((void*)pixels, ByteCount).SequenceEqual(new ReadOnlySpan<byte>((void*)other.pixels, ByteCount)); }
         }
 
         // ---- encoding ----

@@ -16,9 +16,7 @@ namespace Android.Graphics
             public bool InMutable { get; set; }
             public Bitmap.Config InPreferredConfig { get; set; } = Bitmap.Config.Argb8888;
             public bool InScaled { get; set; } = true;
-            public int InDensity { get; set; }
             public int InTargetDensity { get; set; }
-            public bool InPremultiplied { get; set; } = true;
             public int OutWidth { get; set; }
             public int OutHeight { get; set; }
             public string OutMimeType { get; set; }
@@ -36,20 +34,41 @@ namespace Android.Graphics
             catch (UnauthorizedAccessException) { return Fail(opts); }
         }
         public static Task<Bitmap> DecodeFileAsync(string pathName) { return Task.Run(() => DecodeFile(pathName)); }
-        public static Task<Bitmap> DecodeFileAsync(string pathName, Options opts) { return Task.Run(() => DecodeFile(pathName, opts)); }
 
         public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) { return DecodeResource(res, id, null); }
         public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
         {
             string path = AndroidStub.ResourceNames.DrawablePath(id);
             if (path == null || path.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)) return Fail(opts);
-            return DecodeFile(path, opts);
+            Bitmap b = DecodeFile(path, opts);
+            // a drawable is scaled from its folder's density (drawable = mdpi) to the screen's, unless InScaled is off
+            int source = FolderDensity(System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(path)));
+            int target = opts != null && opts.InTargetDensity > 0 ? opts.InTargetDensity : (int)Math.Round(AndroidStub.Screen.Density * 160);
+            if (b == null || source <= 0 || target == source || (opts != null && !opts.InScaled)) return b;
+            float scale = target / (float)source;
+            int w = Math.Max(1, (int)(b.Width * scale + 0.5f)), h = Math.Max(1, (int)(b.Height * scale + 0.5f));
+            Bitmap scaled = Bitmap.CreateScaledBitmap(b, w, h, true);
+            if (scaled != b) { scaled.SetMutable(b.IsMutable); b.Recycle(); }
+            if (opts != null) { opts.OutWidth = w; opts.OutHeight = h; }
+            return scaled;
         }
 
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return DecodeByteArray(data, offset, length, null); }
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
+        private static int FolderDensity(string folder)
         {
-            using (MemoryStream ms = new MemoryStream(data, offset, length, false)) return DecodeStream(ms, null, opts);
+            foreach (string q in (folder ?? "").Split('-'))
+            {
+                switch (q)
+                {
+                    case "nodpi": case "anydpi": return 0;
+                    case "ldpi": return 120;
+                    case "mdpi": return 160;
+                    case "hdpi": return 240;
+                    case "xhdpi": return 320;
+                    case "xxhdpi": return 480;
+                    case "xxxhdpi": return 640;
+                }
+            }
+            return 160;
         }
 
         public static Bitmap DecodeStream(Stream stream) { return DecodeStream(stream, null, null); }

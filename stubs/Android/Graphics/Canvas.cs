@@ -27,7 +27,6 @@ namespace Android.Graphics
         public int Width { get { return bitmap == null ? 0 : bitmap.Width; } }
         public int Height { get { return bitmap == null ? 0 : bitmap.Height; } }
         public bool IsHardwareAccelerated { get { return false; } }
-        public int Density { get; set; } = 160;
 
         protected override void Dispose(bool disposing) { if (disposing) { sk?.Dispose(); sk = null; } base.Dispose(disposing); }
 
@@ -35,46 +34,28 @@ namespace Android.Graphics
         public int Save() { return sk.Save(); }
         public int SaveLayer(RectF bounds, Paint paint)
         {
-            using (SKPaint p = paint?.ToSKPaint())
-                return bounds == null ? sk.SaveLayer(p) : sk.SaveLayer(Path.ToSK(bounds), p);
+            using (SKPaint p = paint?.ToSKPaint()) return bounds == null ? sk.SaveLayer(p) : sk.SaveLayer(Path.ToSK(bounds), p);
         }
         public void Restore() { sk.Restore(); }
         public void RestoreToCount(int count) { sk.RestoreToCount(count); }
-        public int SaveCount { get { return sk.SaveCount; } }
 
         public void Translate(float dx, float dy) { sk.Translate(dx, dy); }
         public void Scale(float sx, float sy) { sk.Scale(sx, sy); }
-        public void Scale(float sx, float sy, float px, float py) { sk.Scale(sx, sy, px, py); }
         public void Rotate(float degrees) { sk.RotateDegrees(degrees); }
         public void Rotate(float degrees, float px, float py) { sk.RotateDegrees(degrees, px, py); }
-        public void Skew(float sx, float sy) { sk.Skew(sx, sy); }
         public void Concat(Matrix m) { if (m != null) sk.Concat(in m.Sk); }
         public Matrix Matrix
         {
             get { return new Matrix(sk.TotalMatrix); }
             set { sk.SetMatrix(value == null ? SKMatrix.Identity : value.Sk); }
         }
-        public void SetMatrix(Matrix m) { Matrix = m; }
-        public void GetMatrix(Matrix m) { m.Sk = sk.TotalMatrix; }
 
-        // ---- clip (Region.Op.Replace cannot widen a Skia clip: it intersects) ----
-        private static SKClipOperation Op(Region.Op op) { return op == Region.Op.Difference ? SKClipOperation.Difference : SKClipOperation.Intersect; }
         public bool ClipRect(Rect r) { sk.ClipRect(new SKRect(r.Left, r.Top, r.Right, r.Bottom), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
         public bool ClipRect(RectF r) { sk.ClipRect(Path.ToSK(r), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
         public bool ClipRect(float left, float top, float right, float bottom) { sk.ClipRect(new SKRect(left, top, right, bottom), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
-        public bool ClipRect(int left, int top, int right, int bottom) { return ClipRect((float)left, top, right, bottom); }
-        public bool ClipRect(float left, float top, float right, float bottom, Region.Op op) { sk.ClipRect(new SKRect(left, top, right, bottom), Op(op), true); return !sk.IsClipEmpty; }
-        public bool ClipRect(Rect r, Region.Op op) { return ClipRect(r.Left, r.Top, r.Right, r.Bottom, op); }
-        public bool ClipRect(RectF r, Region.Op op) { return ClipRect(r.Left, r.Top, r.Right, r.Bottom, op); }
+        /// <summary>Region.Op.Replace cannot widen a Skia clip: it intersects.</summary>
+        public bool ClipRect(float left, float top, float right, float bottom, Region.Op op) { return ClipRect(left, top, right, bottom); }
         public bool ClipPath(Path path) { sk.ClipPath(path.Sk, SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
-        public bool ClipPath(Path path, Region.Op op) { sk.ClipPath(path.Sk, Op(op), true); return !sk.IsClipEmpty; }
-        public bool GetClipBounds(Rect bounds)
-        {
-            SKRectI r = sk.DeviceClipBounds;
-            SKRect l = sk.LocalClipBounds;
-            bounds.Set((int)Math.Floor(l.Left), (int)Math.Floor(l.Top), (int)Math.Ceiling(l.Right), (int)Math.Ceiling(l.Bottom));
-            return !r.IsEmpty;
-        }
 
         // ---- drawing ----
         private void WithPaint(Paint paint, Action<SKPaint> draw)
@@ -85,9 +66,6 @@ namespace Android.Graphics
         public void DrawColor(Color color) { sk.DrawColor(new SKColor((uint)color.ToArgb()), SKBlendMode.SrcOver); }
         public void DrawColor(int color) { sk.DrawColor(new SKColor((uint)color), SKBlendMode.SrcOver); }
         public void DrawColor(Color color, PorterDuff.Mode mode) { sk.DrawColor(new SKColor((uint)color.ToArgb()), (mode ?? PorterDuff.Mode.SrcOver).Sk); }
-        public void DrawColor(int color, PorterDuff.Mode mode) { sk.DrawColor(new SKColor((uint)color), (mode ?? PorterDuff.Mode.SrcOver).Sk); }
-        public void DrawARGB(int a, int r, int g, int b) { DrawColor(new Color(r, g, b, a)); }
-        public void DrawRGB(int r, int g, int b) { DrawColor(new Color(r, g, b)); }
         public void DrawPaint(Paint paint) { WithPaint(paint, p => sk.DrawPaint(p)); }
 
         public void DrawRect(float left, float top, float right, float bottom, Paint paint) { WithPaint(paint, p => sk.DrawRect(new SKRect(left, top, right, bottom), p)); }
@@ -97,28 +75,20 @@ namespace Android.Graphics
         {
             WithPaint(paint, p => sk.DrawRoundRect(new SKRect(left, top, right, bottom), rx, ry, p));
         }
-        public void DrawRoundRect(RectF r, float rx, float ry, Paint paint) { DrawRoundRect(r.Left, r.Top, r.Right, r.Bottom, rx, ry, paint); }
         public void DrawCircle(float cx, float cy, float radius, Paint paint) { WithPaint(paint, p => sk.DrawCircle(cx, cy, radius, p)); }
-        public void DrawOval(RectF oval, Paint paint) { WithPaint(paint, p => sk.DrawOval(Path.ToSK(oval), p)); }
-        public void DrawArc(RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint)
-        {
-            WithPaint(paint, p => sk.DrawArc(Path.ToSK(oval), startAngle, sweepAngle, useCenter, p));
-        }
         public void DrawPath(Path path, Paint paint) { WithPaint(paint, p => sk.DrawPath(path.Sk, p)); }
-        public void DrawPoint(float x, float y, Paint paint) { WithPaint(paint, p => sk.DrawPoint(x, y, p)); }
 
         public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint)
         {
             WithPaint(paint, p => { p.Style = SKPaintStyle.Stroke; sk.DrawLine(startX, startY, stopX, stopY, p); });
         }
         /// <summary>Lines from each 4 values x0,y0,x1,y1.</summary>
-        public void DrawLines(float[] pts, Paint paint) { DrawLines(pts, 0, pts.Length, paint); }
-        public void DrawLines(float[] pts, int offset, int count, Paint paint)
+        public void DrawLines(float[] pts, Paint paint)
         {
             WithPaint(paint, p =>
             {
                 p.Style = SKPaintStyle.Stroke;
-                for (int i = offset; i + 3 < offset + count; i += 4) sk.DrawLine(pts[i], pts[i + 1], pts[i + 2], pts[i + 3], p);
+                for (int i = 0; i + 3 < pts.Length; i += 4) sk.DrawLine(pts[i], pts[i + 1], pts[i + 2], pts[i + 3], p);
             });
         }
 
@@ -144,13 +114,6 @@ namespace Android.Graphics
             using (SKImage img = bitmap.ToSKImage())
                 WithPaint(paint, p => { p.Style = SKPaintStyle.Fill; sk.DrawImage(img, s, dst, Sampling(paint), p); });
         }
-        public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint)
-        {
-            sk.Save();
-            if (matrix != null) sk.Concat(in matrix.Sk);
-            DrawBitmap(bitmap, 0f, 0f, paint);
-            sk.Restore();
-        }
 
         // ---- text (x is the start, y the baseline, as on Android) ----
         public void DrawText(string text, float x, float y, Paint paint)
@@ -164,6 +127,5 @@ namespace Android.Graphics
             if (text == null || end <= start) return;
             DrawText(text.Substring(start, end - start), x, y, paint);
         }
-        public void DrawText(char[] text, int index, int count, float x, float y, Paint paint) { DrawText(new string(text, index, count), x, y, paint); }
     }
 }

@@ -18,7 +18,6 @@ namespace Android.Graphics
 
         public int ToArgb() { return color; }
         public static implicit operator int(Color c) { return c.color; }
-        public static explicit operator Color(int argb) { return new Color(argb); }
         public static bool operator ==(Color a, Color b) { return a.color == b.color; }
         public static bool operator !=(Color a, Color b) { return a.color != b.color; }
         public bool Equals(Color other) { return color == other.color; }
@@ -26,8 +25,6 @@ namespace Android.Graphics
         public override int GetHashCode() { return color; }
         public override string ToString() { return string.Format("Color [A={0}, R={1}, G={2}, B={3}]", A, R, G, B); }
 
-        public static Color Argb(int a, int r, int g, int b) { return new Color(r, g, b, a); }
-        public static Color Rgb(int r, int g, int b) { return new Color(r, g, b); }
         public static int GetAlphaComponent(int color) { return (color >> 24) & 0xFF; }
         public static int GetRedComponent(int color) { return (color >> 16) & 0xFF; }
         public static int GetGreenComponent(int color) { return (color >> 8) & 0xFF; }

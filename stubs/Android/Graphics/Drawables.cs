@@ -10,22 +10,16 @@ namespace Android.Graphics.Drawables
         private Rect bounds = new Rect();
 
         public Rect Bounds { get { return bounds; } set { SetBounds(value.Left, value.Top, value.Right, value.Bottom); } }
-        public void SetBounds(int left, int top, int right, int bottom) { bounds = new Rect(left, top, right, bottom); OnBoundsChange(bounds); }
-        public void SetBounds(Rect r) { SetBounds(r.Left, r.Top, r.Right, r.Bottom); }
-        protected virtual void OnBoundsChange(Rect bounds) { }
+        public void SetBounds(int left, int top, int right, int bottom) { bounds = new Rect(left, top, right, bottom); }
 
         public virtual int Alpha { get; set; } = 255;
-        public void SetAlpha(int alpha) { Alpha = alpha; }
         public virtual int IntrinsicWidth { get { return -1; } }
         public virtual int IntrinsicHeight { get { return -1; } }
-        public virtual bool SetVisible(bool visible, bool restart) { bool changed = Visible != visible; Visible = visible; return changed; }
-        public bool Visible { get; private set; } = true;
         public ColorFilter ColorFilter { get; private set; }
         public virtual void SetColorFilter(ColorFilter filter) { ColorFilter = filter; }
         public virtual void SetColorFilter(Color color, PorterDuff.Mode mode) { ColorFilter = new PorterDuffColorFilter(color, mode); }
 
         public abstract void Draw(Canvas canvas);
-        public void InvalidateSelf() { }
     }
 
     public class BitmapDrawable : Drawable
@@ -33,12 +27,10 @@ namespace Android.Graphics.Drawables
         private readonly Paint paint = new Paint(PaintFlags.FilterBitmap | PaintFlags.Dither);
         private Shader.TileMode tileX, tileY;
 
-        public BitmapDrawable() { }
         public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; }
         public BitmapDrawable(Android.Content.Res.Resources res, Bitmap bitmap) { Bitmap = bitmap; }
 
         public Bitmap Bitmap { get; private set; }
-        public Paint Paint { get { return paint; } }
         public override int IntrinsicWidth { get { return Bitmap == null ? -1 : Bitmap.Width; } }
         public override int IntrinsicHeight { get { return Bitmap == null ? -1 : Bitmap.Height; } }
         public override int Alpha { get { return paint.Alpha; } set { paint.Alpha = value; } }
@@ -46,8 +38,6 @@ namespace Android.Graphics.Drawables
 
         public void SetAntiAlias(bool aa) { paint.AntiAlias = aa; }
         public void SetFilterBitmap(bool filter) { paint.FilterBitmap = filter; }
-        public Shader.TileMode TileModeX { get { return tileX; } set { tileX = value; } }
-        public Shader.TileMode TileModeY { get { return tileY; } set { tileY = value; } }
         public void SetTileModeXY(Shader.TileMode x, Shader.TileMode y) { tileX = x; tileY = y; }
 
         /// <summary>Stretches the bitmap over the bounds, or tiles it from the bounds' corner when a tile mode is set.</summary>
@@ -75,7 +65,6 @@ namespace Android.Graphics.Drawables
     public class ColorDrawable : Drawable
     {
         private readonly Paint paint = new Paint();
-        public ColorDrawable() : this(Color.Transparent) { }
         public ColorDrawable(Color color) { paint.Color = color; }
         public Color Color { get { return paint.Color; } set { paint.Color = value; } }
         public override int Alpha { get { return paint.Alpha; } set { paint.Alpha = value; } }

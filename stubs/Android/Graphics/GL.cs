@@ -4,14 +4,10 @@ using System;
 
 namespace Android.Graphics
 {
-    /// <summary>Plain: a surface texture that a TextureView hands out; it holds its size and nothing else.</summary>
+    /// <summary>Plain: the surface a TextureView hands out.</summary>
     public class SurfaceTexture : Java.Lang.Object
     {
-        public SurfaceTexture(int texName) { }
         public SurfaceTexture(bool singleBufferMode) { }
-        public void SetDefaultBufferSize(int width, int height) { }
-        public void UpdateTexImage() { }
-        public void Release() { }
     }
 }
 
@@ -19,26 +15,67 @@ namespace Android.Opengl
 {
     public class GLES20 : Java.Lang.Object
     {
+        public const int GlNoError = 0;
+        public const int GlTrue = 1;
+        public const int GlTriangleStrip = 0x0005;
         public const int GlTexture2d = 0x0DE1;
-        public const int GlRgba = 0x1908;
-        public const int GlUnsignedByte = 0x1401;
-        public const int GlColorBufferBit = 0x4000;
+        public const int GlBlend = 0x0BE2;
         public const int GlUnpackAlignment = 0x0CF5;
+        public const int GlUnsignedByte = 0x1401;
+        public const int GlFloat = 0x1406;
+        public const int GlRgba = 0x1908;
+        public const int GlLinear = 0x2601;
+        public const int GlTextureMagFilter = 0x2800;
+        public const int GlTextureMinFilter = 0x2801;
+        public const int GlTextureWrapS = 0x2802;
+        public const int GlTextureWrapT = 0x2803;
+        public const int GlColorBufferBit = 0x4000;
+        public const int GlTexture0 = 0x84C0;
+        public const int GlClampToEdge = 0x812F;
+        public const int GlFragmentShader = 0x8B30;
+        public const int GlVertexShader = 0x8B31;
+        public const int GlCompileStatus = 0x8B81;
+        public const int GlLinkStatus = 0x8B82;
+        public const int GlFramebuffer = 0x8D40;
 
-        private static int nextTexture = 1;
+        private static int nextName = 0;
+        private static int NextName() { return System.Threading.Interlocked.Increment(ref nextName); }
 
+        public static int GlGetError() { return GlNoError; }
         public static void GlClearColor(float red, float green, float blue, float alpha) { }
         public static void GlClear(int mask) { }
         public static void GlViewport(int x, int y, int width, int height) { }
-        public static void GlBindTexture(int target, int texture) { }
-        public static void GlGenTextures(int n, int[] textures, int offset)
-        {
-            for (int i = 0; i < n; i++) textures[offset + i] = System.Threading.Interlocked.Increment(ref nextTexture);
-        }
+        public static void GlDisable(int cap) { }
+
+        public static void GlGenTextures(int n, int[] textures, int offset) { for (int i = 0; i < n; i++) textures[offset + i] = NextName(); }
         public static void GlDeleteTextures(int n, int[] textures, int offset) { }
+        public static void GlBindTexture(int target, int texture) { }
+        public static void GlActiveTexture(int texture) { }
+        public static void GlTexParameteri(int target, int pname, int param) { }
         public static void GlPixelStorei(int pname, int param) { }
         public static void GlTexSubImage2D(int target, int level, int xoffset, int yoffset, int width, int height, int format, int type, Java.Nio.Buffer pixels) { }
-        public static int GlGetError() { return 0; }
+        public static void GlBindFramebuffer(int target, int framebuffer) { }
+
+        // shaders and programs compile and link (status GlTrue) and do nothing
+        public static int GlCreateShader(int type) { return NextName(); }
+        public static void GlShaderSource(int shader, string source) { }
+        public static void GlCompileShader(int shader) { }
+        public static void GlGetShaderiv(int shader, int pname, int[] parameters, int offset) { parameters[offset] = GlTrue; }
+        public static string GlGetShaderInfoLog(int shader) { return string.Empty; }
+        public static void GlDeleteShader(int shader) { }
+        public static int GlCreateProgram() { return NextName(); }
+        public static void GlAttachShader(int program, int shader) { }
+        public static void GlLinkProgram(int program) { }
+        public static void GlGetProgramiv(int program, int pname, int[] parameters, int offset) { parameters[offset] = GlTrue; }
+        public static string GlGetProgramInfoLog(int program) { return string.Empty; }
+        public static void GlDeleteProgram(int program) { }
+        public static void GlUseProgram(int program) { }
+        public static int GlGetUniformLocation(int program, string name) { return 0; }
+        public static int GlGetAttribLocation(int program, string name) { return 0; }
+        public static void GlUniform1i(int location, int x) { }
+        public static void GlVertexAttribPointer(int indx, int size, int type, bool normalized, int stride, Java.Nio.Buffer ptr) { }
+        public static void GlEnableVertexAttribArray(int index) { }
+        public static void GlDrawArrays(int mode, int first, int count) { }
     }
 
     public class GLES30 : GLES20
@@ -51,7 +88,6 @@ namespace Android.Opengl
     public class GLUtils : Java.Lang.Object
     {
         public static void TexImage2D(int target, int level, Android.Graphics.Bitmap bitmap, int border) { }
-        public static void TexSubImage2D(int target, int level, int xoffset, int yoffset, Android.Graphics.Bitmap bitmap) { }
     }
 }
 
@@ -82,12 +118,10 @@ namespace Javax.Microedition.Khronos.Egl
         bool EglMakeCurrent(EGLDisplay display, EGLSurface draw, EGLSurface read, EGLContext context);
         bool EglSwapBuffers(EGLDisplay display, EGLSurface surface);
         bool EglTerminate(EGLDisplay display);
-        int EglGetError();
     }
 
     public abstract class EGL10 : Java.Lang.Object
     {
-        public const int EglSuccess = 0x3000;
         public const int EglAlphaSize = 0x3021;
         public const int EglBlueSize = 0x3022;
         public const int EglGreenSize = 0x3023;
@@ -129,6 +163,5 @@ namespace Javax.Microedition.Khronos.Egl
         public bool EglMakeCurrent(EGLDisplay d, EGLSurface draw, EGLSurface read, EGLContext context) { return true; }
         public bool EglSwapBuffers(EGLDisplay d, EGLSurface surface) { return true; }
         public bool EglTerminate(EGLDisplay d) { return true; }
-        public int EglGetError() { return EGL10.EglSuccess; }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for Android.Graphics.Rect, RectF, Point, PointF (plain value holders as Android has them).
+// Stands in for Android.Graphics.Rect, RectF, Point, PointF: plain value holders as Android has them.
 using System;
 
 namespace Android.Graphics
@@ -8,14 +8,10 @@ namespace Android.Graphics
         public int Left, Top, Right, Bottom;
         public Rect() { }
         public Rect(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public Rect(Rect r) { if (r != null) Set(r.Left, r.Top, r.Right, r.Bottom); }
         public int Width() { return Right - Left; }
         public int Height() { return Bottom - Top; }
-        public int CenterX() { return (Left + Right) >> 1; }
-        public int CenterY() { return (Top + Bottom) >> 1; }
         public bool IsEmpty { get { return Left >= Right || Top >= Bottom; } }
         public void Set(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public void Set(Rect r) { Set(r.Left, r.Top, r.Right, r.Bottom); }
         public void SetEmpty() { Left = Top = Right = Bottom = 0; }
         public void Offset(int dx, int dy) { Left += dx; Right += dx; Top += dy; Bottom += dy; }
         public bool Contains(int x, int y) { return Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom; }
@@ -31,7 +27,6 @@ namespace Android.Graphics
             }
             return false;
         }
-        public bool Intersect(Rect r) { return Intersect(r.Left, r.Top, r.Right, r.Bottom); }
         public void Union(int left, int top, int right, int bottom)
         {
             if (left >= right || top >= bottom) return;
@@ -62,7 +57,6 @@ namespace Android.Graphics
         public bool IsEmpty { get { return !(Left < Right && Top < Bottom); } }
         public void Set(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
         public void Set(RectF r) { Set(r.Left, r.Top, r.Right, r.Bottom); }
-        public void Set(Rect r) { Set(r.Left, r.Top, r.Right, r.Bottom); }
         public void SetEmpty() { Left = Top = Right = Bottom = 0; }
         public void Offset(float dx, float dy) { Left += dx; Right += dx; Top += dy; Bottom += dy; }
         public void Inset(float dx, float dy) { Left += dx; Top += dy; Right -= dx; Bottom -= dy; }
@@ -72,7 +66,6 @@ namespace Android.Graphics
             return Left < Right && Top < Bottom && Left <= left && Top <= top && Right >= right && Bottom >= bottom;
         }
         public bool Intersects(float left, float top, float right, float bottom) { return Left < right && left < Right && Top < bottom && top < Bottom; }
-        public static bool Intersects(RectF a, RectF b) { return a.Left < b.Right && b.Left < a.Right && a.Top < b.Bottom && b.Top < a.Bottom; }
         public bool Intersect(float left, float top, float right, float bottom)
         {
             if (Left < right && left < Right && Top < bottom && top < Bottom)
@@ -99,8 +92,6 @@ namespace Android.Graphics
             else { Left = left; Top = top; Right = right; Bottom = bottom; }
         }
         public void Union(RectF r) { Union(r.Left, r.Top, r.Right, r.Bottom); }
-        public void Round(Rect dst) { dst.Set((int)Math.Round(Left), (int)Math.Round(Top), (int)Math.Round(Right), (int)Math.Round(Bottom)); }
-        public void RoundOut(Rect dst) { dst.Set((int)Math.Floor(Left), (int)Math.Floor(Top), (int)Math.Ceiling(Right), (int)Math.Ceiling(Bottom)); }
         public override string ToString() { return "RectF(" + Left + ", " + Top + ", " + Right + ", " + Bottom + ")"; }
     }
 
@@ -109,8 +100,6 @@ namespace Android.Graphics
         public int X, Y;
         public Point() { }
         public Point(int x, int y) { X = x; Y = y; }
-        public void Set(int x, int y) { X = x; Y = y; }
-        public void Offset(int dx, int dy) { X += dx; Y += dy; }
     }
 
     public class PointF
@@ -120,6 +109,5 @@ namespace Android.Graphics
         public PointF(float x, float y) { X = x; Y = y; }
         public void Set(float x, float y) { X = x; Y = y; }
         public void Offset(float dx, float dy) { X += dx; Y += dy; }
-        public float Length() { return (float)Math.Sqrt(X * X + Y * Y); }
     }
 }

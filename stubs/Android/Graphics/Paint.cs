@@ -6,11 +6,7 @@ using SkiaSharp;
 namespace Android.Graphics
 {
     [Flags]
-    public enum PaintFlags
-    {
-        AntiAlias = 1, FilterBitmap = 2, Dither = 4, UnderlineText = 8, StrikeThruText = 16, FakeBoldText = 32,
-        LinearText = 64, SubpixelText = 128, EmbeddedBitmapText = 1024,
-    }
+    public enum PaintFlags { AntiAlias = 1, FilterBitmap = 2, Dither = 4 }
 
     public class Paint : Java.Lang.Object
     {
@@ -61,7 +57,6 @@ namespace Android.Graphics
         private Xfermode xfermode;
         private Shader shader;
         private ColorFilter colorFilter;
-        private MaskFilter maskFilter;
         private Typeface typeface;
         private Align textAlign = Align.Left;
         private float shadowRadius, shadowDx, shadowDy;
@@ -76,24 +71,18 @@ namespace Android.Graphics
             if (src == null || src == this) return;
             flags = src.flags; color = src.color; style = src.style; cap = src.cap; join = src.join;
             strokeWidth = src.strokeWidth; strokeMiter = src.strokeMiter; textSize = src.textSize;
-            xfermode = src.xfermode; shader = src.shader; colorFilter = src.colorFilter; maskFilter = src.maskFilter;
+            xfermode = src.xfermode; shader = src.shader; colorFilter = src.colorFilter;
             typeface = src.typeface; textAlign = src.textAlign;
             shadowRadius = src.shadowRadius; shadowDx = src.shadowDx; shadowDy = src.shadowDy; shadowColor = src.shadowColor;
         }
-
-        public void Reset() { Set(new Paint()); }
 
         public PaintFlags Flags { get { return flags; } set { flags = value; } }
         private void SetFlag(PaintFlags f, bool on) { flags = on ? (flags | f) : (flags & ~f); }
         public bool AntiAlias { get { return (flags & PaintFlags.AntiAlias) != 0; } set { SetFlag(PaintFlags.AntiAlias, value); } }
         public bool FilterBitmap { get { return (flags & PaintFlags.FilterBitmap) != 0; } set { SetFlag(PaintFlags.FilterBitmap, value); } }
         public bool Dither { get { return (flags & PaintFlags.Dither) != 0; } set { SetFlag(PaintFlags.Dither, value); } }
-        public void SetAntiAlias(bool aa) { AntiAlias = aa; }
-        public void SetFilterBitmap(bool filter) { FilterBitmap = filter; }
 
         public Color Color { get { return new Color(color); } set { color = value.ToArgb(); } }
-        public void SetColor(int argb) { color = argb; }
-        public void SetARGB(int a, int r, int g, int b) { color = new Color(r, g, b, a).ToArgb(); }
         public int Alpha { get { return (color >> 24) & 0xFF; } set { color = (color & 0x00FFFFFF) | ((value & 0xFF) << 24); } }
 
         public Style GetStyle() { return style; }
@@ -107,12 +96,8 @@ namespace Android.Graphics
 
         public Shader Shader { get { return shader; } }
         public Shader SetShader(Shader s) { shader = s; return s; }
-        public Xfermode Xfermode { get { return xfermode; } }
         public Xfermode SetXfermode(Xfermode x) { xfermode = x; return x; }
-        public ColorFilter ColorFilter { get { return colorFilter; } }
         public ColorFilter SetColorFilter(ColorFilter f) { colorFilter = f; return f; }
-        public MaskFilter MaskFilter { get { return maskFilter; } }
-        public MaskFilter SetMaskFilter(MaskFilter f) { maskFilter = f; return f; }
         public Typeface Typeface { get { return typeface; } }
         public Typeface SetTypeface(Typeface t) { typeface = t; return t; }
 
@@ -121,7 +106,6 @@ namespace Android.Graphics
         {
             shadowRadius = radius; shadowDx = dx; shadowDy = dy; this.shadowColor = shadowColor;
         }
-        public void ClearShadowLayer() { shadowRadius = 0; }
 
         // ---- text measuring ----
         internal SKFont ToSKFont()
@@ -129,7 +113,6 @@ namespace Android.Graphics
             SKFont f = new SKFont((typeface ?? Typeface.Default).Sk, textSize);
             f.Edging = AntiAlias ? SKFontEdging.Antialias : SKFontEdging.Alias;
             f.Subpixel = true;
-            if ((flags & PaintFlags.FakeBoldText) != 0) f.Embolden = true;
             return f;
         }
 
@@ -139,7 +122,6 @@ namespace Android.Graphics
             if (string.IsNullOrEmpty(text) || end <= start) return 0;
             using (SKFont f = ToSKFont()) return f.MeasureText(text.Substring(start, end - start));
         }
-        public float MeasureText(char[] text, int index, int count) { return MeasureText(new string(text, index, count)); }
 
         public void GetTextBounds(string text, int start, int end, Rect bounds)
         {
@@ -150,7 +132,6 @@ namespace Android.Graphics
                 bounds.Set((int)Math.Floor(r.Left), (int)Math.Floor(r.Top), (int)Math.Ceiling(r.Right), (int)Math.Ceiling(r.Bottom));
             }
         }
-        public void GetTextBounds(char[] text, int index, int count, Rect bounds) { GetTextBounds(new string(text, index, count), 0, count, bounds); }
 
         internal static void FontMetricsOf(Paint p, out float ascent, out float descent, out float top, out float bottom)
         {
@@ -161,13 +142,8 @@ namespace Android.Graphics
             }
         }
 
-        public float Ascent() { using (SKFont f = ToSKFont()) return f.Metrics.Ascent; }
-        public float Descent() { using (SKFont f = ToSKFont()) return f.Metrics.Descent; }
-        public float FontSpacing { get { using (SKFont f = ToSKFont()) return f.Spacing; } }
 
         // ---- hand-on to SkiaSharp ----
-        internal bool IsSkiaFilter { get { return FilterBitmap; } }
-
         internal SKSamplingOptions Sampling { get { return FilterBitmap ? new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None) : SKSamplingOptions.Default; } }
 
         /// <summary>A SkiaSharp paint with this paint's state. The caller disposes it.</summary>
@@ -185,12 +161,10 @@ namespace Android.Graphics
             if (xfermode is PorterDuffXfermode pd) p.BlendMode = pd.Mode.Sk;
             if (shader != null) p.Shader = shader.ToSKShader(this);
             if (colorFilter != null) p.ColorFilter = colorFilter.ToSKColorFilter();
-            if (maskFilter != null) p.MaskFilter = maskFilter.ToSKMaskFilter();
             if (shadowRadius > 0)
             {
                 float sigma = shadowRadius * 0.57735f + 0.5f;
                 SKColor sc = new SKColor((uint)shadowColor);
-                // Android's shadow takes the paint's alpha when its colour is opaque
                 p.ImageFilter = SKImageFilter.CreateDropShadow(shadowDx, shadowDy, sigma, sigma, sc);
             }
             return p;
@@ -218,18 +192,9 @@ namespace Android.Graphics
             public static readonly Mode SrcOver = new Mode(SKBlendMode.SrcOver, "SRC_OVER");
             public static readonly Mode DstOver = new Mode(SKBlendMode.DstOver, "DST_OVER");
             public static readonly Mode SrcIn = new Mode(SKBlendMode.SrcIn, "SRC_IN");
-            public static readonly Mode DstIn = new Mode(SKBlendMode.DstIn, "DST_IN");
-            public static readonly Mode SrcOut = new Mode(SKBlendMode.SrcOut, "SRC_OUT");
             public static readonly Mode DstOut = new Mode(SKBlendMode.DstOut, "DST_OUT");
             public static readonly Mode SrcAtop = new Mode(SKBlendMode.SrcATop, "SRC_ATOP");
-            public static readonly Mode DstAtop = new Mode(SKBlendMode.DstATop, "DST_ATOP");
-            public static readonly Mode Xor = new Mode(SKBlendMode.Xor, "XOR");
-            public static readonly Mode Add = new Mode(SKBlendMode.Plus, "ADD");
             public static readonly Mode Multiply = new Mode(SKBlendMode.Modulate, "MULTIPLY");
-            public static readonly Mode Screen = new Mode(SKBlendMode.Screen, "SCREEN");
-            public static readonly Mode Overlay = new Mode(SKBlendMode.Overlay, "OVERLAY");
-            public static readonly Mode Darken = new Mode(SKBlendMode.Darken, "DARKEN");
-            public static readonly Mode Lighten = new Mode(SKBlendMode.Lighten, "LIGHTEN");
             public override string ToString() { return name; }
         }
     }
@@ -238,11 +203,9 @@ namespace Android.Graphics
     {
         public sealed class Op : Java.Lang.Object
         {
-            internal readonly int Kind; private readonly string name;
-            private Op(int k, string n) { Kind = k; name = n; }
-            public static readonly Op Difference = new Op(0, "DIFFERENCE");
-            public static readonly Op Intersect = new Op(1, "INTERSECT");
-            public static readonly Op Replace = new Op(5, "REPLACE");
+            private readonly string name;
+            private Op(string n) { name = n; }
+            public static readonly Op Replace = new Op("REPLACE");
             public override string ToString() { return name; }
         }
     }

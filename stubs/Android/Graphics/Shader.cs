@@ -1,5 +1,5 @@
 // Stands in for Android.Graphics.Shader (+ TileMode), BitmapShader, LinearGradient, ColorFilter, ColorMatrix,
-// ColorMatrixColorFilter, PorterDuffColorFilter, MaskFilter, BlurMaskFilter: each hands on to a SkiaSharp shader or filter.
+// ColorMatrixColorFilter, PorterDuffColorFilter: each hands on to a SkiaSharp shader or colour filter.
 using System;
 using SkiaSharp;
 
@@ -18,7 +18,6 @@ namespace Android.Graphics
         }
 
         private Matrix localMatrix;
-        public bool GetLocalMatrix(Matrix m) { if (localMatrix == null) { m.Reset(); return false; } m.Set(localMatrix); return true; }
         public void SetLocalMatrix(Matrix m) { localMatrix = m == null ? null : new Matrix(m); }
 
         internal SKShader ToSKShader(Paint paint)
@@ -48,21 +47,16 @@ namespace Android.Graphics
     {
         private readonly float x0, y0, x1, y1;
         private readonly int[] colors;
-        private readonly float[] positions;
         private readonly TileMode tile;
-        public LinearGradient(float x0, float y0, float x1, float y1, int color0, int color1, TileMode tile)
-            : this(x0, y0, x1, y1, new[] { color0, color1 }, null, tile) { }
         public LinearGradient(float x0, float y0, float x1, float y1, Color color0, Color color1, TileMode tile)
-            : this(x0, y0, x1, y1, new[] { color0.ToArgb(), color1.ToArgb() }, null, tile) { }
-        public LinearGradient(float x0, float y0, float x1, float y1, int[] colors, float[] positions, TileMode tile)
         {
             this.x0 = x0; this.y0 = y0; this.x1 = x1; this.y1 = y1;
-            this.colors = colors; this.positions = positions; this.tile = tile ?? TileMode.Clamp;
+            colors = new[] { color0.ToArgb(), color1.ToArgb() }; this.tile = tile ?? TileMode.Clamp;
         }
         internal override SKShader CreateSK(Paint paint)
         {
             SKColor[] c = Array.ConvertAll(colors, v => new SKColor((uint)v));
-            return SKShader.CreateLinearGradient(new SKPoint(x0, y0), new SKPoint(x1, y1), c, positions, tile.Sk);
+            return SKShader.CreateLinearGradient(new SKPoint(x0, y0), new SKPoint(x1, y1), c, null, tile.Sk);
         }
     }
 
@@ -77,11 +71,8 @@ namespace Android.Graphics
         private readonly float[] m = new float[20];
         public ColorMatrix() { Reset(); }
         public ColorMatrix(float[] src) { Set(src); }
-        public ColorMatrix(ColorMatrix src) { Set(src); }
         public void Reset() { Array.Clear(m, 0, 20); m[0] = m[6] = m[12] = m[18] = 1; }
         public void Set(float[] src) { Array.Copy(src, m, 20); }
-        public void Set(ColorMatrix src) { Array.Copy(src.m, m, 20); }
-        public float[] GetArray() { return m; }
         public void SetConcat(ColorMatrix a, ColorMatrix b)
         {
             float[] t = new float[20];
@@ -93,17 +84,7 @@ namespace Android.Graphics
             }
             Array.Copy(t, m, 20);
         }
-        public void PreConcat(ColorMatrix pre) { SetConcat(this, pre); }
         public void PostConcat(ColorMatrix post) { SetConcat(post, this); }
-        public void SetSaturation(float sat)
-        {
-            Reset();
-            float inv = 1 - sat, r = 0.213f * inv, g = 0.715f * inv, b = 0.072f * inv;
-            m[0] = r + sat; m[1] = g; m[2] = b;
-            m[5] = r; m[6] = g + sat; m[7] = b;
-            m[10] = r; m[11] = g; m[12] = b + sat;
-        }
-        public void SetScale(float rs, float gs, float bs, float a) { Array.Clear(m, 0, 20); m[0] = rs; m[6] = gs; m[12] = bs; m[18] = a; }
 
         internal float[] ToSkia()
         {
@@ -118,7 +99,6 @@ namespace Android.Graphics
     {
         private readonly float[] m;
         public ColorMatrixColorFilter(ColorMatrix matrix) { m = matrix.ToSkia(); }
-        public ColorMatrixColorFilter(float[] array) { m = new ColorMatrix(array).ToSkia(); }
         internal override SKColorFilter ToSKColorFilter() { return SKColorFilter.CreateColorMatrix(m); }
     }
 
@@ -126,28 +106,6 @@ namespace Android.Graphics
     {
         private readonly int color; private readonly PorterDuff.Mode mode;
         public PorterDuffColorFilter(Color color, PorterDuff.Mode mode) { this.color = color.ToArgb(); this.mode = mode; }
-        public PorterDuffColorFilter(int color, PorterDuff.Mode mode) { this.color = color; this.mode = mode; }
         internal override SKColorFilter ToSKColorFilter() { return SKColorFilter.CreateBlendMode(new SKColor((uint)color), mode.Sk); }
-    }
-
-    public class MaskFilter : Java.Lang.Object
-    {
-        internal virtual SKMaskFilter ToSKMaskFilter() { return null; }
-    }
-
-    public class BlurMaskFilter : MaskFilter
-    {
-        public sealed class Blur : Java.Lang.Object
-        {
-            internal readonly SKBlurStyle Sk;
-            private Blur(SKBlurStyle s) { Sk = s; }
-            public static readonly Blur Normal = new Blur(SKBlurStyle.Normal);
-            public static readonly Blur Solid = new Blur(SKBlurStyle.Solid);
-            public static readonly Blur Outer = new Blur(SKBlurStyle.Outer);
-            public static readonly Blur Inner = new Blur(SKBlurStyle.Inner);
-        }
-        private readonly float radius; private readonly Blur style;
-        public BlurMaskFilter(float radius, Blur style) { this.radius = radius; this.style = style ?? Blur.Normal; }
-        internal override SKMaskFilter ToSKMaskFilter() { return SKMaskFilter.CreateBlur(style.Sk, radius * 0.57735f + 0.5f); }
     }
 }

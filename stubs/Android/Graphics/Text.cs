@@ -8,9 +8,7 @@ namespace Android.Text
 {
     public class TextPaint : Paint
     {
-        public TextPaint() { }
         public TextPaint(PaintFlags flags) : base(flags) { }
-        public TextPaint(Paint p) : base(p) { }
     }
 
     public abstract class Layout : Java.Lang.Object
@@ -81,31 +79,18 @@ namespace Android.Text
             if (starts.Count == 0) { starts.Add(0); widths.Add(0); }
         }
 
-        public string Text { get { return text; } }
-        public TextPaint Paint { get { return paint; } }
-        public int Width { get { return width; } }
-        public Alignment GetAlignment() { return align; }
         public int LineCount { get { return starts.Count; } }
         public int Height { get { return (int)Math.Ceiling(lineHeight * starts.Count); } }
         public int GetLineStart(int line) { return line >= starts.Count ? text.Length : starts[line]; }
         public int GetLineEnd(int line) { return line + 1 >= starts.Count ? text.Length : starts[line + 1]; }
         public float GetLineWidth(int line) { return widths[line]; }
         public int GetLineTop(int line) { return (int)Math.Round(lineHeight * line); }
-        public int GetLineBottom(int line) { return (int)Math.Round(lineHeight * (line + 1)); }
         public int GetLineBaseline(int line) { return GetLineTop(line) + topPad - (int)Math.Floor(ascent); }
-        public int GetLineAscent(int line) { return (int)Math.Floor(ascent); }
-        public int GetLineDescent(int line) { return (int)Math.Ceiling(descent); }
         public float GetLineLeft(int line)
         {
             if (align == Alignment.AlignOpposite) return width - widths[line];
             if (align == Alignment.AlignCenter) return (width - widths[line]) / 2f;
             return 0f;
-        }
-        public float GetLineRight(int line) { return GetLineLeft(line) + widths[line]; }
-        public int GetLineForVertical(int vertical)
-        {
-            int line = (int)(vertical / Math.Max(1f, lineHeight));
-            return Math.Clamp(line, 0, starts.Count - 1);
         }
 
         public void Draw(Canvas canvas)

@@ -14,9 +14,6 @@ namespace Android.Graphics
 
         private Typeface(SKTypeface sk, TypefaceStyle style) { Sk = sk ?? SKTypeface.Default; this.style = style; }
 
-        public TypefaceStyle Style { get { return style; } }
-        public bool IsBold { get { return (style & TypefaceStyle.Bold) != 0; } }
-        public bool IsItalic { get { return (style & TypefaceStyle.Italic) != 0; } }
 
         private static Typeface defaultFace;
 
@@ -44,10 +41,6 @@ namespace Android.Graphics
                 return defaultFace;
             }
         }
-        public static Typeface DefaultBold { get { return Create(Default, TypefaceStyle.Bold); } }
-        public static Typeface SansSerif { get { return Default; } }
-        public static Typeface Serif { get { return Default; } }
-        public static Typeface Monospace { get { return Default; } }
 
         public static Typeface Create(Typeface family, TypefaceStyle style)
         {
@@ -72,11 +65,5 @@ namespace Android.Graphics
             }
         }
 
-        public static Typeface CreateFromFile(string path)
-        {
-            SKTypeface sk = File.Exists(path) ? SKTypeface.FromFile(path) : null;
-            if (sk == null) throw new Java.Lang.RuntimeException("native typeface cannot be made");
-            return new Typeface(sk, TypefaceStyle.Normal);
-        }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
-
-[assembly: InternalsVisibleTo("YouDoodle.Tests")]
 
 namespace DigitalRubyShared
 {
@@ -27,9 +24,9 @@ namespace DigitalRubyShared
         private static readonly List<GestureRecognizer> activeGestures = new List<GestureRecognizer>();
 
         /// <summary>
-        /// Monotonic clock in milliseconds (tests replace it)
+        /// Monotonic clock in milliseconds for hold and tap times; the platform sets the clock its delayed calls run on
         /// </summary>
-        internal static Func<long> Clock = () => stopwatch.ElapsedMilliseconds;
+        public static Func<long> Clock { get; set; } = () => stopwatch.ElapsedMilliseconds;
 
         private readonly List<GestureTouch> touches = new List<GestureTouch>();
         private readonly List<GestureRecognizer> simultaneousGestures = new List<GestureRecognizer>();

@@ -6,7 +6,7 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using DigitalRubyShared;
 
-namespace YouDoodle
+namespace com.digitalruby.youdoodle
 {
     public class BaseInsertController
     {

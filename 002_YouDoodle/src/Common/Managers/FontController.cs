@@ -4,7 +4,7 @@ using Android.Graphics;
 using Android.Content.Res;
 using Java.IO;
 
-namespace YouDoodle
+namespace com.digitalruby.youdoodle
 {
     /// <summary>
     /// Loads fonts

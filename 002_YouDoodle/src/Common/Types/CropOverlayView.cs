@@ -4,8 +4,9 @@ using Android.Content;
 using Android.Util;
 using Android.Views;
 using Android.Graphics;
+using Color = Android.Graphics.Color;
 
-namespace YouDoodle
+namespace com.digitalruby.youdoodle
 {
     /// <summary>
     /// View overlay for cropping images

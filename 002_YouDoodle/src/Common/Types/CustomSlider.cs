@@ -6,11 +6,12 @@ using Android.Content;
 using Android.Views;
 using Android.Util;
 using Android.Graphics;
+using Color = Android.Graphics.Color;
 using Android.Runtime;
 using Android.Widget;
 using DigitalRubyShared;
 
-namespace YouDoodle
+namespace com.digitalruby.youdoodle
 {
     public class CustomSlider : View
     {

@@ -179,7 +179,7 @@ namespace com.digitalruby.youdoodle
             get { return false; }
         }
 
-        internal static Bitmap ResizeBitmap(Bitmap bitmap, int maxSize, bool recycle)
+        internal static Bitmap ResizeBitmap(Bitmap bitmap, int maxSize, bool recycle = false, bool doFitInside = true)
         {
             if (bitmap == null)
             {

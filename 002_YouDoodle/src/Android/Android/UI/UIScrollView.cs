@@ -9,6 +9,7 @@ using Android.Graphics;
 
 using Java.Lang;
 using Math = System.Math;
+using PointF = Android.Graphics.PointF;
 
 using DigitalRubyShared;
 

@@ -11,5 +11,4 @@ using Console = DigitalRubyShared.Logger;
 
 namespace com.digitalruby.youdoodle
 {
-    public delegate void ColorPickerGridViewColorSelectedDelegate(ColorPickerGridView g, ColorPickerIndividualColorView v);
 }

@@ -6,6 +6,7 @@ using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
+using Color = Android.Graphics.Color;
 using Android.Hardware.Camera2;
 using Android.Hardware.Display;
 using Android.Media;
