@@ -1,5 +1,4 @@
-// The start (not Android API): the device's part. It boots the Android stand-in for YouDoodle in a data folder, starts the
-// app as Android would, runs the main looper, and carries out one typed command at a time, returning what the app showed.
+// The start (not Android API): the device's part. It boots the Android stand-in for YouDoodle in a data folder, starts the app as Android would, runs the main looper, and carries out one typed command at a time, returning what the app showed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,7 +20,7 @@ namespace AndroidHost
         public const int LaunchMillis = 1000;
 
         public const string Help = "commands: click ID | menu ID | touch down|move|up X Y | touch2 down|move|up X1 Y1 X2 Y2 | "
-            + "text ID WORDS (or text WORDS: the edit box of the top window) | option N | button N | pick FILE | cancel | back | pause | resume | views | wait MS | quit";
+            + "text ID WORDS (or text WORDS: the edit box of the top window) | option N | button N | pick [FILE] | cancel | back | pause | resume | views | wait MS | quit";
 
         private readonly StringBuilder output = new StringBuilder();
         private readonly object outputLock = new object();
@@ -102,7 +101,13 @@ namespace AndroidHost
             if (w.Length == 0) { return; }
             string arg = w.Length > 1 ? line.Substring(line.IndexOf(w[1], w[0].Length, StringComparison.Ordinal)) : null;
             Looper.RunUntilIdle();
-            switch (w[0].ToLowerInvariant())
+            string verb = w[0].ToLowerInvariant();
+            if (Host.OutsideApp != null && Array.IndexOf(new[] { "click", "menu", "touch", "touch2", "text", "option", "button" }, verb) >= 0)
+            {
+                Host.Print("an outside app is in front: " + Host.OutsideApp.Action + " (`back` returns to the app)");
+                return;
+            }
+            switch (verb)
             {
                 case "click":
                     View v = Need(FindView(arg), arg);
@@ -140,9 +145,11 @@ namespace AndroidHost
                     if (!done) { Host.Print(d == null ? "no dialog is shown" : "the dialog has no " + w[0] + " " + arg); }
                     break;
                 case "pick":
-                    string file = Path.GetFullPath(arg ?? string.Empty);
-                    if (!File.Exists(file)) { Host.Print("no file " + file); }
-                    else if (!Host.AnswerRequest(Result.Ok, new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(file))))) { Host.Print("no request is waiting"); }
+                    // pick FILE: the outside app returns Ok with the file's Uri; pick alone: Ok without data (a permission granted)
+                    string file = arg == null ? null : Path.GetFullPath(arg);
+                    Intent data = file == null ? new Intent() : new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(file)));
+                    if (file != null && !File.Exists(file)) { Host.Print("no file " + file); }
+                    else if (!Host.AnswerRequest(Result.Ok, data)) { Host.Print("no request is waiting"); }
                     break;
                 case "cancel":
                     if (!Host.AnswerRequest(Result.Canceled, null)) { Host.Print("no request is waiting"); }

@@ -1,5 +1,4 @@
-// The start (not Android API): `dotnet run --project stubs/AndroidHost [-- DATA_FOLDER]` starts YouDoodle on the Android
-// stand-in and reads one command a line from standard input, printing what the app shows.
+// The start (not Android API): `dotnet run --project stubs/AndroidHost [-- DATA_FOLDER]` starts YouDoodle on the Android stand-in and reads one command a line from standard input, printing what the app shows.
 using System;
 using System.IO;
 

@@ -44,6 +44,8 @@ namespace com.digitalruby.youdoodle
             frameView = new FrameCreatorView(this);
             frameView.SetFrame(frame, scrollView);
             scrollView.ContentView = frameView;
+            frameView.Scale = scrollView.ZoomScale;
+            frameView.FitScale = scrollView.FitZoomScale;
             Toast.MakeText(this, Resource.String.Text_FramesHelp, ToastLength.Long).Show();
         }
 
@@ -79,7 +81,9 @@ namespace com.digitalruby.youdoodle
                 SetResult(Result.Canceled);
                 Finish();
             };
-            PickFrame();
+
+            // the caller still registers its own import when this starts, pick the frame after it
+            UIUtility.RunOnUIThreadWithDelay(0, PickFrame);
         }
     }
 }

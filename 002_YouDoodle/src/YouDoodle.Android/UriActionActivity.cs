@@ -12,7 +12,7 @@ using Uri = Android.Net.Uri;
 namespace com.digitalruby.youdoodle
 {
     /// <summary>
-    /// Saved image notification (SaveController): code 0 with "edit" shares the image, otherwise opens the app
+    /// Saved image notification (SaveController): code 0 with "edit" shares the image, otherwise goes back to the app
     /// </summary>
     [Activity(Label = "YouDoodle", Theme = "@style/Theme.Start", ParentActivity = typeof(MainActivity))]
     public class UriActionActivity : BaseActivity
@@ -38,9 +38,7 @@ namespace com.digitalruby.youdoodle
             }
             else
             {
-                Intent intent = new Intent(this, typeof(MainActivity));
-                intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
-                StartActivity(intent);
+                // the notification's task stack has MainActivity (ParentActivity) below, it comes forward
                 Finish();
             }
         }

@@ -1,5 +1,4 @@
-// Stands in for Android.App.Activity, Application, Service, ActionBar and the manifest attributes: an activity holds its
-// window, intent and result; the host (AndroidStub.Host) calls its lifecycle overrides the way Android does.
+// Stands in for Android.App.Activity, Application, Service, ActionBar and the manifest attributes: an activity holds its window, intent and result; the host (AndroidStub.Host) calls its lifecycle overrides the way Android does.
 using System;
 using Android.Content;
 using Android.Content.Res;
@@ -38,8 +37,6 @@ namespace Android.App
             get => title ?? System.Reflection.CustomAttributeExtensions.GetCustomAttribute<ActivityAttribute>(GetType())?.Label;
             set => title = value;
         }
-        public virtual Activity Parent => null;
-        public virtual Activity CallingActivity => caller;
 
         /// <summary>The options menu, created with OnCreateOptionsMenu on first use.</summary>
         public IMenu OptionsMenu
@@ -61,47 +58,36 @@ namespace Android.App
         protected virtual void OnStart() { }
         protected virtual void OnRestart() { }
         protected virtual void OnResume() { }
-        protected virtual void OnPostResume() { }
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
-        protected virtual void OnNewIntent(Intent intent) { }
-        protected virtual void OnSaveInstanceState(Bundle outState) { }
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual void OnBackPressed() => Finish();
         public virtual void OnConfigurationChanged(Configuration newConfig) { }
-        public virtual void OnLowMemory() { }
-        public virtual void OnWindowFocusChanged(bool hasFocus) { }
-        public virtual bool DispatchTouchEvent(MotionEvent ev) => Window.DecorView.DispatchTouchEvent(ev);
 
         internal void PerformCreate() { created = true; OnCreate(null); }
         internal void PerformStart() { if (created && !started && !IsDestroyed) { started = true; OnStart(); } }
         internal void PerformRestart() { if (created && !started && !IsDestroyed) { OnRestart(); } }
         internal void PerformResume()
         {
-            if (started && !resumed) { resumed = true; OnResume(); OnPostResume(); AndroidStub.Host.Print("activity shown: " + GetType().Name); }
+            if (started && !resumed) { resumed = true; AndroidStub.Host.Print("activity shown: " + GetType().Name); OnResume(); }
         }
         internal void PerformPause() { if (resumed) { resumed = false; OnPause(); } }
         internal void PerformStop() { if (started) { started = false; OnStop(); } }
         internal void PerformDestroy() { if (!IsDestroyed) { IsDestroyed = true; OnDestroy(); } }
         internal void PerformActivityResult(int code, Result result, Intent data) => OnActivityResult(code, result, data);
 
-        public bool IsResumed => resumed;
-
         // content
         public virtual void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);
         public virtual void SetContentView(View view) => Window.SetContentView(view);
         public virtual void SetContentView(View view, ViewGroup.LayoutParams @params) { view.LayoutParameters = @params; Window.SetContentView(view); }
-        public virtual void AddContentView(View view, ViewGroup.LayoutParams @params) => Window.AddContentView(view, @params);
         public virtual View FindViewById(int id) => Window.FindViewById(id);
         public virtual T FindViewById<T>(int id) where T : View => Window.FindViewById(id) as T;
-        public virtual View CurrentFocus => Window.DecorView.FindFocus();
         public virtual bool RequestWindowFeature(WindowFeatures featureId) => Window.RequestFeature(featureId);
         public virtual void SetTitle(int titleId) => Title = Resources.GetString(titleId);
-        public virtual void InvalidateOptionsMenu() { optionsMenu = null; }
 
         // threads
         public void RunOnUiThread(Action action)
@@ -113,7 +99,6 @@ namespace Android.App
 
         // activities
         public virtual void StartActivityForResult(Intent intent, int requestCode) => AndroidStub.Host.StartActivity(this, intent, requestCode);
-        public virtual void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
         public void SetResult(Result resultCode) { this.resultCode = resultCode; resultData = null; }
         public void SetResult(Result resultCode, Intent data) { this.resultCode = resultCode; resultData = data; }
         public virtual void Finish()
@@ -136,8 +121,6 @@ namespace Android.App
         public Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) { }
         public static Application Current => AndroidStub.Host.Application;
         public virtual void OnCreate() { }
-        public virtual void OnTerminate() { }
-        public virtual void OnLowMemory() { }
     }
 
     public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
@@ -149,9 +132,6 @@ namespace Android.App
         public abstract IBinder OnBind(Intent intent);
         public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
         public virtual void OnDestroy() { }
-        public void StopSelf() => AndroidStub.Host.Print("service stopped: " + GetType().Name);
-        public void StartForeground(int id, Notification notification) => AndroidStub.Host.Print("service in foreground: " + notification);
-        public void StopForeground(bool removeNotification) { }
     }
 
     public class ActionBar : Java.Lang.Object
@@ -160,7 +140,6 @@ namespace Android.App
         public string Title { get; set; }
         public void Hide() => IsShowing = false;
         public void Show() => IsShowing = true;
-        public void SetDisplayHomeAsUpEnabled(bool value) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

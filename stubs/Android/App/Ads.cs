@@ -16,7 +16,6 @@ namespace Android.Gms.Ads
     {
         public class Builder : Java.Lang.Object
         {
-            public Builder AddTestDevice(string deviceId) => this;
             public AdRequest Build() => new AdRequest();
         }
     }
@@ -25,9 +24,7 @@ namespace Android.Gms.Ads
     {
         public InterstitialAd(Context context) { }
         public string AdUnitId { get; set; }
-        public AdListener AdListener { get; set; }
         public bool IsLoaded => false;
-        public bool IsLoading => false;
         public void LoadAd(AdRequest request) { }
         public void Show() { }
     }

@@ -20,9 +20,6 @@ namespace Android.Content
         public virtual string PackageName => "com.digitalruby.youdoodle";
         public virtual Java.IO.File FilesDir => AndroidStub.Host.Folder(AndroidStub.Host.FilesFolder);
         public virtual Java.IO.File CacheDir => AndroidStub.Host.Folder("internal/cache");
-        public virtual Java.IO.File ExternalCacheDir => AndroidStub.Host.Folder("external/Android/data/com.digitalruby.youdoodle/cache");
-        public virtual Java.IO.File GetExternalFilesDir(string type) =>
-            AndroidStub.Host.Folder("external/Android/data/com.digitalruby.youdoodle/files" + (type == null ? "" : "/" + type));
         public virtual ContentResolver ContentResolver { get; } = new ContentResolver();
         public virtual Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
         public virtual Android.Content.PM.ApplicationInfo ApplicationInfo { get; } = new Android.Content.PM.ApplicationInfo();
@@ -33,10 +30,8 @@ namespace Android.Content
         public TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => ObtainStyledAttributes(set, attrs);
 
         public virtual void StartActivity(Intent intent) => AndroidStub.Host.StartActivity(this, intent, -1);
-        public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));
         public virtual ComponentName StartService(Intent service) => AndroidStub.Host.StartService(this, service);
         public virtual bool StopService(Intent service) => AndroidStub.Host.StopService(service);
-        public virtual void SendBroadcast(Intent intent) => AndroidStub.Host.Print("broadcast: " + intent);
     }
 
     public class ContextWrapper : Context

@@ -1,5 +1,4 @@
-// Stands in for Android.App.Dialog, AlertDialog (+Builder) and ProgressDialog: a shown dialog is recorded in
-// AndroidStub.Host.Dialogs and printed with its options and buttons, which the host presses (`option N`, `button N`).
+// Stands in for Android.App.Dialog, AlertDialog (+Builder) and ProgressDialog: a shown dialog is recorded in AndroidStub.Host.Dialogs and printed with its options and buttons, which the host presses (`option N`, `button N`).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -21,10 +20,8 @@ namespace Android.App
 
         public event EventHandler DismissEvent;
         public event EventHandler CancelEvent;
-        public event EventHandler ShowEvent;
 
         public void SetCancelable(bool flag) => Cancelable = flag;
-        public void SetCanceledOnTouchOutside(bool cancel) { }
         public virtual void SetTitle(string title) => Title = title;
         public virtual void SetTitle(int titleId) => Title = Context.Resources.GetString(titleId);
         public void SetContentView(View view) { HasContent = true; Window.SetContentView(view); }
@@ -44,7 +41,6 @@ namespace Android.App
                 root.HeightSpec = -2;
             }
             AndroidStub.Host.Print(Describe());
-            ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void Dismiss()
@@ -64,7 +60,6 @@ namespace Android.App
             Dismiss();
         }
 
-        public void Hide() => Dismiss();
         protected virtual void OnDismissed() { }
 
         /// <summary>What the screen shows of the dialog: title, message, numbered options and buttons.</summary>
@@ -148,13 +143,10 @@ namespace Android.App
             public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(Text(textId), handler);
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(DialogButtonType.Neutral, text, handler); return this; }
             public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(Text(textId), handler);
-            public Builder SetOnCancelListener(IDialogInterfaceOnCancelListener listener) { dialog.CancelEvent += (s, e) => listener.OnCancel(dialog); return this; }
             public AlertDialog Create() => dialog;
             public AlertDialog Show() { dialog.Show(); return dialog; }
         }
     }
-
-    public interface IDialogInterfaceOnCancelListener { void OnCancel(IDialogInterface dialog); }
 
     public class ProgressDialog : AlertDialog
     {

@@ -1,5 +1,4 @@
-// Stands in for Android.Content: Intent (action, data, type, extras, component), ComponentName, ContentResolver (opens
-// file and content Uris as files), ClipData/ClipboardManager (keeps its clip), dialog interfaces, and Content.PM.
+// Stands in for Android.Content: Intent (action, data, type, extras, component), ComponentName, ContentResolver (opens file and content Uris as files), ClipData/ClipboardManager (keeps its clip), dialog interfaces, and Content.PM.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +25,6 @@ namespace Android.Content
         public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
-        public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraInitialIntents = "android.intent.extra.INITIAL_INTENTS";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
@@ -54,41 +52,26 @@ namespace Android.Content
         public Type ComponentType { get; set; }
         public IReadOnlyDictionary<string, object> Extras => extras;
 
-        public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public Intent SetType(string type) { Type = type; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent SetComponent(ComponentName component) { Component = component; return this; }
         public Intent SetPackage(string packageName) { Package = packageName; return this; }
-        public Intent SetClass(Context packageContext, Type type) { ComponentType = type; return this; }
 
         private Intent Put(string name, object value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, bool value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
-        public Intent PutExtra(string name, long value) => Put(name, value);
-        public Intent PutExtra(string name, float value) => Put(name, value);
-        public Intent PutExtra(string name, double value) => Put(name, value);
-        public Intent PutExtra(string name, string[] value) => Put(name, value);
-        public Intent PutExtra(string name, int[] value) => Put(name, value);
         public Intent PutExtra(string name, Android.OS.IParcelable value) => Put(name, value);
         public Intent PutExtra(string name, Android.OS.IParcelable[] value) => Put(name, value);
-        public Intent PutExtra(string name, Android.OS.Bundle value) => Put(name, value);
-        public Intent PutExtras(Intent src) { foreach (var kv in src.extras) { extras[kv.Key] = kv.Value; } return this; }
 
         public bool HasExtra(string name) => extras.ContainsKey(name);
         private T Get<T>(string name, T defaultValue) => extras.TryGetValue(name, out object v) && v is T t ? t : defaultValue;
         public string GetStringExtra(string name) => Get<string>(name, null);
         public bool GetBooleanExtra(string name, bool defaultValue) => Get(name, defaultValue);
         public int GetIntExtra(string name, int defaultValue) => Get(name, defaultValue);
-        public long GetLongExtra(string name, long defaultValue) => Get(name, defaultValue);
-        public float GetFloatExtra(string name, float defaultValue) => Get(name, defaultValue);
-        public double GetDoubleExtra(string name, double defaultValue) => Get(name, defaultValue);
-        public string[] GetStringArrayExtra(string name) => Get<string[]>(name, null);
         public Java.Lang.Object GetParcelableExtra(string name) => Get<object>(name, null) as Java.Lang.Object;
-        public Android.OS.IParcelable[] GetParcelableArrayExtra(string name) => Get<Android.OS.IParcelable[]>(name, null);
 
         public static Intent CreateChooser(Intent target, string title)
         {
@@ -128,7 +111,6 @@ namespace Android.Content
     public class ContentResolver : Java.Lang.Object
     {
         public System.IO.Stream OpenInputStream(Android.Net.Uri uri) => System.IO.File.OpenRead(AndroidStub.Uris.FileOf(uri));
-        public System.IO.Stream OpenOutputStream(Android.Net.Uri uri) => System.IO.File.Create(AndroidStub.Uris.FileOf(uri));
         public int Delete(Android.Net.Uri url, string where, string[] selectionArgs)
         {
             AndroidStub.Host.Print("media store delete: " + string.Join(", ", selectionArgs ?? new string[0]));
@@ -147,11 +129,7 @@ namespace Android.Content
         public ClipData(string label, string[] mimeTypes, Item item) { Label = label; MimeTypes = mimeTypes; items.Add(item); }
         public string Label { get; }
         public string[] MimeTypes { get; }
-        public int ItemCount => items.Count;
         public Item GetItemAt(int index) => items[index];
-        public void AddItem(Item item) => items.Add(item);
-        public static ClipData NewPlainText(string label, string text) => new ClipData(label, new[] { "text/plain" }, new Item(text));
-        public static ClipData NewUri(ContentResolver resolver, string label, Android.Net.Uri uri) => new ClipData(label, new[] { "image/*" }, new Item(uri));
 
         public class Item : Java.Lang.Object
         {
@@ -173,7 +151,6 @@ namespace Android.Content
             get => AndroidStub.Host.Clip;
             set { AndroidStub.Host.Clip = value; AndroidStub.Host.Print("clipboard: " + value); }
         }
-        public bool HasPrimaryClip => AndroidStub.Host.Clip != null;
     }
 
     public interface IDialogInterface
@@ -235,6 +212,5 @@ namespace Android.Content.PM
         public string GetApplicationLabel(ApplicationInfo info) => "You Doodle";
         public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => new List<ResolveInfo>();
         public IList<ResolveInfo> QueryIntentActivities(Intent intent, int flags) => new List<ResolveInfo>();
-        public Intent GetLaunchIntentForPackage(string packageName) => null;
     }
 }

@@ -1,5 +1,4 @@
-// Stands in for Java.IO.File, Java.Net.URI, Java.Nio.ByteBuffer and Android.Runtime (JniHandleOwnership, ResourceIdManager,
-// JavaCast): a File is a path on the host's disk; a ByteBuffer wraps a byte array.
+// Stands in for Java.IO.File, Java.Net.URI, Java.Nio.ByteBuffer and Android.Runtime (JniHandleOwnership, ResourceIdManager, JavaCast): a File is a path on the host's disk; a ByteBuffer wraps a byte array.
 using System;
 using System.IO;
 
@@ -16,18 +15,11 @@ namespace Java.IO
 
         public string Path { get; }
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-        public string CanonicalPath => AbsolutePath;
-        public File AbsoluteFile => new File(AbsolutePath);
         public string Name => System.IO.Path.GetFileName(Path.TrimEnd('/'));
         public string Parent => System.IO.Path.GetDirectoryName(AbsolutePath);
-        public File ParentFile => Parent == null ? null : new File(Parent);
         public bool Exists() => System.IO.File.Exists(Path) || Directory.Exists(Path);
         public bool IsDirectory => Directory.Exists(Path);
-        public bool IsFile => System.IO.File.Exists(Path);
         public long Length() => System.IO.File.Exists(Path) ? new FileInfo(Path).Length : 0;
-        public bool CanRead() => Exists();
-        public bool CanWrite() => Exists();
-        public long LastModified() => Exists() ? new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(Path)).ToUnixTimeMilliseconds() : 0;
 
         public bool Mkdirs()
         {
@@ -36,8 +28,6 @@ namespace Java.IO
             return true;
         }
 
-        public bool Mkdir() => Mkdirs();
-
         public bool Delete()
         {
             if (System.IO.File.Exists(Path)) { System.IO.File.Delete(Path); return true; }
@@ -45,15 +35,6 @@ namespace Java.IO
             return false;
         }
 
-        public bool CreateNewFile()
-        {
-            if (Exists()) { return false; }
-            System.IO.File.Create(Path).Dispose();
-            return true;
-        }
-
-        public File[] ListFiles() => IsDirectory ? Array.ConvertAll(Directory.GetFileSystemEntries(Path), p => new File(p)) : null;
-        public string[] List() => IsDirectory ? Array.ConvertAll(Directory.GetFileSystemEntries(Path), System.IO.Path.GetFileName) : null;
         public Java.Net.URI ToURI() => new Java.Net.URI("file:" + AbsolutePath + (IsDirectory && !AbsolutePath.EndsWith("/") ? "/" : string.Empty));
         public override string ToString() => Path;
     }
@@ -91,8 +72,6 @@ namespace Java.Nio
     {
         public int Capacity { get; protected set; }
         public int Position { get; protected set; }
-        public Buffer SetPosition(int newPosition) { Position = newPosition; return this; }
-        public int Remaining() => Capacity - Position;
     }
 
     public sealed class ByteOrder : Java.Lang.Object
@@ -106,8 +85,7 @@ namespace Java.Nio
         public byte[] Array { get; }
         public bool HasArray => true;
         public static ByteBuffer Wrap(byte[] array) => new ByteBuffer(array);
-        public static ByteBuffer Allocate(int capacity) => new ByteBuffer(new byte[capacity]);
-        public static ByteBuffer AllocateDirect(int capacity) => Allocate(capacity);
+        public static ByteBuffer AllocateDirect(int capacity) => new ByteBuffer(new byte[capacity]);
         public ByteBuffer Order(ByteOrder order) => this;
         public FloatBuffer AsFloatBuffer() => new FloatBuffer(new float[Capacity / 4]);
         public ByteBuffer Rewind() { Position = 0; return this; }

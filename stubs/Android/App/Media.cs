@@ -1,6 +1,4 @@
-// Stands in for Android.Media (ExifInterface reading the real orientation tag, MediaScannerConnection answering with the
-// file's Uri, MediaRecorder writing an empty file at the path it is given), Android.Media.Projection and
-// Android.Hardware.Display (a virtual display that shows nothing).
+// Stands in for Android.Media (ExifInterface reading the real orientation tag, MediaScannerConnection answering with the file's Uri, MediaRecorder writing an empty file at the path it is given), Android.Media.Projection and Android.Hardware.Display (a virtual display that shows nothing).
 using System;
 using Android.Content;
 
@@ -63,8 +61,6 @@ namespace Android.Media
         public void SetCaptureRate(double fps) { }
         public void SetVideoEncodingBitRate(int bitRate) { }
         public void SetAudioEncodingBitRate(int bitRate) { }
-        public void SetAudioSamplingRate(int samplingRate) { }
-        public void SetOrientationHint(int degrees) { }
         public void SetOutputFile(string path) => outputFile = path;
         public void Prepare() { }
         public void Start()

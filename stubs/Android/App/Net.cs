@@ -1,5 +1,4 @@
-// Stands in for Android.Net.Uri, Android.Provider.MediaStore and Android.Support.V4 (FileProvider, ContextCompat,
-// ActivityCompat): a Uri is its string; file and FileProvider content Uris map back to files under the host's folders.
+// Stands in for Android.Net.Uri, Android.Provider.MediaStore and Android.Support.V4 (FileProvider): a Uri is its string; file and FileProvider content Uris map back to files under the host's folders.
 using System;
 using System.Linq;
 
@@ -16,17 +15,14 @@ namespace Android.Net
             int colon = text.IndexOf(':');
             int slash = text.IndexOf('/');
             if (colon > 0 && (slash < 0 || colon < slash)) { Scheme = text.Substring(0, colon); rest = text.Substring(colon + 1); }
-            int hash = rest.IndexOf('#');
-            if (hash >= 0) { Fragment = System.Uri.UnescapeDataString(rest.Substring(hash + 1)); rest = rest.Substring(0, hash); }
-            int q = rest.IndexOf('?');
-            if (q >= 0) { Query = System.Uri.UnescapeDataString(rest.Substring(q + 1)); EncodedQuery = rest.Substring(q + 1); rest = rest.Substring(0, q); }
+            int q = rest.IndexOfAny(new[] { '?', '#' });
+            if (q >= 0) { Query = System.Uri.UnescapeDataString(rest.Substring(q + 1)); rest = rest.Substring(0, q); }
             if (rest.StartsWith("//", StringComparison.Ordinal))
             {
                 int end = rest.IndexOf('/', 2);
                 Authority = end < 0 ? rest.Substring(2) : rest.Substring(2, end - 2);
                 rest = end < 0 ? string.Empty : rest.Substring(end);
             }
-            EncodedPath = rest;
             Path = System.Uri.UnescapeDataString(rest);
         }
 
@@ -41,22 +37,8 @@ namespace Android.Net
         public string Authority { get; }
         public string Host => Authority;
         public string Path { get; }
-        public string EncodedPath { get; }
         public string Query { get; }
-        public string EncodedQuery { get; }
-        public string Fragment { get; }
-        public string LastPathSegment => Path?.Split('/').LastOrDefault(s => s.Length != 0);
         public bool IsAbsolute => Scheme != null;
-
-        public string GetQueryParameter(string key)
-        {
-            foreach (string part in (EncodedQuery ?? string.Empty).Split('&'))
-            {
-                int eq = part.IndexOf('=');
-                if (eq > 0 && System.Uri.UnescapeDataString(part.Substring(0, eq)) == key) { return System.Uri.UnescapeDataString(part.Substring(eq + 1)); }
-            }
-            return null;
-        }
 
         public override string ToString() => text;
         public override bool Equals(object obj) => obj is Uri u && u.text == text;
@@ -97,28 +79,10 @@ namespace Android.Support.V4.Content
         public static Android.Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file) =>
             Android.Net.Uri.Parse("content://" + authority + "/root" + string.Join("/", file.AbsolutePath.Split('/').Select(System.Uri.EscapeDataString)));
     }
-
-    public static class ContextCompat
-    {
-        public static Android.Content.PM.Permission CheckSelfPermission(Android.Content.Context context, string permission) =>
-            Android.Content.PM.Permission.Granted;
-    }
 }
 
-namespace Android.Support.V4.App
-{
-    public static class ActivityCompat
-    {
-        public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) { }
-    }
-}
-
+namespace Android.Support.V4.App { internal static class Namespace { } }
 namespace Android.Support.V4.View { internal static class Namespace { } }
-
-namespace Android.Content.PM
-{
-    public enum Permission { Denied = -1, Granted = 0 }
-}
 
 namespace AndroidStub
 {

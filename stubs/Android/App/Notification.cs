@@ -1,5 +1,4 @@
-// Stands in for Android.App.Notification (+Builder), NotificationManager, PendingIntent and TaskStackBuilder: a posted
-// notification is recorded in AndroidStub.Host.Notifications and printed with its actions; nothing is sent anywhere.
+// Stands in for Android.App.Notification (+Builder), NotificationManager, PendingIntent and TaskStackBuilder: a posted notification is recorded in AndroidStub.Host.Notifications and printed with its actions; nothing is sent anywhere.
 using System;
 using System.Collections.Generic;
 using System.Text;

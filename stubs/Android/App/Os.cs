@@ -1,5 +1,4 @@
-// Stands in for Android.OS: Build, Bundle, Environment (folders under the host's data folder), StatFs (real free space),
-// and Looper/Handler: the UI thread is one main looper queue on a virtual clock that the host runs.
+// Stands in for Android.OS: Build, Bundle, Environment (folders under the host's data folder), StatFs (real free space), and Looper/Handler: the UI thread is one main looper queue on a virtual clock that the host runs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,12 +9,10 @@ namespace Android.OS
     public static class Build
     {
         public static string Model => "AndroidStub";
-        public static string Manufacturer => "YouDoodle";
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.P;
             public static string Sdk => ((int)SdkInt).ToString();
-            public static string Release => "9";
         }
     }
 
@@ -30,14 +27,6 @@ namespace Android.OS
 
     public class Bundle : Java.Lang.Object
     {
-        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public void PutString(string key, string value) => values[key] = value;
-        public void PutInt(string key, int value) => values[key] = value;
-        public void PutBoolean(string key, bool value) => values[key] = value;
-        public string GetString(string key) => values.TryGetValue(key, out object v) ? v as string : null;
-        public int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public bool GetBoolean(string key, bool defaultValue = false) => values.TryGetValue(key, out object v) && v is bool b ? b : defaultValue;
-        public bool ContainsKey(string key) => values.ContainsKey(key);
     }
 
     public static class Environment
@@ -72,11 +61,7 @@ namespace Android.OS
             drive = best ?? new System.IO.DriveInfo(System.IO.Path.GetPathRoot(full));
         }
         public long AvailableBytes => AndroidStub.Host.FreeSpaceOverride ?? drive.AvailableFreeSpace;
-        public long FreeBytes => AvailableBytes;
         public long TotalBytes => drive.TotalSize;
-        public long BlockSizeLong => 4096;
-        public long AvailableBlocksLong => AvailableBytes / 4096;
-        public long BlockCountLong => TotalBytes / 4096;
     }
 
     /// <summary>The main looper: a queue of (due time, action) on a virtual clock in milliseconds.</summary>
@@ -88,7 +73,7 @@ namespace Android.OS
         private readonly object gate = new object();
         private readonly List<Message> queue = new List<Message>();
         private long seq;
-        private int pendingAsync;
+        private LooperSynchronizationContext context = new LooperSynchronizationContext();
 
         public static Looper MainLooper => main ??= new Looper();
         public static Looper MyLooper() => Thread.CurrentThread == MainLooper.Thread ? MainLooper : null;
@@ -99,13 +84,13 @@ namespace Android.OS
         public static void PrepareMainLooper()
         {
             MainLooper.Thread = Thread.CurrentThread;
-            SynchronizationContext.SetSynchronizationContext(LooperSynchronizationContext.Instance);
+            SynchronizationContext.SetSynchronizationContext(MainLooper.context);
         }
 
         /// <summary>Drops every queued message (a new boot of the device); the clock goes on.</summary>
         internal void Clear()
         {
-            lock (gate) { queue.Clear(); pendingAsync = 0; }
+            lock (gate) { queue.Clear(); context = new LooperSynchronizationContext(); }
         }
 
         /// <summary>The thread that runs the queue (the one that created the looper or last ran it).</summary>
@@ -115,7 +100,7 @@ namespace Android.OS
         public long Now { get; private set; }
 
         /// <summary>Number of async void operations started on the UI thread and not yet completed.</summary>
-        public int PendingAsync => Volatile.Read(ref pendingAsync);
+        public int PendingAsync => Volatile.Read(ref context.pending);
 
         internal void Enqueue(Action action, long delayMs, object token = null)
         {
@@ -195,23 +180,26 @@ namespace Android.OS
             RunUntilIdle(asyncWaitMs, end);
         }
 
+        /// <summary>Async code of the app started on the UI thread continues through the queue; async void operations
+        /// are counted. A context of an earlier boot (Clear) drops what it is given.</summary>
         internal sealed class LooperSynchronizationContext : SynchronizationContext
         {
-            public static readonly LooperSynchronizationContext Instance = new LooperSynchronizationContext();
-            public override void Post(SendOrPostCallback d, object state) => MainLooper.Enqueue(() => d(state), 0);
+            internal int pending;
+            private bool Stale => MainLooper.context != this;
+            public override void Post(SendOrPostCallback d, object state) { if (!Stale) { MainLooper.Enqueue(() => d(state), 0); } }
             public override void Send(SendOrPostCallback d, object state)
             {
-                if (Thread.CurrentThread == MainLooper.Thread) { d(state); return; }
+                if (Thread.CurrentThread == MainLooper.Thread || Stale) { d(state); return; }
                 using (var done = new ManualResetEventSlim())
                 {
                     MainLooper.Enqueue(() => { try { d(state); } finally { done.Set(); } }, 0);
                     done.Wait();
                 }
             }
-            public override void OperationStarted() => Interlocked.Increment(ref MainLooper.pendingAsync);
+            public override void OperationStarted() => Interlocked.Increment(ref pending);
             public override void OperationCompleted()
             {
-                Interlocked.Decrement(ref MainLooper.pendingAsync);
+                Interlocked.Decrement(ref pending);
                 lock (MainLooper.gate) { Monitor.PulseAll(MainLooper.gate); }
             }
             public override SynchronizationContext CreateCopy() => this;
@@ -235,6 +223,5 @@ namespace Android.OS
     public static class SystemClock
     {
         public static long UptimeMillis() => Looper.MainLooper.Now;
-        public static long ElapsedRealtime() => Looper.MainLooper.Now;
     }
 }

@@ -1,5 +1,4 @@
-// Stands in for Android.Views.Window, IWindowManager and Display: an activity's or dialog's window holds its decor view
-// (a frame of the screen's size) and the content view set into it.
+// Stands in for Android.Views.Window, IWindowManager and Display: an activity's or dialog's window holds its decor view (a frame of the screen's size) and the content view set into it.
 using System;
 using Android.Content;
 using Android.Widget;
@@ -48,14 +47,11 @@ namespace Android.Views
             ContentParent.AddView(view, view.LayoutParameters ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
         }
 
-        public void AddContentView(View view, ViewGroup.LayoutParams @params) => ContentParent.AddView(view, @params);
         public View FindViewById(int id) => DecorView.FindViewById(id);
         public bool RequestFeature(WindowFeatures featureId) => true;
         public SoftInput SoftInputMode { get; private set; }
         public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
         public void AddFlags(WindowManagerFlags flags) { }
-        public void ClearFlags(WindowManagerFlags flags) { }
-        public void SetLayout(int width, int height) { }
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable drawable) { }
     }
 
@@ -90,7 +86,6 @@ namespace Android.Views
             outMetrics.Xdpi = s.Xdpi;
             outMetrics.Ydpi = s.Ydpi;
         }
-        public void GetRealMetrics(Android.Util.DisplayMetrics outMetrics) => GetMetrics(outMetrics);
         public void GetSize(Android.Graphics.Point outSize) { outSize.X = Width; outSize.Y = Height; }
     }
 

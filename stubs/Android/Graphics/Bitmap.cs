@@ -1,5 +1,4 @@
-// Stands in for Android.Graphics.Bitmap (+ Config, CompressFormat): pixels in Android's layout (Argb8888 = bytes R,G,B,A
-// premultiplied, Alpha8 = one byte), tightly packed in native memory that a SkiaSharp SKBitmap draws into.
+// Stands in for Android.Graphics.Bitmap (+ Config, CompressFormat): Android's pixel layout (Argb8888 = R,G,B,A premultiplied; Alpha8), tightly packed native memory drawn by SkiaSharp.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;

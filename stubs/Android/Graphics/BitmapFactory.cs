@@ -1,5 +1,4 @@
-// Stands in for Android.Graphics.BitmapFactory (+ Options): decodes PNG/JPEG/WebP/GIF/BMP through SkiaSharp's SKCodec into
-// Android-layout bitmaps (immutable unless InMutable). Resource drawables are the files Resources/drawable*/<name>.*.
+// Stands in for Android.Graphics.BitmapFactory (+ Options): decodes files, streams and drawable resources (Resources/drawable*/<name>.*) with SkiaSharp.
 using System;
 using System.IO;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
-// Stands in for Android.Graphics.Drawables.Drawable, BitmapDrawable and ColorDrawable: bounds, alpha and Draw(Canvas)
-// through the stand-in's Canvas.
+// Stands in for Android.Graphics.Drawables.Drawable, BitmapDrawable and ColorDrawable: bounds, alpha and Draw(Canvas).
 using System;
 using Android.Graphics;
 

@@ -1,5 +1,4 @@
-// Plain stand-ins for OpenGL ES and EGL (Android.Opengl.GLES20/GLES30/GLUtils, Android.Graphics.SurfaceTexture,
-// Javax.Microedition.Khronos.Egl): every call succeeds and draws nothing.
+// Plain stand-ins for OpenGL ES and EGL (Android.Opengl.GLES20/GLES30/GLUtils, Android.Graphics.SurfaceTexture, Javax.Microedition.Khronos.Egl): calls succeed, draw nothing.
 using System;
 
 namespace Android.Graphics
@@ -146,8 +145,11 @@ namespace Javax.Microedition.Khronos.Egl
 
         public bool EglChooseConfig(EGLDisplay d, int[] attribList, EGLConfig[] configs, int configSize, int[] numConfig)
         {
-            if (numConfig != null && numConfig.Length > 0) numConfig[0] = 1;
-            if (configs != null && configs.Length > 0 && configSize > 0) configs[0] = config;
+            // OpenGL ES 2 only: a request for ES 3 (EGL_OPENGL_ES3_BIT) finds no config, so callers take their ES 2 path
+            bool es3 = false;
+            for (int i = 0; attribList != null && i + 1 < attribList.Length; i += 2) if (attribList[i] == EGL10.EglRenderableType && (attribList[i + 1] & 0x40) != 0) es3 = true;
+            if (numConfig != null && numConfig.Length > 0) numConfig[0] = es3 ? 0 : 1;
+            if (!es3 && configs != null && configs.Length > 0 && configSize > 0) configs[0] = config;
             return true;
         }
         public EGLContext EglCreateContext(EGLDisplay d, EGLConfig c, EGLContext share, int[] attribList) { return new EGLContext(); }

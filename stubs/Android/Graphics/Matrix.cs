@@ -1,5 +1,4 @@
-// Stands in for Android.Graphics.Matrix (3x3, Pre = this*op, Post = op*this) and Android.Graphics.Camera (3D rotation to a
-// perspective matrix), handed on to SkiaSharp's SKMatrix.
+// Stands in for Android.Graphics.Matrix (Pre = this*op, Post = op*this) and Android.Graphics.Camera (3D rotation to a perspective matrix), over SkiaSharp's SKMatrix.
 using System;
 using SkiaSharp;
 

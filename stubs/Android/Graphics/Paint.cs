@@ -1,5 +1,4 @@
-// Stands in for Android.Graphics.Paint (+ Style, Cap, Join, Align, PaintFlags), Xfermode/PorterDuffXfermode, PorterDuff.Mode, Region.Op:
-// holds Android's paint state and hands it on to a SkiaSharp SKPaint/SKFont when a Canvas draws.
+// Stands in for Android.Graphics.Paint (+ Style, Cap, Join, Align, PaintFlags), PorterDuffXfermode, PorterDuff.Mode, Region.Op: paint state handed on to SkiaSharp.
 using System;
 using SkiaSharp;
 

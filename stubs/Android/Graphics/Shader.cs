@@ -1,5 +1,4 @@
-// Stands in for Android.Graphics.Shader (+ TileMode), BitmapShader, LinearGradient, ColorFilter, ColorMatrix,
-// ColorMatrixColorFilter, PorterDuffColorFilter: each hands on to a SkiaSharp shader or colour filter.
+// Stands in for Android.Graphics.Shader (+ TileMode), BitmapShader, LinearGradient, ColorFilter, ColorMatrix(ColorFilter), PorterDuffColorFilter, over SkiaSharp.
 using System;
 using SkiaSharp;
 

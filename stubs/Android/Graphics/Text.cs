@@ -1,5 +1,4 @@
-// Stands in for Android.Text.TextPaint, Layout (+ Alignment), StaticLayout (greedy word wrap within a width, lines drawn
-// through the stand-in's Canvas) and TextChangedEventArgs.
+// Stands in for Android.Text.TextPaint, Layout (+ Alignment), StaticLayout (word wrap within a width, drawn through Canvas) and TextChangedEventArgs.
 using System;
 using System.Collections.Generic;
 using Android.Graphics;

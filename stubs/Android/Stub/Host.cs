@@ -1,6 +1,4 @@
-// Part of the Android stand-in (not Android API): the state the host program (stubs/AndroidHost) hands to the stand-in,
-// the device's state (activity stack, shown dialogs, the pending outside request, notifications, clipboard)
-// and the stand-in's way to print what the device would show.
+// Part of the Android stand-in (not Android API): the state the host program (stubs/AndroidHost) hands to the stand-in, the device's state (activity stack, shown dialogs, the pending outside request, notifications, clipboard) and the stand-in's way to print what the device would show.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,7 +57,7 @@ namespace AndroidStub
             foreach (ViewRoot r in ViewRoot.All) { ViewRoot.Detach(r.View); }
             Looper.MainLooper.Clear();
             Activities.Clear(); Dialogs.Clear(); SentIntents.Clear(); Notifications.Clear(); Crashes.Clear();
-            services.Clear(); Services.Clear(); PendingRequest = null; Clip = null; Application = null; FreeSpaceOverride = null;
+            services.Clear(); Services.Clear(); PendingRequest = null; OutsideApp = null; Clip = null; Application = null; FreeSpaceOverride = null;
         }
 
         /// <summary>The app's files folder under DataPath; .NET's Personal folder ($HOME/Documents) is the same folder,
@@ -131,12 +129,13 @@ namespace AndroidStub
             Type type = ActivityClass(intent);
             if (type == null)
             {
+                // an outside app comes to the front: the app is paused and stopped until it returns
                 SentIntents.Add(intent);
-                Print("intent sent outside: " + intent + (requestCode >= 0 ? " (waiting for `pick FILE` or `cancel`)" : string.Empty));
-                if (requestCode >= 0)
-                {
-                    PendingRequest = new OutsideRequest { Caller = from as Activity ?? CurrentActivity, RequestCode = requestCode, Intent = intent };
-                }
+                Activity from2 = from as Activity ?? CurrentActivity;
+                Print("intent sent outside: " + intent + (requestCode >= 0 ? " (answer with `pick FILE` or `cancel`)" : " (`back` returns to the app)"));
+                if (requestCode >= 0) { PendingRequest = new OutsideRequest { Caller = from2, RequestCode = requestCode, Intent = intent }; }
+                if (OutsideApp == null) { from2?.PerformPause(); from2?.PerformStop(); }
+                OutsideApp = intent;
                 return;
             }
             Activity caller = from as Activity ?? CurrentActivity;
@@ -222,25 +221,42 @@ namespace AndroidStub
             }
         }
 
-        /// <summary>Answers the pending outside request: Ok with the data, or Canceled.</summary>
-        public static bool AnswerRequest(Result result, Intent data)
+        /// <summary>The outside app in front of the app (its intent), or null.</summary>
+        public static Intent OutsideApp { get; private set; }
+
+        /// <summary>Answers the pending outside request (Ok with the data, or Canceled) and returns to the app.</summary>
+        public static bool AnswerRequest(Result result, Intent data) => PendingRequest != null && ReturnFromOutside(result, data);
+
+        /// <summary>The outside app closes: the app restarts, hears the result of a pending request, and resumes.</summary>
+        public static bool ReturnFromOutside(Result result, Intent data)
         {
+            if (OutsideApp == null && PendingRequest == null) { return false; }
             OutsideRequest req = PendingRequest;
-            if (req == null) { return false; }
             PendingRequest = null;
-            req.Caller.PerformActivityResult(req.RequestCode, result, data);
+            OutsideApp = null;
+            Activity a = CurrentActivity;
+            a?.PerformRestart();
+            a?.PerformStart();
+            req?.Caller.PerformActivityResult(req.RequestCode, result, data);
+            a?.PerformResume();
             return true;
         }
 
         /// <summary>The device goes to the background: OnPause, OnStop of the shown activity.</summary>
         public static void Pause() { CurrentActivity?.PerformPause(); CurrentActivity?.PerformStop(); }
 
-        /// <summary>The device comes back: OnRestart, OnStart, OnResume of the shown activity.</summary>
-        public static void Resume() { CurrentActivity?.PerformRestart(); CurrentActivity?.PerformStart(); CurrentActivity?.PerformResume(); }
+        /// <summary>The device comes back (from an outside app too, which then answers Canceled): OnRestart, OnStart, OnResume.</summary>
+        public static void Resume()
+        {
+            if (ReturnFromOutside(Result.Canceled, null)) { return; }
+            CurrentActivity?.PerformRestart(); CurrentActivity?.PerformStart(); CurrentActivity?.PerformResume();
+        }
 
-        /// <summary>The back key: cancels the shown dialog if cancelable, else calls the activity's OnBackPressed.</summary>
+        /// <summary>The back key: closes an outside app in front (Canceled), else cancels the shown dialog if cancelable,
+        /// else calls the activity's OnBackPressed.</summary>
         public static void Back()
         {
+            if (ReturnFromOutside(Result.Canceled, null)) { return; }
             Dialog d = CurrentDialog;
             if (d != null)
             {
