@@ -146,7 +146,7 @@ namespace AndroidStub
             Print("activity started: " + type.Name);
             caller?.PerformPause();
             Launch(activity);
-            caller?.PerformStop();
+            if (!activity.IsFinishing) { caller?.PerformStop(); }
         }
 
         /// <summary>Running services of the app, by class.</summary>
@@ -216,8 +216,10 @@ namespace AndroidStub
             Activity caller = activity.caller;
             if (caller != null && Activities.Contains(caller))
             {
+                bool back = top && CurrentActivity == caller;
+                if (back) { caller.PerformRestart(); caller.PerformStart(); }
                 if (activity.requestCode >= 0) { caller.PerformActivityResult(activity.requestCode, activity.resultCode, activity.resultData); }
-                if (top && CurrentActivity == caller) { caller.PerformRestart(); caller.PerformStart(); caller.PerformResume(); }
+                if (back) { caller.PerformResume(); }
             }
         }
 
