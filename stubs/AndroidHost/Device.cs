@@ -158,7 +158,9 @@ namespace AndroidHost
                 case "pause": Host.Pause(); break;
                 case "resume": Host.Resume(); break;
                 case "views": Host.Print(Views()); break;
-                case "wait": Looper.Advance(long.Parse(arg ?? "0", CultureInfo.InvariantCulture)); break;
+                case "wait":
+                    if (long.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out long ms) && ms >= 0) { Looper.Advance(ms); } else { Host.Print(Help); }
+                    break;
                 case "quit": Quit = true; Host.Pause(); break;
                 default: Host.Print(Help); break;
             }
@@ -203,7 +205,8 @@ namespace AndroidHost
             return v;
         }
 
-        /// <summary>The visible windows (the activity's, then shown dialogs) with their view trees, ids and texts.</summary>
+        /// <summary>The visible windows (the activity's, then shown dialogs) with their view trees, ids and texts; the dialogs;
+        /// the options menu.</summary>
         public string Views()
         {
             ViewRoot.LayoutAll();
@@ -214,6 +217,12 @@ namespace AndroidHost
                 sb.Append(ViewRoot.Describe(root.View));
             }
             foreach (AlertDialog d in Host.Dialogs.OfType<AlertDialog>()) { sb.AppendLine(d.Describe()); }
+            IMenu menu = Activity?.OptionsMenu;
+            for (int i = 0; menu != null && i < menu.Size(); i++)
+            {
+                IMenuItem item = menu.GetItem(i);
+                if (item.IsVisible) { sb.Append("menu ").Append(ResourceNames.Name("Id", item.ItemId)).Append(" \"").Append(item.Title).AppendLine("\""); }
+            }
             return sb.ToString().TrimEnd();
         }
 
