@@ -19,8 +19,8 @@ namespace AndroidHost
         /// <summary>Virtual milliseconds the launch runs (the app posts its project creation at 200 and its ads at 1000).</summary>
         public const int LaunchMillis = 1000;
 
-        public const string Help = "commands: click ID | menu ID | touch down|move|up X Y | touch2 down|move|up X1 Y1 X2 Y2 | "
-            + "text ID WORDS (or text WORDS: the edit box of the top window) | option N | button N | pick [FILE] | cancel | back | pause | resume | views | wait MS | quit";
+        public const string Help = "commands: click ID | menu ID | touch [ID] down|move|up X Y | touch2 down|move|up X1 Y1 X2 Y2 | "
+            + "text ID WORDS (or text WORDS: the edit box of the top window) | item ID N (a list's Nth item) | start ACTIVITY [KEY=INT ..] (another app asks for a result) | notification [N] (tap it or its Nth action) | option N | button N | pick [FILE] | choose N (a chooser's Nth offered app) | cancel | back | pause | resume | views | wait MS | quit";
 
         private readonly StringBuilder output = new StringBuilder();
         private readonly object outputLock = new object();
@@ -102,7 +102,7 @@ namespace AndroidHost
             string arg = w.Length > 1 ? line.Substring(line.IndexOf(w[1], w[0].Length, StringComparison.Ordinal)) : null;
             Looper.RunUntilIdle();
             string verb = w[0].ToLowerInvariant();
-            if (Host.OutsideApp != null && Array.IndexOf(new[] { "click", "menu", "touch", "touch2", "text", "option", "button" }, verb) >= 0)
+            if (Host.OutsideApp != null && Array.IndexOf(new[] { "click", "item", "menu", "touch", "touch2", "text", "option", "button" }, verb) >= 0)
             {
                 Host.Print("an outside app is in front: " + Host.OutsideApp.Action + " (`back` returns to the app)");
                 return;
@@ -112,6 +112,22 @@ namespace AndroidHost
                 case "click":
                     View v = Need(FindView(arg), arg);
                     if (v != null && !v.PerformClick()) { Host.Print("nothing happens on " + arg); }
+                    break;
+                case "item":
+                    ViewRoot.LayoutAll();
+                    int pos = w.Length > 2 && int.TryParse(w[2], out int q) ? q : 0;
+                    if (FindView(w.Length > 1 ? w[1] : null) is Spinner sp && pos < sp.Count) { sp.SetSelection(pos); break; } // a spinner's drop-down: the item is chosen
+                    if (Need(FindView(w.Length > 1 ? w[1] : null), arg) is AdapterView list && (pos >= list.Count || !list.PerformItemClick(list.GetChildAt(pos), pos, list.GetItemIdAtPosition(pos)))) { Host.Print("nothing happens on item " + pos); }
+                    break;
+                case "start":
+                    Intent si = new Intent().SetComponent(new ComponentName(Activity?.PackageName, typeof(com.digitalruby.youdoodle.Resource).Namespace + "." + (w.Length > 1 ? w[1] : "")));
+                    foreach (string[] kv in w.Skip(2).Select(x => x.Split('='))) { si.PutExtra(kv[0], int.Parse(kv[kv.Length - 1], CultureInfo.InvariantCulture)); }
+                    Host.StartFromOutside(si, 0);
+                    break;
+                case "notification":
+                    Android.App.Notification nn = Host.Notifications.LastOrDefault();
+                    Android.App.PendingIntent pi = arg == null ? nn?.ContentIntent : nn?.Actions.ElementAtOrDefault(int.TryParse(arg, out int na) ? na : -1)?.Intent;
+                    if (pi == null) { Host.Print("no such notification"); } else { Host.StartFromOutside(pi.Intent, -1); }
                     break;
                 case "menu":
                     int id = ResourceNames.Id("Id", arg);
@@ -151,6 +167,9 @@ namespace AndroidHost
                     if (file != null && !File.Exists(file)) { Host.Print("no file " + file); }
                     else if (!Host.AnswerRequest(Result.Ok, data)) { Host.Print("no request is waiting"); }
                     break;
+                case "choose":
+                    if (!Host.ChooseInitialIntent(int.TryParse(arg, out int ci) ? ci : -1)) { Host.Print("no chooser offers " + arg); }
+                    break;
                 case "cancel":
                     if (!Host.AnswerRequest(Result.Canceled, null)) { Host.Print("no request is waiting"); }
                     break;
@@ -169,7 +188,8 @@ namespace AndroidHost
         /// <summary>touch down|move|up X Y [X2 Y2] on the project view, in its own coordinates (pixels of the drawing at zoom 1).</summary>
         private void Touch(string[] w, int fingers)
         {
-            View view = ProjectView;
+            View view = w.Length > 2 && FindView(w[1]) is View named ? named : ProjectView; // touch ID down|move|up X Y: on that view
+            if (view != ProjectView) { w = w.Skip(1).ToArray(); }
             if (view == null) { Host.Print("no project view"); return; }
             if (w.Length < 2 + 2 * fingers) { Host.Print(Help); return; }
             float[] xs = new float[fingers], ys = new float[fingers];
@@ -251,10 +271,12 @@ namespace AndroidHost
                 {
                     if (f.IsInitOnly || f.IsLiteral || t.ContainsGenericParameters) { continue; }
                     bool windowThing = typeof(Context).IsAssignableFrom(f.FieldType) || typeof(View).IsAssignableFrom(f.FieldType);
-                    bool baseActivity = t.Name == "BaseActivity";
+                    bool baseActivity = t.Name == "BaseActivity" || f.FieldType == t; // a lazy singleton (Injections: the storage paths) is made anew
                     if (windowThing || baseActivity) { f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null); }
                 }
             }
+            // the settings a new process starts with (until it loads the saved ones)
+            typeof(DigitalRubyShared.YouDoodle.Settings).GetMethod("SetupDefaults", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.Invoke(DigitalRubyShared.YouDoodle.Settings.Instance, null);
         }
     }
 }

@@ -167,8 +167,6 @@ namespace com.digitalruby.youdoodle
                     {
                         // if secondary uri and bitmap are available, return the main result to the caller
                         result.PutExtra(BaseActivity.SecondUriKey, (IParcelable)uris[1]);
-                        SetResult(Result.Ok, result);
-                        Finish();
                     }
                     using (System.IO.Stream s = FileUtility.CreateFile(uris[i].Path))
                     {

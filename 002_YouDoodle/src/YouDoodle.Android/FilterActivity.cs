@@ -128,7 +128,9 @@ namespace com.digitalruby.youdoodle
                 }
                 await SaveBitmapsAndFinish(new Bitmap[] { result }, new Uri[] { IntentController.Instance.FileUri });
             };
-            PickFilter();
+
+            // the options show over this activity once it is resumed (UIUtility.Activity)
+            UIUtility.RunOnUIThreadWithDelay(0, PickFilter);
         }
     }
 }

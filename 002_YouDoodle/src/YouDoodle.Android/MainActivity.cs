@@ -432,6 +432,7 @@ namespace com.digitalruby.youdoodle
     }
 
     [Activity(Label = "Pick Solid Color", Theme = "@style/Theme.Start")]
+    [IntentFilter(new[] { Intent.ActionPick }, Categories = new[] { "android.intent.category.DEFAULT" }, DataMimeType = "image/*")]
     public class SolidColorActivity : BaseActivity
     {
         private ColorPickerView view;

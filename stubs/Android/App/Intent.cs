@@ -199,7 +199,8 @@ namespace Android.Content.PM
 
     [Flags] public enum PackageInfoFlags { Activities = 1, MetaData = 128 }
 
-    /// <summary>The device's package manager: the app is the only package; no other app answers an intent by name.</summary>
+    /// <summary>The device's package manager: the app is the only package; no other app answers an intent by name; the app's
+    /// activities answer the actions of their [IntentFilter].</summary>
     public class PackageManager : Java.Lang.Object
     {
         public const string FeatureMicrophone = "android.hardware.microphone";
@@ -210,7 +211,9 @@ namespace Android.Content.PM
         public PackageInfo GetPackageInfo(string packageName, int flags) => GetPackageInfo(packageName, (PackageInfoFlags)flags);
         public bool HasSystemFeature(string name) => name == FeatureMicrophone;
         public string GetApplicationLabel(ApplicationInfo info) => "You Doodle";
-        public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => new List<ResolveInfo>();
-        public IList<ResolveInfo> QueryIntentActivities(Intent intent, int flags) => new List<ResolveInfo>();
+        public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => (AndroidStub.Host.AppAssembly?.GetTypes() ?? new Type[0])
+            .Where(t => t.GetCustomAttributes(typeof(Android.App.IntentFilterAttribute), false).Any(f => ((Android.App.IntentFilterAttribute)f).Actions.Contains(intent.Action)))
+            .Select(t => new ResolveInfo { ActivityInfo = new ActivityInfo { PackageName = "com.digitalruby.youdoodle", Name = t.FullName } }).ToList();
+        public IList<ResolveInfo> QueryIntentActivities(Intent intent, int flags) => QueryIntentActivities(intent, (PackageInfoFlags)flags);
     }
 }

@@ -7,9 +7,10 @@ namespace Java.Lang
     {
         public Object() { }
         public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
-        public IntPtr Handle => IntPtr.Zero;
+        private bool disposed;
+        public IntPtr Handle => disposed ? IntPtr.Zero : (IntPtr)1; // a live Java peer until disposed
         public Class Class => new Class(GetType());
-        public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
+        public void Dispose() { Dispose(true); disposed = true; GC.SuppressFinalize(this); }
         protected virtual void Dispose(bool disposing) { }
     }
 
@@ -19,7 +20,7 @@ namespace Java.Lang
         public Type Type { get; }
         public string Name => Type.FullName;
         public static Class FromType(Type type) => new Class(type);
-        public Reflect.Field GetDeclaredField(string name) => new Reflect.Field(name);
+        public Reflect.Field GetDeclaredField(string name) => new Reflect.Field(name) { DeclaringType = Type };
     }
 
     public interface IRunnable { void Run(); }
@@ -66,14 +67,15 @@ namespace Java.Lang
 
 namespace Java.Lang.Reflect
 {
-    // A field the app sets by reflection (a font override); the stand-in only keeps the value.
+    // A field the app sets by reflection (a font override); the stand-in keeps the value, and Typeface's DEFAULT takes it.
     public class Field : Java.Lang.Object
     {
         public Field(string name) { Name = name; }
         public string Name { get; }
         public bool Accessible { get; set; }
         public object Value { get; private set; }
-        public void Set(Java.Lang.Object obj, Java.Lang.Object value) { Value = value; }
+        internal Type DeclaringType { get; set; }
+        public void Set(Java.Lang.Object obj, Java.Lang.Object value) { Value = value; if (DeclaringType == typeof(Android.Graphics.Typeface) && Name == "DEFAULT") { Android.Graphics.Typeface.SetDefault((Android.Graphics.Typeface)value); } }
     }
 }
 

@@ -16,6 +16,7 @@ namespace Android.Graphics
 
 
         private static Typeface defaultFace;
+        internal static void SetDefault(Typeface face) { defaultFace = face; }
 
         /// <summary>The system font.</summary>
         public static Typeface Default

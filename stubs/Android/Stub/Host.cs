@@ -139,14 +139,29 @@ namespace AndroidStub
                 return;
             }
             Activity caller = from as Activity ?? CurrentActivity;
+            // as on Android, the activity starts after the caller's current message (the caller goes on first)
+            Looper.MainLooper.Enqueue(() => Start(type, intent, caller, requestCode, caller), 0);
+        }
+
+        private static void Start(Type type, Intent intent, Activity caller, int requestCode, Activity shown)
+        {
             Activity activity = (Activity)Activator.CreateInstance(type);
             activity.Intent = intent;
             activity.caller = caller;
             activity.requestCode = requestCode;
             Print("activity started: " + type.Name);
-            caller?.PerformPause();
+            shown?.PerformPause();
             Launch(activity);
-            if (!activity.IsFinishing) { caller?.PerformStop(); }
+            if (!activity.IsFinishing) { shown?.PerformStop(); }
+        }
+
+        /// <summary>Another app, or a tapped notification, starts one of the app's activities (over the shown one); with a
+        /// request code, the result it finishes with is printed.</summary>
+        public static void StartFromOutside(Intent intent, int requestCode)
+        {
+            Type type = ActivityClass(intent);
+            if (type == null) { Print("no activity of the app for " + intent); return; }
+            Start(type, intent, null, requestCode, CurrentActivity);
         }
 
         /// <summary>Running services of the app, by class.</summary>
@@ -196,7 +211,7 @@ namespace AndroidStub
             Activities.Add(activity);
             activity.PerformCreate();
             if (!activity.IsFinishing) { activity.PerformStart(); }
-            if (!activity.IsFinishing) { activity.PerformResume(); }
+            if (!activity.IsFinishing && OutsideApp == null) { activity.PerformResume(); }
         }
 
         /// <summary>The activity finished: it goes, and its caller gets the result and comes back.</summary>
@@ -214,6 +229,8 @@ namespace AndroidStub
             if (activity.Window.PeekDecorView() != null) { ViewRoot.Detach(activity.Window.DecorView); }
             Print("activity finished: " + activity.GetType().Name);
             Activity caller = activity.caller;
+            if (caller == null && activity.requestCode >= 0) { Print("result to the other app: " + activity.resultCode + " " + activity.resultData); }
+            if (caller == null && top && CurrentActivity != null && OutsideApp == null) { caller = CurrentActivity; activity.requestCode = -1; }
             if (caller != null && Activities.Contains(caller))
             {
                 bool back = top && CurrentActivity == caller;
@@ -241,6 +258,19 @@ namespace AndroidStub
             a?.PerformStart();
             req?.Caller.PerformActivityResult(req.RequestCode, result, data);
             a?.PerformResume();
+            return true;
+        }
+
+        /// <summary>In the pending chooser the user picks its Nth initial intent (e.g. one of the app's own activities): it is
+        /// started for the same request.</summary>
+        public static bool ChooseInitialIntent(int n)
+        {
+            OutsideRequest req = PendingRequest;
+            object list = null;
+            if (!(req?.Intent.Extras.TryGetValue(Intent.ExtraInitialIntents, out list) == true && list is Android.OS.IParcelable[] a && n >= 0 && n < a.Length && a[n] is Intent chosen)) { return false; }
+            PendingRequest = null;
+            OutsideApp = null;
+            StartActivity(req.Caller, chosen, req.RequestCode);
             return true;
         }
 

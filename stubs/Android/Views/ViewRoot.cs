@@ -112,8 +112,15 @@ namespace AndroidStub
         public static View FindView(string idName)
         {
             int id = ResourceNames.Id("Id", idName);
-            var views = All.Reverse().Select(r => id == 0 ? null : r.View.FindViewById(id)).Where(v => v != null).ToList();
+            var views = All.Reverse().SelectMany(r => id == 0 ? Enumerable.Empty<View>() : Matches(r.View, id)).ToList();
             return views.FirstOrDefault(v => v.IsShown) ?? views.FirstOrDefault();
+        }
+
+        /// <summary>The views with that id in a window, the topmost (last drawn) first.</summary>
+        private static IEnumerable<View> Matches(View v, int id)
+        {
+            if (v is ViewGroup g) { for (int i = g.ChildCount - 1; i >= 0; i--) { foreach (View m in Matches(g.GetChildAt(i), id)) { yield return m; } } }
+            if (v.Id == id) { yield return v; }
         }
 
         /// <summary>Maps a point of a view's own space into its window's (the root's) space.</summary>

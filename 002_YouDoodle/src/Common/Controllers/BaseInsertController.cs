@@ -35,11 +35,11 @@ namespace com.digitalruby.youdoodle
             }
             inputs.NavigationBar.FindViewByIdRecursive<Button>(Resource.Id.NavigationBarSelectCancelButton).Click += (sender, e) =>
             {
-                Finish(false);
+                Finish(true);
             };
             inputs.NavigationBar.FindViewByIdRecursive<Button>(Resource.Id.NavigationBarSelectDoneButton).Click += (sender, e) =>
             {
-                Finish(true);
+                Finish(false);
             };
             if (inputs.Activity.ActionBar != null)
             {

@@ -121,6 +121,12 @@ namespace com.digitalruby.youdoodle
             return list;
         }
 
+        // the caller's looper counts the work as pending until it is done (as an async void on the UI thread)
+        private static async void RunAsync(Func<Task> work)
+        {
+            await Task.Run(work);
+        }
+
         /// <summary>
         /// Set the http clients, short for lists, long for images
         /// </summary>
@@ -135,7 +141,7 @@ namespace com.digitalruby.youdoodle
         /// </summary>
         public static void DownloadPackageImagesList(string packageId, Action<PackageImageList> completion)
         {
-            Task.Run(async () =>
+            RunAsync(async () =>
             {
                 PackageImageList list = null;
                 string cacheFile = null;
@@ -171,7 +177,7 @@ namespace com.digitalruby.youdoodle
         /// </summary>
         public static void DownloadImage(string url, string destinationFile, Action<DownloadImageResult> completion)
         {
-            Task.Run(async () =>
+            RunAsync(async () =>
             {
                 DownloadImageResult result = new DownloadImageResult();
                 try

@@ -31,7 +31,14 @@ namespace com.digitalruby.youdoodle
 			{ DrawTool.DrawRectangle, Resource.Drawable.tool_rectangle },
 			{ DrawTool.DrawShapeBrush, Resource.Drawable.tool_shape_brush },
 			{ DrawTool.DrawText, Resource.Drawable.tool_text },
-			{ DrawTool.ImageSelection, Resource.Drawable.tool_selection }
+			{ DrawTool.ImageSelection, Resource.Drawable.tool_selection },
+			{ DrawTool.Scissors, Resource.Drawable.tool_selection },
+			{ DrawTool.AirBrush, Resource.Drawable.theme_light_air_brush },
+			{ DrawTool.CalligraphyPen, Resource.Drawable.theme_light_calligraphy_pen },
+			{ DrawTool.Recolor, Resource.Drawable.theme_light_recolor },
+			{ DrawTool.CloneStamp, Resource.Drawable.theme_light_clone_stamp },
+			{ DrawTool.SprayPaint, Resource.Drawable.theme_light_spray },
+			{ DrawTool.Chalk, Resource.Drawable.theme_light_chalk }
 		};
 
 		private AndroidProjectView projectView;

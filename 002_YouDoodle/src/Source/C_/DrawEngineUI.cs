@@ -28,7 +28,14 @@ namespace com.digitalruby.youdoodle
             { UIText.ErrorInsufficientStorage, Resource.String.DrawText_ErrorInsufficientStorage },
             { UIText.ErrorMalformedJSON, Resource.String.DrawText_ErrorMalformedJSON },
             { UIText.Settings, Resource.String.DrawText_Settings },
-            { UIText.Debug, Resource.String.DrawText_Debug }
+            { UIText.Debug, Resource.String.DrawText_Debug },
+            { UIText.Cut, Resource.String.Cut },
+            { UIText.Save, Resource.String.Save },
+            { UIText.Undo, Resource.String.Undo },
+            { UIText.Reset, Resource.String.Reset },
+            { UIText.Important, Resource.String.Important },
+            { UIText.CloneStampReady, Resource.String.Text_CloneStampReady },
+            { UIText.DrawToolsWorkOnTheForegroundOnly, Resource.String.Text_DrawToolsWorkOnTheForegroundOnly }
         };
         private static AndroidPreviewView previewView;
 

@@ -62,7 +62,7 @@ namespace com.digitalruby.youdoodle
 
             DrawManager = new DrawManager(new AndroidDrawManagerUI(inputs, UIUtility.DefaultContainer));
             DrawManager.Painter = new AndroidDrawCanvasPainter();
-            DrawManager.ReplaceTool(DrawTool.FloodFill, new RecolorDrawToolCustom());
+            DrawManager.ReplaceTool(DrawTool.Recolor, new RecolorDrawToolCustom());
         }
 
         public IEnumerator<Layer> GetEnumerator()
@@ -305,10 +305,7 @@ namespace com.digitalruby.youdoodle
                 else
                 {
                     backgroundBitmap = Bitmap.CreateBitmap(drawBitmap.Width, drawBitmap.Height, Bitmap.Config.Argb8888);
-                    UIUtility.RunOnUIThreadWithDelay(0, () =>
-                    {
-                        layers[0].RenderTo(new Canvas(backgroundBitmap), true);
-                    });
+                    layers[0].RenderTo(new Canvas(backgroundBitmap), true);
                 }
                 BlendMode oldMode = drawView.Canvas.Painter.BlendMode;
                 drawView.Canvas.Painter.BlendMode = DigitalRubyShared.BlendMode.Xor;

@@ -1,0 +1,75 @@
+using System.Linq;
+using Android.Graphics;
+using com.digitalruby.youdoodle;
+using Xunit;
+
+namespace YouDoodle.Tests.Jobs
+{
+    /// <summary>The tools options (ToolsButton): insert text, crop/rotate/flip, resize.</summary>
+    public class EditTests
+    {
+        private static int[] Pixels(Bitmap b)
+        {
+            int[] px = new int[b.Width * b.Height];
+            b.GetPixels(px, 0, b.Width, 0, 0, b.Width, b.Height);
+            return px;
+        }
+
+        [Fact]
+        public void TextWithItsOptionsIsPlacedAndDrawnIn()
+        {
+            AppRun app = new AppRun();
+            AndroidProjectView pv = (AndroidProjectView)app.Device.ProjectView;
+            app.Run("click ToolsButton", "click insertTextButton", "text TextEntry Hello", "item FontName 1", "click ButtonAlignLeftCenter", "click modalContentOkButton", "wait 100");
+            // a tap on the placed text reopens its options: a black fill is applied to it
+            app.Run("touch down 384 518", "touch up 384 518", "wait 400", "touch TextFillColorPicker down 420 70", "touch TextFillColorPicker up 420 70", "wait 400", "click modalContentOkButton");
+            app.Run("click NavigationBarSelectDoneButton");
+            Assert.InRange(Pixels(pv.DrawView.Bitmap).Count(c => c == unchecked((int)0xFF000000)), 300, 20000);
+            Assert.Equal(1, DigitalRubyShared.YouDoodle.Settings.Instance.TextFontIndex);
+        }
+
+        [Fact]
+        public void CropRotatesAndCutsTheCanvas()
+        {
+            AppRun app = new AppRun();
+            AndroidProjectView pv = LayerTests.Stroke(app, 500);
+            // turned a quarter (1024x768, the row y = 500 becomes the column x = 523), then cut to the middle square (x from 128)
+            app.Run("click ToolsButton", "click cropButton", "wait 600", "click CropRotateButton", "click CropAspectRatioButton", "option 12", "click modalContentOkButton", "button 1");
+            Bitmap fg = pv.DrawView.Bitmap;
+            Assert.Equal(768, fg.Height);
+            Assert.InRange(fg.Width, 766, 768);
+            Assert.Equal(LayerTests.Red, fg.GetPixel(395, 120));
+            Assert.Equal(0, fg.GetPixel(360, 120));
+            Assert.Equal(0, fg.GetPixel(395, 300));
+        }
+
+        [Fact]
+        public void ResizeScalesTheCanvas()
+        {
+            AppRun app = new AppRun();
+            AndroidProjectView pv = LayerTests.Stroke(app);
+            app.Run("click ToolsButton", "click resizeButton", "text layout_resize_dialog_width_box 384", "text layout_resize_dialog_height_box 512", "button 1", "button 1");
+            Bitmap fg = pv.DrawView.Bitmap;
+            Assert.Equal((384, 512), (fg.Width, fg.Height));
+            Assert.Equal(LayerTests.Red, fg.GetPixel(50, 50));
+        }
+
+        [Fact]
+        public void HarmlessMistakesGetTheCodesOwnAnswers()
+        {
+            AppRun app = new AppRun();
+            AndroidProjectView pv = LayerTests.Stroke(app);
+            int painted = Pixels(pv.DrawView.Bitmap).Count(c => c != 0);
+            // text options cancelled: nothing is placed, Done draws nothing
+            app.Run("click ToolsButton", "click insertTextButton", "click modalContentCancelButton");
+            Assert.DoesNotContain("RotateScaleMoveView", app.Run("views"));
+            app.Run("click NavigationBarSelectDoneButton");
+            // a crop that changes nothing is not done; a width below the minimum is not offered for resizing
+            Assert.DoesNotContain("Loading", app.Run("click ToolsButton", "click cropButton", "click modalContentOkButton", "button 1"));
+            Assert.DoesNotContain("cannot be undone", app.Run("click ToolsButton", "click resizeButton", "text layout_resize_dialog_width_box 5", "button 1"));
+            Bitmap fg = pv.DrawView.Bitmap;
+            Assert.Equal((768, 1024), (fg.Width, fg.Height));
+            Assert.Equal(painted, Pixels(fg).Count(c => c != 0));
+        }
+    }
+}

@@ -1,0 +1,161 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Android.Graphics;
+using Path = System.IO.Path;
+using Android.Views;
+using AndroidStub;
+using com.digitalruby.youdoodle;
+using Xunit;
+using static YouDoodle.Tests.Jobs.LaunchTests;
+
+namespace YouDoodle.Tests.Jobs
+{
+    public class MainScreenTests
+    {
+        private static string Pictures(AppRun app) => Path.Combine(app.DataFolder, "external/com.digitalruby.youdoodle");
+
+        private static string Photo(AppRun app)
+        {
+            string path = Path.Combine(app.DataFolder, "photo.png");
+            Bitmap b = Bitmap.CreateBitmap(300, 200, Bitmap.Config.Argb8888);
+            new Canvas(b).DrawColor(Color.Blue);
+            using (FileStream f = File.Create(path)) { b.Compress(Bitmap.CompressFormat.Png, 100, f); }
+            return path;
+        }
+
+        [Fact]
+        public void ResumeRefreshesTheUndoButtonsAndWarnsOfLowFreeSpace()
+        {
+            AppRun app = new AppRun();
+            app.Run(Stroke(100));
+            Host.FreeSpaceOverride = 200_000_000;
+            Assert.DoesNotContain("Free space is low", app.Run("pause", "resume", "wait 600"));
+            Assert.Equal(1.0f, app.Device.FindView("UndoButton").Alpha);
+            Assert.Equal(0.5f, app.Device.FindView("RedoButton").Alpha);
+            Host.FreeSpaceOverride = 100_000_000;
+            string shown = app.Run("pause", "resume", "wait 600");
+            Assert.Contains("Free space is low: 95.4 MB left in " + app.DataFolder + "/external", shown);
+        }
+
+        [Fact]
+        public void TransparentBlankCanvasReplacesTheDrawingOnlyAfterTheConfirm()
+        {
+            AppRun app = new AppRun();
+            app.Run(Stroke(100));
+            Assert.Contains("This cannot be undone. Proceed?", app.Run("menu MenuBlankCanvasTransparent", "button 2", "wait 600"));
+            Assert.Equal(Color.Red.ToArgb(), DrawPixel(app, 300, 100));
+            app.Run("menu MenuBlankCanvasTransparent", "button 1", "wait 600");
+            Assert.Equal(0, Project(app).GetBitmap().GetPixel(300, 100));
+            Assert.Equal(768, app.Device.ProjectView.Width);
+            Assert.False(Project(app).CanUndo);
+        }
+
+        [Theory]
+        [InlineData("MenuImportImageNormal", "AndroidColorLayer,AndroidDrawLayer")]
+        [InlineData("MenuImportImageBackground", "AndroidImageLayer,AndroidDrawLayer")]
+        public void APickedPhotoBecomesANewDrawing(string menu, string layers)
+        {
+            AppRun app = new AppRun();
+            string photo = Photo(app);
+            Assert.Contains("android.intent.action.GET_CONTENT type=image/*", app.Run("menu " + menu, "cancel", "wait 600"));
+            Assert.Equal(768, app.Device.ProjectView.Width);
+            app.Run("menu " + menu, "pick " + photo, "wait 100", "click modalContentOkButton", "wait 600");
+            AndroidProjectView project = Project(app);
+            Assert.Equal(300, project.Width);
+            Assert.Equal(layers, string.Join(",", project.Layers.Select(l => l.GetType().Name)));
+            Assert.Equal(Color.Blue.ToArgb(), project.GetBitmap().GetPixel(150, 100));
+            Assert.Equal(menu == "MenuImportImageNormal" ? Color.Blue.ToArgb() : 0, DrawPixel(app, 150, 100));
+        }
+
+        [Fact]
+        public void SaveWritesTheWatermarkedPngScansItAndNotifies()
+        {
+            AppRun app = new AppRun();
+            string shown = app.Run("menu MenuSave", "option 2", "text mine", "button 1", "wait 600");
+            string file = Path.Combine(Pictures(app), "mine.png");
+            Assert.Contains("media scanner: " + file, shown);
+            Assert.Contains("notification: Saved: Saved mine.png to the gallery.", shown);
+            Bitmap saved = BitmapFactory.DecodeFile(file);
+            Assert.Equal(768, saved.Width);
+            Assert.Equal(Color.White.ToArgb(), saved.GetPixel(5, 5));
+            Assert.Contains(Enumerable.Range(400, 368), x => saved.GetPixel(x, 1000) != Color.White.ToArgb());
+        }
+
+        [Fact]
+        public void SaveWithoutANameUsesTheDefaultNameAndAFailedSaveReportsNoSuccess()
+        {
+            AppRun app = new AppRun();
+            app.Run("menu MenuSave", "option 1", "text  ", "button 1", "wait 600");
+            Assert.Matches(@"^youdoodle-.*\.jpg$", Path.GetFileName(Directory.GetFiles(Pictures(app)).Single()));
+
+            Directory.CreateDirectory(Path.Combine(Pictures(app), "taken.png"));
+            string shown = app.Run("menu MenuSave", "option 2", "text taken", "button 1", "wait 600");
+            Assert.Contains("Save failed", shown);
+            Assert.DoesNotContain("notification", shown);
+            Assert.DoesNotContain("media scanner", shown);
+        }
+
+        [Fact]
+        public void ShareSendsTheImageThroughTheFileProviderAndDeletesItAfter()
+        {
+            AppRun app = new AppRun();
+            string shown = app.Run("menu MenuShare", "option 1", "wait 600");
+            string file = Directory.GetFiles(Pictures(app), "*.jpg").Single();
+            Assert.Contains("android.intent.action.SEND type=image/jpeg android.intent.extra.STREAM=content://com.digitalruby.youdoodle.fileprovider/", shown);
+            Assert.Contains(file, shown);
+            app.Run("back", "wait 100");
+            Assert.False(File.Exists(file));
+        }
+
+        [Fact]
+        public void RemoveAdsAndHelpOpenTheStoreAndTheVideo()
+        {
+            AppRun app = new AppRun();
+            Assert.Contains("action.VIEW data=https://play.google.com/store/apps/details?id=com.digitalruby.youdoodlepro", app.Run("menu MenuRemoveAds", "back"));
+            Assert.Contains("action.VIEW data=https://www.youtube.com/watch?v=j2nGaRk_ysU&hd=1", app.Run("menu MenuHelp", "back"));
+        }
+
+        [Fact]
+        public void TwoFingersPanAndPinchDoubleTapZoomsInAndZoomIsClamped()
+        {
+            AppRun app = new AppRun();
+            var scroll = (UIScrollView)app.Device.FindView("ScrollView");
+            View view = app.Device.ProjectView;
+            // the zoom animations run on real time (350 ms)
+            Thread.Sleep(400);
+            app.Run("wait 50");
+            float fit = scroll.FitZoomScale, x = view.TranslationX;
+            app.Run("touch2 down 100 100 200 100", "touch2 move 110 100 210 100", "touch2 move 160 100 260 100", "touch2 up 160 100 260 100");
+            Assert.Equal(x + 60 * fit, view.TranslationX, 2);
+            app.Run("touch2 down 300 300 400 300", "touch2 move 299 300 401 300", "touch2 move 250 300 450 300", "touch2 up 250 300 450 300");
+            Assert.Equal(2 * fit, scroll.ZoomScale, 4);
+            app.Run("touch down 300 300", "touch up 300 300", "wait 50", "touch down 300 300", "touch up 300 300", "wait 50");
+            Thread.Sleep(400);
+            app.Run("wait 50");
+            Assert.Equal(scroll.MaxScale * 0.8f, scroll.ZoomScale);
+            Assert.False(Project(app).CanUndo);
+            app.Run("touch2 down 300 300 310 300", "touch2 move 300 300 309 300", "touch2 move 300 300 300.1 300", "touch2 up 300 300 300.1 300");
+            Assert.Equal(fit * 0.5f, scroll.ZoomScale);
+        }
+
+        [Fact]
+        public void UndoAndRedoGoOneStrokeAtATime()
+        {
+            AppRun app = new AppRun();
+            Assert.Equal(string.Empty, app.Run("click UndoButton", "click RedoButton", "wait 100"));
+            app.Run(Stroke(100));
+            app.Run(Stroke(200));
+            app.Run("click UndoButton", "wait 100");
+            Assert.Equal(Color.Red.ToArgb(), DrawPixel(app, 300, 100));
+            Assert.Equal(0, DrawPixel(app, 300, 200));
+            app.Run("click UndoButton", "wait 100");
+            Assert.Equal(0, DrawPixel(app, 300, 100));
+            Assert.Equal(0.5f, app.Device.FindView("UndoButton").Alpha);
+            Assert.Equal(1.0f, app.Device.FindView("RedoButton").Alpha);
+            app.Run("click RedoButton", "wait 100");
+            Assert.Equal(Color.Red.ToArgb(), DrawPixel(app, 300, 100));
+            Assert.Equal(0, DrawPixel(app, 300, 200));
+        }
+    }
+}
