@@ -21,6 +21,7 @@ namespace DigitalRubyShared.YouDoodle
             float dy = toY - fromY;
             int steps = Math.Max(1, (int)(Math.Sqrt((dx * dx) + (dy * dy)) / Math.Max(1.0f, Width * 0.25f)));
             int count = Math.Max(1, (int)(Density * DensityMultiplier * Width));
+            PointF radiusRange = RadiusRange;
             droplets.Clear();
             for (int step = 1; step <= steps; step++)
             {
@@ -30,7 +31,7 @@ namespace DigitalRubyShared.YouDoodle
                     double distance = Width * 0.5 * Math.Sqrt(random.NextDouble());
                     droplets.Add(new CircleF(fromX + (dx * step / steps) + (float)(distance * Math.Cos(angle)),
                         fromY + (dy * step / steps) + (float)(distance * Math.Sin(angle)),
-                        RadiusRange.X + ((RadiusRange.Y - RadiusRange.X) * (float)random.NextDouble())));
+                        radiusRange.X + ((radiusRange.Y - radiusRange.X) * (float)random.NextDouble())));
                 }
             }
             DrawManager.Canvas.AddCircles(droplets, LineDrawMode.Fill, false);
