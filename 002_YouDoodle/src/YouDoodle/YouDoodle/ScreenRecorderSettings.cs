@@ -61,7 +61,7 @@ namespace com.digitalruby.youdoodle
                 screenRecorder.Resolution = (ScreenRecorderResolution)Math.Max(0, resolution.SelectedItemPosition);
                 screenRecorder.FrameRate = (int)frameRate.Value;
                 screenRecorder.CaptureRate = (int)captureRate.Value;
-                screenRecorder.IncludeMicrophone = includeMicrophone.Checked && DigitalRubyShared.DeviceInfo.HasMicrophone;
+                screenRecorder.IncludeMicrophone = includeMicrophone.Checked;
             }
         }
 

@@ -51,13 +51,14 @@ namespace com.digitalruby.youdoodle
         private void OfferVideo(string path)
         {
             Uri fileUri = Uri.FromFile(new Java.IO.File(path));
-            activity.Scan(path, SaveController.MimeTypeForUri(fileUri), (Uri scannedUri) =>
+            string mimeType = SaveController.MimeTypeForUri(fileUri);
+            activity.Scan(path, mimeType, (Uri scannedUri) =>
             {
                 UIUtility.ShowOptions(activity.Resources.GetString(Resource.String.Label_VideoSaved), (int index) =>
                 {
                     if (index == 0)
                     {
-                        SaveController.Share(activity, scannedUri ?? fileUri, SaveController.MimeTypeForUri(fileUri),
+                        SaveController.Share(activity, scannedUri ?? fileUri, mimeType,
                             activity.Resources.GetString(Resource.String.Share), System.IO.Path.GetFileName(path), false);
                     }
                 }, activity.Resources.GetString(Resource.String.Share), activity.Resources.GetString(Resource.String.OK));
