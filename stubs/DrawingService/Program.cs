@@ -19,7 +19,8 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Logging;
 
-string folder = args.FirstOrDefault(Directory.Exists) ?? Environment.GetEnvironmentVariable("YOUDOODLE_STAMP_FOLDER");
+string folderArg = args.FirstOrDefault(Directory.Exists);
+string folder = folderArg ?? Environment.GetEnvironmentVariable("YOUDOODLE_STAMP_FOLDER");
 if (string.IsNullOrWhiteSpace(folder) || !Directory.Exists(folder))
 {
     Console.Error.WriteLine("usage: DrawingService [--urls http://127.0.0.1:PORT] FOLDER (or YOUDOODLE_STAMP_FOLDER)");
@@ -27,7 +28,7 @@ if (string.IsNullOrWhiteSpace(folder) || !Directory.Exists(folder))
 }
 folder = Path.GetFullPath(folder);
 
-WebApplicationBuilder builder = WebApplication.CreateBuilder(args.Where(a => a != args.FirstOrDefault(Directory.Exists)).ToArray());
+WebApplicationBuilder builder = WebApplication.CreateBuilder(args.Where(a => a != folderArg).ToArray());
 string urls = builder.Configuration["urls"] ?? "http://127.0.0.1:5055";
 if (urls.Split(';').Any(u => !Uri.TryCreate(u, UriKind.Absolute, out Uri uri) || uri.Host != "127.0.0.1"))
 {

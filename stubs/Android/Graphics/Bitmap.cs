@@ -53,7 +53,6 @@ namespace Android.Graphics
         }
 
         internal SKBitmap Sk { get { if (sk == null) throw new InvalidOperationException("Can't use a recycled bitmap"); return sk; } }
-        internal SKImageInfo Info { get { return Sk.Info; } }
 
         /// <summary>An image sharing this bitmap's pixels (no copy).</summary>
         internal SKImage ToSKImage()
@@ -262,11 +261,11 @@ namespace Android.Graphics
         }
 
         /// <summary>A bitmap over decoded image data (the stand-in's BitmapFactory).</summary>
-        internal static Bitmap FromSK(SKBitmap decoded, bool mutable, Config config)
+        internal static Bitmap FromSK(SKBitmap decoded)
         {
-            Bitmap b = new Bitmap(decoded.Width, decoded.Height, config ?? Config.Argb8888, true);
+            Bitmap b = new Bitmap(decoded.Width, decoded.Height, Config.Argb8888, true);
             decoded.PeekPixels().ReadPixels(b.Sk.Info, b.pixels, b.RowBytes, 0, 0);
-            b.mutable = mutable;
+            b.mutable = false;
             return b;
         }
     }

@@ -12,10 +12,6 @@ namespace Android.Graphics
         {
             public bool InJustDecodeBounds { get; set; }
             public int InSampleSize { get; set; }
-            public bool InMutable { get; set; }
-            public Bitmap.Config InPreferredConfig { get; set; } = Bitmap.Config.Argb8888;
-            public bool InScaled { get; set; } = true;
-            public int InTargetDensity { get; set; }
             public int OutWidth { get; set; }
             public int OutHeight { get; set; }
             public string OutMimeType { get; set; }
@@ -34,21 +30,19 @@ namespace Android.Graphics
         }
         public static Task<Bitmap> DecodeFileAsync(string pathName) { return Task.Run(() => DecodeFile(pathName)); }
 
-        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) { return DecodeResource(res, id, null); }
-        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id)
         {
             string path = AndroidStub.ResourceNames.DrawablePath(id);
-            if (path == null || path.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)) return Fail(opts);
-            Bitmap b = DecodeFile(path, opts);
-            // a drawable is scaled from its folder's density (drawable = mdpi) to the screen's, unless InScaled is off
+            if (path == null || path.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)) return null;
+            Bitmap b = DecodeFile(path);
+            // a drawable is scaled from its folder's density (drawable = mdpi) to the screen's
             int source = FolderDensity(System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(path)));
-            int target = opts != null && opts.InTargetDensity > 0 ? opts.InTargetDensity : (int)Math.Round(AndroidStub.Screen.Density * 160);
-            if (b == null || source <= 0 || target == source || (opts != null && !opts.InScaled)) return b;
+            int target = (int)Math.Round(AndroidStub.Screen.Density * 160);
+            if (b == null || source <= 0 || target == source) return b;
             float scale = target / (float)source;
             int w = Math.Max(1, (int)(b.Width * scale + 0.5f)), h = Math.Max(1, (int)(b.Height * scale + 0.5f));
             Bitmap scaled = Bitmap.CreateScaledBitmap(b, w, h, true);
             if (scaled != b) { scaled.SetMutable(b.IsMutable); b.Recycle(); }
-            if (opts != null) { opts.OutWidth = w; opts.OutHeight = h; }
             return scaled;
         }
 
@@ -94,15 +88,14 @@ namespace Android.Graphics
                     opts.OutMimeType = "image/" + codec.EncodedFormat.ToString().ToLowerInvariant();
                     if (opts.InJustDecodeBounds) return null;
                 }
-                Bitmap.Config config = opts?.InPreferredConfig == Bitmap.Config.Alpha8 ? Bitmap.Config.Alpha8 : Bitmap.Config.Argb8888;
                 SKImageInfo info = new SKImageInfo(w, h, SKColorType.Rgba8888, SKAlphaType.Premul);
                 using (SKBitmap decoded = new SKBitmap(info))
                 {
                     SKCodecResult r = codec.GetPixels(info, decoded.GetPixels());
                     if (r != SKCodecResult.Success && r != SKCodecResult.IncompleteInput) return Fail(opts);
-                    if (sample == 1) return Bitmap.FromSK(decoded, opts != null && opts.InMutable, config);
+                    if (sample == 1) return Bitmap.FromSK(decoded);
                     using (SKBitmap scaled = decoded.Resize(new SKImageInfo(ow, oh, SKColorType.Rgba8888, SKAlphaType.Premul), new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None)))
-                        return Bitmap.FromSK(scaled, opts != null && opts.InMutable, config);
+                        return Bitmap.FromSK(scaled);
                 }
             }
         }

@@ -9,8 +9,6 @@ namespace Android.Graphics
         private SKCanvas sk;
         private Bitmap bitmap;
 
-        /// <summary>A canvas with no bitmap: it draws nothing until SetBitmap.</summary>
-        public Canvas() { sk = new SKNoDrawCanvas(0, 0); }
         public Canvas(Bitmap bitmap) { SetBitmap(bitmap); }
 
         public void SetBitmap(Bitmap bitmap)
@@ -20,9 +18,6 @@ namespace Android.Graphics
             this.bitmap = bitmap;
             sk = bitmap == null ? new SKNoDrawCanvas(0, 0) : new SKCanvas(bitmap.Sk);
         }
-
-        internal SKCanvas Sk { get { return sk; } }
-        internal Bitmap Bitmap { get { return bitmap; } }
 
         public int Width { get { return bitmap == null ? 0 : bitmap.Width; } }
         public int Height { get { return bitmap == null ? 0 : bitmap.Height; } }
@@ -43,7 +38,6 @@ namespace Android.Graphics
         public void Scale(float sx, float sy) { sk.Scale(sx, sy); }
         public void Rotate(float degrees) { sk.RotateDegrees(degrees); }
         public void Rotate(float degrees, float px, float py) { sk.RotateDegrees(degrees, px, py); }
-        public void Concat(Matrix m) { if (m != null) sk.Concat(in m.Sk); }
         public Matrix Matrix
         {
             get { return new Matrix(sk.TotalMatrix); }
@@ -51,7 +45,6 @@ namespace Android.Graphics
         }
 
         public bool ClipRect(Rect r) { sk.ClipRect(new SKRect(r.Left, r.Top, r.Right, r.Bottom), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
-        public bool ClipRect(RectF r) { sk.ClipRect(Path.ToSK(r), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
         public bool ClipRect(float left, float top, float right, float bottom) { sk.ClipRect(new SKRect(left, top, right, bottom), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
         /// <summary>Region.Op.Replace cannot widen a Skia clip: it intersects.</summary>
         public bool ClipRect(float left, float top, float right, float bottom, Region.Op op) { return ClipRect(left, top, right, bottom); }
@@ -64,13 +57,10 @@ namespace Android.Graphics
         }
 
         public void DrawColor(Color color) { sk.DrawColor(new SKColor((uint)color.ToArgb()), SKBlendMode.SrcOver); }
-        public void DrawColor(int color) { sk.DrawColor(new SKColor((uint)color), SKBlendMode.SrcOver); }
         public void DrawColor(Color color, PorterDuff.Mode mode) { sk.DrawColor(new SKColor((uint)color.ToArgb()), (mode ?? PorterDuff.Mode.SrcOver).Sk); }
-        public void DrawPaint(Paint paint) { WithPaint(paint, p => sk.DrawPaint(p)); }
 
         public void DrawRect(float left, float top, float right, float bottom, Paint paint) { WithPaint(paint, p => sk.DrawRect(new SKRect(left, top, right, bottom), p)); }
         public void DrawRect(Rect r, Paint paint) { DrawRect(r.Left, r.Top, r.Right, r.Bottom, paint); }
-        public void DrawRect(RectF r, Paint paint) { DrawRect(r.Left, r.Top, r.Right, r.Bottom, paint); }
         public void DrawRoundRect(float left, float top, float right, float bottom, float rx, float ry, Paint paint)
         {
             WithPaint(paint, p => sk.DrawRoundRect(new SKRect(left, top, right, bottom), rx, ry, p));
@@ -95,7 +85,7 @@ namespace Android.Graphics
         // ---- bitmaps ----
         private static SKSamplingOptions Sampling(Paint paint)
         {
-            return paint == null || paint.FilterBitmap ? new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None) : SKSamplingOptions.Default;
+            return paint == null ? new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None) : paint.Sampling;
         }
 
         public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint)

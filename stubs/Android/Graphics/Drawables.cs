@@ -1,4 +1,4 @@
-// Stands in for Android.Graphics.Drawables.Drawable, BitmapDrawable and ColorDrawable: bounds, alpha and Draw(Canvas).
+// Stands in for Android.Graphics.Drawables.Drawable, BitmapDrawable and ColorDrawable: bounds and Draw(Canvas).
 using System;
 using Android.Graphics;
 
@@ -11,12 +11,8 @@ namespace Android.Graphics.Drawables
         public Rect Bounds { get { return bounds; } set { SetBounds(value.Left, value.Top, value.Right, value.Bottom); } }
         public void SetBounds(int left, int top, int right, int bottom) { bounds = new Rect(left, top, right, bottom); }
 
-        public virtual int Alpha { get; set; } = 255;
         public virtual int IntrinsicWidth { get { return -1; } }
         public virtual int IntrinsicHeight { get { return -1; } }
-        public ColorFilter ColorFilter { get; private set; }
-        public virtual void SetColorFilter(ColorFilter filter) { ColorFilter = filter; }
-        public virtual void SetColorFilter(Color color, PorterDuff.Mode mode) { ColorFilter = new PorterDuffColorFilter(color, mode); }
 
         public abstract void Draw(Canvas canvas);
     }
@@ -32,8 +28,6 @@ namespace Android.Graphics.Drawables
         public Bitmap Bitmap { get; private set; }
         public override int IntrinsicWidth { get { return Bitmap == null ? -1 : Bitmap.Width; } }
         public override int IntrinsicHeight { get { return Bitmap == null ? -1 : Bitmap.Height; } }
-        public override int Alpha { get { return paint.Alpha; } set { paint.Alpha = value; } }
-        public override void SetColorFilter(ColorFilter filter) { base.SetColorFilter(filter); paint.SetColorFilter(filter); }
 
         public void SetAntiAlias(bool aa) { paint.AntiAlias = aa; }
         public void SetFilterBitmap(bool filter) { paint.FilterBitmap = filter; }
@@ -65,8 +59,6 @@ namespace Android.Graphics.Drawables
     {
         private readonly Paint paint = new Paint();
         public ColorDrawable(Color color) { paint.Color = color; }
-        public Color Color { get { return paint.Color; } set { paint.Color = value; } }
-        public override int Alpha { get { return paint.Alpha; } set { paint.Alpha = value; } }
         public override void Draw(Canvas canvas) { if (paint.Alpha != 0) canvas.DrawRect(Bounds, paint); }
     }
 }

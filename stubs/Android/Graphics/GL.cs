@@ -19,7 +19,6 @@ namespace Android.Opengl
         public const int GlTriangleStrip = 0x0005;
         public const int GlTexture2d = 0x0DE1;
         public const int GlBlend = 0x0BE2;
-        public const int GlUnpackAlignment = 0x0CF5;
         public const int GlUnsignedByte = 0x1401;
         public const int GlFloat = 0x1406;
         public const int GlRgba = 0x1908;

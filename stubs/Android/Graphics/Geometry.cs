@@ -49,7 +49,6 @@ namespace Android.Graphics
         public RectF() { }
         public RectF(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
         public RectF(RectF r) { if (r != null) Set(r); }
-        public RectF(Rect r) { if (r != null) Set(r.Left, r.Top, r.Right, r.Bottom); }
         public float Width() { return Right - Left; }
         public float Height() { return Bottom - Top; }
         public float CenterX() { return (Left + Right) * 0.5f; }

@@ -13,8 +13,6 @@ namespace Android.Graphics
         internal Matrix(SKMatrix m) { Sk = m; }
 
         public bool IsIdentity { get { return Sk.IsIdentity; } }
-        public void Reset() { Sk = SKMatrix.Identity; }
-        public void Set(Matrix src) { Sk = src == null ? SKMatrix.Identity : src.Sk; }
 
         public void SetTranslate(float dx, float dy) { Sk = SKMatrix.CreateTranslation(dx, dy); }
         public void SetScale(float sx, float sy) { Sk = SKMatrix.CreateScale(sx, sy); }
@@ -39,15 +37,6 @@ namespace Android.Graphics
             SKRect r = Sk.MapRect(new SKRect(rect.Left, rect.Top, rect.Right, rect.Bottom));
             rect.Set(r.Left, r.Top, r.Right, r.Bottom);
             return Sk.Persp0 == 0 && Sk.Persp1 == 0 && ((Sk.SkewX == 0 && Sk.SkewY == 0) || (Sk.ScaleX == 0 && Sk.ScaleY == 0));
-        }
-
-        public void MapPoints(float[] pts)
-        {
-            for (int i = 0; i + 1 < pts.Length; i += 2)
-            {
-                SKPoint p = Sk.MapPoint(pts[i], pts[i + 1]);
-                pts[i] = p.X; pts[i + 1] = p.Y;
-            }
         }
     }
 

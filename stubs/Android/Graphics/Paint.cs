@@ -75,7 +75,6 @@ namespace Android.Graphics
             shadowRadius = src.shadowRadius; shadowDx = src.shadowDx; shadowDy = src.shadowDy; shadowColor = src.shadowColor;
         }
 
-        public PaintFlags Flags { get { return flags; } set { flags = value; } }
         private void SetFlag(PaintFlags f, bool on) { flags = on ? (flags | f) : (flags & ~f); }
         public bool AntiAlias { get { return (flags & PaintFlags.AntiAlias) != 0; } set { SetFlag(PaintFlags.AntiAlias, value); } }
         public bool FilterBitmap { get { return (flags & PaintFlags.FilterBitmap) != 0; } set { SetFlag(PaintFlags.FilterBitmap, value); } }

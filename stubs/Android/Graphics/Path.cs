@@ -26,7 +26,6 @@ namespace Android.Graphics
         public Path() { }
 
         public void Reset() { Sk.Reset(); }
-        public bool IsEmpty { get { return Sk.IsEmpty; } }
         public void SetFillType(FillType ft) { Sk.FillType = (ft ?? FillType.Winding).Sk; }
 
         public void MoveTo(float x, float y) { Sk.MoveTo(x, y); }
@@ -36,13 +35,10 @@ namespace Android.Graphics
         public void Close() { Sk.Close(); }
 
         public void AddCircle(float x, float y, float radius, Direction dir) { Sk.AddCircle(x, y, radius, (dir ?? Direction.Cw).Sk); }
-        public void AddRect(float left, float top, float right, float bottom, Direction dir) { Sk.AddRect(new SKRect(left, top, right, bottom), (dir ?? Direction.Cw).Sk); }
         public void AddRoundRect(float left, float top, float right, float bottom, float rx, float ry, Direction dir)
         {
             Sk.AddRoundRect(new SKRect(left, top, right, bottom), rx, ry, (dir ?? Direction.Cw).Sk);
         }
-
-        public void Transform(Matrix m) { Sk.Transform(m.Sk); }
 
         /// <summary>The bounds of the path's points (control points included, as Android computes them).</summary>
         public void ComputeBounds(RectF bounds, bool exact)

@@ -1,4 +1,4 @@
-// Stands in for Android.Graphics.Shader (+ TileMode), BitmapShader, LinearGradient, ColorFilter, ColorMatrix(ColorFilter), PorterDuffColorFilter, over SkiaSharp.
+// Stands in for Android.Graphics.Shader (+ TileMode), BitmapShader, LinearGradient, ColorFilter, ColorMatrix(ColorFilter), over SkiaSharp.
 using System;
 using SkiaSharp;
 
@@ -33,7 +33,6 @@ namespace Android.Graphics
         private readonly Bitmap bitmap;
         private readonly TileMode tileX, tileY;
         public BitmapShader(Bitmap bitmap, TileMode tileX, TileMode tileY) { this.bitmap = bitmap; this.tileX = tileX ?? TileMode.Clamp; this.tileY = tileY ?? TileMode.Clamp; }
-        internal Bitmap Bitmap { get { return bitmap; } }
         internal override SKShader CreateSK(Paint paint)
         {
             if (bitmap == null || bitmap.IsRecycled) return null;
@@ -99,12 +98,5 @@ namespace Android.Graphics
         private readonly float[] m;
         public ColorMatrixColorFilter(ColorMatrix matrix) { m = matrix.ToSkia(); }
         internal override SKColorFilter ToSKColorFilter() { return SKColorFilter.CreateColorMatrix(m); }
-    }
-
-    public class PorterDuffColorFilter : ColorFilter
-    {
-        private readonly int color; private readonly PorterDuff.Mode mode;
-        public PorterDuffColorFilter(Color color, PorterDuff.Mode mode) { this.color = color.ToArgb(); this.mode = mode; }
-        internal override SKColorFilter ToSKColorFilter() { return SKColorFilter.CreateBlendMode(new SKColor((uint)color), mode.Sk); }
     }
 }

@@ -82,7 +82,6 @@ namespace Android.Text
         public int Height { get { return (int)Math.Ceiling(lineHeight * starts.Count); } }
         public int GetLineStart(int line) { return line >= starts.Count ? text.Length : starts[line]; }
         public int GetLineEnd(int line) { return line + 1 >= starts.Count ? text.Length : starts[line + 1]; }
-        public float GetLineWidth(int line) { return widths[line]; }
         public int GetLineTop(int line) { return (int)Math.Round(lineHeight * line); }
         public int GetLineBaseline(int line) { return GetLineTop(line) + topPad - (int)Math.Floor(ascent); }
         public float GetLineLeft(int line)

@@ -90,7 +90,7 @@ namespace AndroidStub
                     {
                         Context.ClipboardService => new ClipboardManager(),
                         Context.NotificationService => new NotificationManager(),
-                        Context.InputMethodService => Create("Android.Views.InputMethods.InputMethodManager"),
+                        Context.InputMethodService => new Android.Views.InputMethods.InputMethodManager(),
                         Context.MediaProjectionService => new Android.Media.Projection.MediaProjectionManager(),
                         Context.WindowService => new Android.Views.WindowManagerImpl(),
                         _ => null
@@ -99,12 +99,6 @@ namespace AndroidStub
                 }
                 return service;
             }
-        }
-
-        private static object Create(string typeName)
-        {
-            Type t = typeof(Host).Assembly.GetType(typeName);
-            return t == null ? null : Activator.CreateInstance(t, nonPublic: true);
         }
 
         public static void Crash(Exception ex)

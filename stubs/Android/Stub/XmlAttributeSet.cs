@@ -36,7 +36,7 @@ namespace AndroidStub
 
         public float ParseFloat(string v, float defaultValue)
         {
-            if (v != null && v.StartsWith("@")) v = Res.ValueOfReference(v);
+            v = Res.ValueOfReference(v);
             return float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         }
 
@@ -49,7 +49,7 @@ namespace AndroidStub
 
         public static float? DimensionF(string v)
         {
-            if (v != null && v.StartsWith("@")) v = Res.ValueOfReference(v);
+            v = Res.ValueOfReference(v);
             if (string.IsNullOrWhiteSpace(v)) return null;
             v = v.Trim();
             string unit = new string(v.SkipWhile(c => char.IsDigit(c) || c == '.' || c == '-').ToArray());
@@ -76,7 +76,7 @@ namespace AndroidStub
         /// <summary>"#rrggbb" (or #argb, #aarrggbb) or "@color/x"; null when absent.</summary>
         public Color? ResolveColor(string v)
         {
-            if (v != null && v.StartsWith("@")) v = Res.ValueOfReference(v);
+            v = Res.ValueOfReference(v);
             return v != null && v.StartsWith("#") ? Resources.ParseColor(v) : (Color?)null;
         }
 

@@ -1,10 +1,8 @@
 // Part of the Android stand-in (not Android API): the root of a window's view tree (activity, dialog or popup): attaches it, runs the
-// measure/layout traversal on the main looper, and gives the host views by id name, touches, taps, drawing and a description of the tree.
-using System;
+// measure/layout traversal on the main looper, and gives the host views by id name, touches and a description of the tree.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Android.Graphics;
 using Android.OS;
 using Android.Views;
 
@@ -93,14 +91,6 @@ namespace AndroidStub
         private static int Spec(int size, int screen) => size >= 0 ? View.MeasureSpec.MakeMeasureSpec(size, MeasureSpecMode.Exactly)
             : View.MeasureSpec.MakeMeasureSpec(screen, size == -1 ? MeasureSpecMode.Exactly : MeasureSpecMode.AtMost);
 
-        /// <summary>Draws the window into a new bitmap of its size.</summary>
-        public Bitmap DrawToBitmap()
-        {
-            Bitmap b = Bitmap.CreateBitmap(Math.Max(1, View.Width), Math.Max(1, View.Height), Bitmap.Config.Argb8888);
-            View.Draw(new Canvas(b));
-            return b;
-        }
-
         internal static View FindFocus(View v)
         {
             if (v == null || v.HasFocus) return v;
@@ -143,23 +133,13 @@ namespace AndroidStub
             return view.RootView.DispatchTouchEvent(e);
         }
 
-        /// <summary>One finger at (x, y) of the view's own space.</summary>
-        public static bool Touch(View view, MotionEventActions action, float x, float y) => Touch(view, action, 0, new[] { 0 }, new[] { x }, new[] { y });
-
-        /// <summary>A tap (down, up) at the middle of the view, through its window.</summary>
-        public static bool Tap(View view)
-        {
-            bool a = Touch(view, MotionEventActions.Down, view.Width / 2f, view.Height / 2f);
-            return Touch(view, MotionEventActions.Up, view.Width / 2f, view.Height / 2f) || a;
-        }
-
-        /// <summary>The tree under a view, one line a view: class, #id name, "text", [x] checked, size (only visible views unless all).</summary>
-        public static string Describe(View view, bool all = false)
+        /// <summary>The tree under a view, one line a view: class, #id name, "text", [x] checked, size (only visible views).</summary>
+        public static string Describe(View view)
         {
             var sb = new StringBuilder();
             void Line(View v, int depth)
             {
-                if (!all && v.Visibility != ViewStates.Visible) return;
+                if (v.Visibility != ViewStates.Visible) return;
                 sb.Append(' ', depth * 2).Append(v);
                 if (v is Android.Widget.TextView t && t.Text.Length > 0) sb.Append(" \"").Append(t.Text.Replace("\n", "\\n")).Append('"');
                 if (v is Android.Widget.CompoundButton cb) sb.Append(cb.Checked ? " [x]" : " [ ]");
