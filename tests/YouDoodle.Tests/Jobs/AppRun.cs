@@ -1,13 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Android.Graphics;
+using Android.Views;
 using AndroidHost;
+using com.digitalruby.youdoodle;
 
 namespace YouDoodle.Tests.Jobs
 {
     /// <summary>Starts YouDoodle through the host in a fresh data folder, as a user would, and runs commands on it.</summary>
     public sealed class AppRun
     {
-        public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "youdoodle-test-" + Guid.NewGuid().ToString("N"));
+        public readonly string DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "youdoodle-test-" + Guid.NewGuid().ToString("N"));
         public readonly Device Device;
         public readonly string StartOutput;
 
@@ -30,6 +34,63 @@ namespace YouDoodle.Tests.Jobs
                 text += Device.Run(command);
             }
             return text;
+        }
+
+        public AndroidProjectView Project => (AndroidProjectView)Device.ProjectView;
+
+        /// <summary>A pixel of the draw layer (the foreground).</summary>
+        public int DrawPixel(int x, int y) => Project.DrawView.Bitmap.GetPixel(x, y);
+
+        /// <summary>A PNG of one colour in the device's data folder.</summary>
+        public string Photo(string name, int w, int h, Color c) => Png(System.IO.Path.Combine(DataFolder, name), w, h, c);
+
+        /// <summary>A PNG of one colour at that path (its folder is made).</summary>
+        public static string Png(string path, int w, int h, Color c)
+        {
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+            Bitmap b = Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
+            new Canvas(b).DrawColor(c);
+            using (FileStream s = File.Create(path)) { b.Compress(Bitmap.CompressFormat.Png, 100, s); }
+            return path;
+        }
+
+        /// <summary>All pixels of a bitmap, row by row.</summary>
+        public static int[] Pixels(Bitmap b)
+        {
+            int[] px = new int[b.Width * b.Height];
+            b.GetPixels(px, 0, b.Width, 0, 0, b.Width, b.Height);
+            return px;
+        }
+    }
+
+    /// <summary>What a user does on the tool settings: taps a swatch of a picker, chooses a tool, drags on the drawing.</summary>
+    internal static class ToolUi
+    {
+        /// <summary>Taps the i-th item of a picker or colour grid (the items of its first child), as laid out on the screen.</summary>
+        public static string Tap(AppRun app, string id, int i)
+        {
+            AndroidStub.ViewRoot.LayoutAll();
+            var picker = (ViewGroup)app.Device.FindView(id);
+            View v = ((ViewGroup)picker.GetChildAt(0)).GetChildAt(i);
+            int x = v.Left + v.Width / 2 - picker.ScrollX, y = v.Top + v.Height / 2;
+            return app.Run($"touch {id} down {x} {y}", $"touch {id} up {x} {y}", "wait 100");
+        }
+
+        /// <summary>BrushButton, the tool's button, optionally a swatch of its colour strip, then OK (or Cancel).</summary>
+        public static string Choose(AppRun app, string tool, string picker = null, int swatch = 0, bool ok = true)
+        {
+            string shown = app.Run("click BrushButton", "wait 100", "click " + tool, "wait 100");
+            if (picker != null) { shown += Tap(app, picker, swatch); }
+            return shown + app.Run(ok ? "click modalContentOkButton" : "click modalContentCancelButton", "wait 200");
+        }
+
+        /// <summary>One finger: down at the first point, moves through the others, up at the last.</summary>
+        public static string[] Drag(params int[] xy)
+        {
+            var c = new List<string> { $"touch down {xy[0]} {xy[1]}" };
+            for (int i = 2; i < xy.Length; i += 2) { c.Add("wait 20"); c.Add($"touch move {xy[i]} {xy[i + 1]}"); }
+            c.Add("wait 20"); c.Add($"touch up {xy[^2]} {xy[^1]}"); c.Add("wait 100");
+            return c.ToArray();
         }
     }
 }

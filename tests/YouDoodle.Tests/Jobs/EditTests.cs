@@ -8,23 +8,16 @@ namespace YouDoodle.Tests.Jobs
     /// <summary>The tools options (ToolsButton): insert text, crop/rotate/flip, resize.</summary>
     public class EditTests
     {
-        private static int[] Pixels(Bitmap b)
-        {
-            int[] px = new int[b.Width * b.Height];
-            b.GetPixels(px, 0, b.Width, 0, 0, b.Width, b.Height);
-            return px;
-        }
-
         [Fact]
         public void TextWithItsOptionsIsPlacedAndDrawnIn()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = (AndroidProjectView)app.Device.ProjectView;
+            AndroidProjectView pv = app.Project;
             app.Run("click ToolsButton", "click insertTextButton", "text TextEntry Hello", "item FontName 1", "click ButtonAlignLeftCenter", "click modalContentOkButton", "wait 100");
             // a tap on the placed text reopens its options: a black fill is applied to it
             app.Run("touch down 384 518", "touch up 384 518", "wait 400", "touch TextFillColorPicker down 420 70", "touch TextFillColorPicker up 420 70", "wait 400", "click modalContentOkButton");
             app.Run("click NavigationBarSelectDoneButton");
-            Assert.InRange(Pixels(pv.DrawView.Bitmap).Count(c => c == unchecked((int)0xFF000000)), 300, 20000);
+            Assert.InRange(AppRun.Pixels(pv.DrawView.Bitmap).Count(c => c == unchecked((int)0xFF000000)), 300, 20000);
             Assert.Equal(1, DigitalRubyShared.YouDoodle.Settings.Instance.TextFontIndex);
         }
 
@@ -59,7 +52,7 @@ namespace YouDoodle.Tests.Jobs
         {
             AppRun app = new AppRun();
             AndroidProjectView pv = LayerTests.Stroke(app);
-            int painted = Pixels(pv.DrawView.Bitmap).Count(c => c != 0);
+            int painted = AppRun.Pixels(pv.DrawView.Bitmap).Count(c => c != 0);
             // text options cancelled: nothing is placed, Done draws nothing
             app.Run("click ToolsButton", "click insertTextButton", "click modalContentCancelButton");
             Assert.DoesNotContain("RotateScaleMoveView", app.Run("views"));
@@ -69,7 +62,7 @@ namespace YouDoodle.Tests.Jobs
             Assert.DoesNotContain("cannot be undone", app.Run("click ToolsButton", "click resizeButton", "text layout_resize_dialog_width_box 5", "button 1"));
             Bitmap fg = pv.DrawView.Bitmap;
             Assert.Equal((768, 1024), (fg.Width, fg.Height));
-            Assert.Equal(painted, Pixels(fg).Count(c => c != 0));
+            Assert.Equal(painted, AppRun.Pixels(fg).Count(c => c != 0));
         }
     }
 }

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using Android.Graphics;
 using Path = System.IO.Path;
-using com.digitalruby.youdoodle;
 using Xunit;
 
 namespace YouDoodle.Tests.Jobs
@@ -13,10 +12,6 @@ namespace YouDoodle.Tests.Jobs
         internal static string[] Stroke(int y) => Enumerable.Range(0, 12).Select(i => "touch move " + (100 + 30 * i) + " " + y)
             .Prepend("touch down 100 " + y).Append("touch up 430 " + y).Append("wait 100").ToArray();
 
-        internal static AndroidProjectView Project(AppRun app) => (AndroidProjectView)app.Device.ProjectView;
-
-        internal static int DrawPixel(AppRun app, int x, int y) => Project(app).DrawView.Bitmap.GetPixel(x, y);
-
         [Fact]
         public void LaunchShowsTheMainScreenWithTheDefaultProject()
         {
@@ -26,7 +21,7 @@ namespace YouDoodle.Tests.Jobs
             Assert.Contains("AndroidProjectView 768x1024", views);
             Assert.Contains("AndroidColorLayer 768x1024", views);
             Assert.Contains("AndroidDrawLayer 768x1024", views);
-            Assert.Equal(Color.White.ToArgb(), Project(app).GetBitmap().GetPixel(5, 5));
+            Assert.Equal(Color.White.ToArgb(), app.Project.GetBitmap().GetPixel(5, 5));
             Assert.Equal(0.5f, app.Device.FindView("UndoButton").Alpha);
         }
 
@@ -40,9 +35,9 @@ namespace YouDoodle.Tests.Jobs
             Assert.True(File.Exists(Path.Combine(app.DataFolder, "internal/Documents/YouDoodleSettings.json")));
 
             AppRun next = new AppRun(app.DataFolder);
-            Assert.Equal(Color.Red.ToArgb(), DrawPixel(next, 300, 100));
+            Assert.Equal(Color.Red.ToArgb(), next.DrawPixel(300, 100));
             next.Run("click UndoButton", "wait 100");
-            Assert.Equal(0, DrawPixel(next, 300, 100));
+            Assert.Equal(0, next.DrawPixel(300, 100));
         }
 
         [Fact]
@@ -52,7 +47,7 @@ namespace YouDoodle.Tests.Jobs
             File.WriteAllText(Path.Combine(folder, "internal/Documents/autosave.ydp"), "not a project");
             AppRun app = new AppRun(folder);
             Assert.Equal(768, app.Device.ProjectView.Width);
-            Assert.Equal(Color.White.ToArgb(), Project(app).GetBitmap().GetPixel(5, 5));
+            Assert.Equal(Color.White.ToArgb(), app.Project.GetBitmap().GetPixel(5, 5));
         }
     }
 }

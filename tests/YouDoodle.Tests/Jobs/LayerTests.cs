@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Android.Graphics;
 using com.digitalruby.youdoodle;
@@ -11,21 +10,11 @@ namespace YouDoodle.Tests.Jobs
     {
         public const int Red = unchecked((int)0xFFFF0000), White = -1, Blue = unchecked((int)0xFF0000FF);
 
-        /// <summary>A photo of one colour in the device's data folder.</summary>
-        public static string Photo(AppRun app, string name, int w, int h, Color c)
-        {
-            Bitmap b = Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
-            new Canvas(b).DrawColor(c);
-            string path = System.IO.Path.Combine(app.DataFolder, name);
-            using (FileStream s = File.Create(path)) { b.Compress(Bitmap.CompressFormat.Png, 100, s); }
-            return path;
-        }
-
         /// <summary>A red stroke with the default brush along the row y (drawn from about x = 95 to 159).</summary>
         public static AndroidProjectView Stroke(AppRun app, int y = 100)
         {
             app.Run($"touch down 50 {y}", "wait 20", $"touch move 80 {y}", "wait 20", $"touch move 100 {y}", "wait 20", $"touch move 150 {y}", "wait 20", $"touch move 160 {y}", $"touch up 160 {y}", "wait 500");
-            AndroidProjectView pv = (AndroidProjectView)app.Device.ProjectView;
+            AndroidProjectView pv = app.Project;
             Assert.Equal(Red, pv.DrawView.Bitmap.GetPixel(100, y));
             return pv;
         }
@@ -36,8 +25,8 @@ namespace YouDoodle.Tests.Jobs
         public void InsertedImageIsMovedAndDrawnInOnDoneAndDroppedOnCancel()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = (AndroidProjectView)app.Device.ProjectView;
-            app.Run("click LayersButton", "click addLayerView", "pick " + Photo(app, "red.png", 200, 200, Color.Red), "click modalContentOkButton");
+            AndroidProjectView pv = app.Project;
+            app.Run("click LayersButton", "click addLayerView", "pick " + app.Photo("red.png", 200, 200, Color.Red), "click modalContentOkButton");
             app.Run("touch down 384 518", "wait 20", "touch move 404 518", "wait 20", "touch move 444 518", "wait 20", "touch move 484 518", "touch up 484 518", "wait 400");
             app.Run("click NavigationBarSelectDoneButton");
             Bitmap fg = pv.DrawView.Bitmap;
@@ -45,7 +34,7 @@ namespace YouDoodle.Tests.Jobs
             Assert.Equal(0, fg.GetPixel(200, 518));
             Assert.Equal(0, app.Device.FindView("NavigationBar").Height);
 
-            app.Run("click LayersButton", "click addLayerView", "pick " + Photo(app, "blue.png", 200, 200, Color.Blue), "click modalContentOkButton", "click NavigationBarSelectCancelButton");
+            app.Run("click LayersButton", "click addLayerView", "pick " + app.Photo("blue.png", 200, 200, Color.Blue), "click modalContentOkButton", "click NavigationBarSelectCancelButton");
             Assert.Equal(Red, fg.GetPixel(384, 518));
             Assert.Equal(0, fg.GetPixel(200, 518));
             Assert.DoesNotContain("RotateScaleMoveView", app.Run("views"));
@@ -88,7 +77,7 @@ namespace YouDoodle.Tests.Jobs
         {
             AppRun app = new AppRun();
             AndroidProjectView pv = Stroke(app);
-            app.Run("click LayersButton", "click changeBackgroundView", "button 1", "pick " + Photo(app, "blue.png", 200, 200, Color.Blue), "click modalContentOkButton");
+            app.Run("click LayersButton", "click changeBackgroundView", "button 1", "pick " + app.Photo("blue.png", 200, 200, Color.Blue), "click modalContentOkButton");
             Assert.Equal(768, Background(pv).Width);
             Assert.Equal(Blue, Background(pv).GetPixel(700, 1000));
             Assert.Equal(Red, pv.DrawView.Bitmap.GetPixel(100, 100));
@@ -127,7 +116,7 @@ namespace YouDoodle.Tests.Jobs
             string preview = app.Run("back", "click LayersButton", "click previewView", "click modalContentOkButton");
             Assert.DoesNotContain("no view", preview);
             Assert.DoesNotContain("cannot be undone", preview);
-            app.Run("click LayersButton", "click changeBackgroundView", "button 1", "pick " + Photo(app, "blue.png", 20, 20, Color.Blue), "click modalContentCancelButton");
+            app.Run("click LayersButton", "click changeBackgroundView", "button 1", "pick " + app.Photo("blue.png", 20, 20, Color.Blue), "click modalContentCancelButton");
             Assert.IsType<AndroidColorLayer>(pv.Layers[0]);
             Assert.Equal(0, pv.DrawView.Bitmap.GetPixel(10, 10));
             Assert.Equal(Red, pv.DrawView.Bitmap.GetPixel(100, 100));

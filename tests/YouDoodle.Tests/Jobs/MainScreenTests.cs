@@ -15,15 +15,6 @@ namespace YouDoodle.Tests.Jobs
     {
         private static string Pictures(AppRun app) => Path.Combine(app.DataFolder, "external/com.digitalruby.youdoodle");
 
-        private static string Photo(AppRun app)
-        {
-            string path = Path.Combine(app.DataFolder, "photo.png");
-            Bitmap b = Bitmap.CreateBitmap(300, 200, Bitmap.Config.Argb8888);
-            new Canvas(b).DrawColor(Color.Blue);
-            using (FileStream f = File.Create(path)) { b.Compress(Bitmap.CompressFormat.Png, 100, f); }
-            return path;
-        }
-
         [Fact]
         public void ResumeRefreshesTheUndoButtonsAndWarnsOfLowFreeSpace()
         {
@@ -44,11 +35,11 @@ namespace YouDoodle.Tests.Jobs
             AppRun app = new AppRun();
             app.Run(Stroke(100));
             Assert.Contains("This cannot be undone. Proceed?", app.Run("menu MenuBlankCanvasTransparent", "button 2", "wait 600"));
-            Assert.Equal(Color.Red.ToArgb(), DrawPixel(app, 300, 100));
+            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(300, 100));
             app.Run("menu MenuBlankCanvasTransparent", "button 1", "wait 600");
-            Assert.Equal(0, Project(app).GetBitmap().GetPixel(300, 100));
+            Assert.Equal(0, app.Project.GetBitmap().GetPixel(300, 100));
             Assert.Equal(768, app.Device.ProjectView.Width);
-            Assert.False(Project(app).CanUndo);
+            Assert.False(app.Project.CanUndo);
         }
 
         [Theory]
@@ -57,15 +48,15 @@ namespace YouDoodle.Tests.Jobs
         public void APickedPhotoBecomesANewDrawing(string menu, string layers)
         {
             AppRun app = new AppRun();
-            string photo = Photo(app);
+            string photo = app.Photo("photo.png", 300, 200, Color.Blue);
             Assert.Contains("android.intent.action.GET_CONTENT type=image/*", app.Run("menu " + menu, "cancel", "wait 600"));
             Assert.Equal(768, app.Device.ProjectView.Width);
             app.Run("menu " + menu, "pick " + photo, "wait 100", "click modalContentOkButton", "wait 600");
-            AndroidProjectView project = Project(app);
+            AndroidProjectView project = app.Project;
             Assert.Equal(300, project.Width);
             Assert.Equal(layers, string.Join(",", project.Layers.Select(l => l.GetType().Name)));
             Assert.Equal(Color.Blue.ToArgb(), project.GetBitmap().GetPixel(150, 100));
-            Assert.Equal(menu == "MenuImportImageNormal" ? Color.Blue.ToArgb() : 0, DrawPixel(app, 150, 100));
+            Assert.Equal(menu == "MenuImportImageNormal" ? Color.Blue.ToArgb() : 0, app.DrawPixel(150, 100));
         }
 
         [Fact]
@@ -134,7 +125,7 @@ namespace YouDoodle.Tests.Jobs
             Thread.Sleep(400);
             app.Run("wait 50");
             Assert.Equal(scroll.MaxScale * 0.8f, scroll.ZoomScale);
-            Assert.False(Project(app).CanUndo);
+            Assert.False(app.Project.CanUndo);
             app.Run("touch2 down 300 300 310 300", "touch2 move 300 300 309 300", "touch2 move 300 300 300.1 300", "touch2 up 300 300 300.1 300");
             Assert.Equal(fit * 0.5f, scroll.ZoomScale);
         }
@@ -147,15 +138,15 @@ namespace YouDoodle.Tests.Jobs
             app.Run(Stroke(100));
             app.Run(Stroke(200));
             app.Run("click UndoButton", "wait 100");
-            Assert.Equal(Color.Red.ToArgb(), DrawPixel(app, 300, 100));
-            Assert.Equal(0, DrawPixel(app, 300, 200));
+            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(300, 100));
+            Assert.Equal(0, app.DrawPixel(300, 200));
             app.Run("click UndoButton", "wait 100");
-            Assert.Equal(0, DrawPixel(app, 300, 100));
+            Assert.Equal(0, app.DrawPixel(300, 100));
             Assert.Equal(0.5f, app.Device.FindView("UndoButton").Alpha);
             Assert.Equal(1.0f, app.Device.FindView("RedoButton").Alpha);
             app.Run("click RedoButton", "wait 100");
-            Assert.Equal(Color.Red.ToArgb(), DrawPixel(app, 300, 100));
-            Assert.Equal(0, DrawPixel(app, 300, 200));
+            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(300, 100));
+            Assert.Equal(0, app.DrawPixel(300, 200));
         }
     }
 }

@@ -14,22 +14,6 @@ namespace YouDoodle.Tests.Jobs
     /// the picker activities, notification actions.</summary>
     public class OutsideTests
     {
-        private static string Png(string path, int w, int h, Color c)
-        {
-            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
-            Bitmap b = Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
-            new Canvas(b).DrawColor(c);
-            using (var s = File.Create(path)) { b.Compress(Bitmap.CompressFormat.Png, 100, s); }
-            return path;
-        }
-
-        private static int Count(Bitmap b, Func<int, bool> match)
-        {
-            int[] px = new int[b.Width * b.Height];
-            b.GetPixels(px, 0, b.Width, 0, 0, b.Width, b.Height);
-            return px.Count(match);
-        }
-
         private static readonly Color Green = new Color(0, 200, 0, 255), Yellow = new Color(255, 255, 0, 255);
         private static string serviceUrl;
 
@@ -38,7 +22,7 @@ namespace YouDoodle.Tests.Jobs
         {
             if (serviceUrl != null) { return serviceUrl; }
             string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "youdoodle-stamps-" + Guid.NewGuid().ToString("N"));
-            Png(System.IO.Path.Combine(folder, "Animals", "cat.png"), 40, 40, Color.Red);
+            AppRun.Png(System.IO.Path.Combine(folder, "Animals", "cat.png"), 40, 40, Color.Red);
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
             string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
@@ -72,8 +56,8 @@ namespace YouDoodle.Tests.Jobs
                 var thumbnail = (ThumbnailImageView)app.Device.FindView("PackageImageCategoryImageView");
                 Assert.NotNull(((Android.Widget.ImageView)thumbnail.GetChildAt(0)).Drawable);
                 app.Run("item PackageImageCategoriesView 0", "item PackageImagesForCategoryGridView 0", "wait 1000", "click NavigationBarSelectDoneButton");
-                var pv = (AndroidProjectView)app.Device.ProjectView;
-                Assert.True(Count(pv.GetForegroundBitmap(), c => c == Color.Red.ToArgb()) > 1000);
+                var pv = app.Project;
+                Assert.True(AppRun.Pixels(pv.GetForegroundBitmap()).Count(c => c == Color.Red.ToArgb()) > 1000);
 
                 // J42: another app asks StampsActivity for a stamp
                 string result = app.Run("start StampsActivity", "item PackageImageCategoriesView 0", "item PackageImagesForCategoryGridView 0");
@@ -113,10 +97,10 @@ namespace YouDoodle.Tests.Jobs
         {
             var app = new AppRun();
             string frame = Frame(System.IO.Path.Combine(app.DataFolder, "frame.png"));
-            string photo = Png(System.IO.Path.Combine(app.DataFolder, "photo.png"), 100, 100, Yellow);
+            string photo = app.Photo("photo.png", 100, 100, Yellow);
             app.Run("click ToolsButton", "click createNewAnimationButton", "pick " + frame, "touch mainScrollView down 540 934",
                 "touch mainScrollView up 540 934", "wait 400", "pick " + photo, "click modalContentOkButton", "wait 500", "click okButton");
-            var pv = (AndroidProjectView)app.Device.ProjectView;
+            var pv = app.Project;
             Bitmap fg = pv.GetForegroundBitmap(), bg = pv.GetBackgroundBitmap();
             Assert.Equal(200, fg.Width);
             Assert.True(fg.GetPixel(5, 5) == Green.ToArgb() && fg.GetPixel(100, 100) == 0);
@@ -128,7 +112,7 @@ namespace YouDoodle.Tests.Jobs
         {
             var app = new AppRun();
             app.Run("click ToolsButton", "click applyFilterButton", "option 2", "option 4", "click okButton");
-            Bitmap bg = ((AndroidProjectView)app.Device.ProjectView).GetBackgroundBitmap();
+            Bitmap bg = app.Project.GetBackgroundBitmap();
             Assert.Equal(Color.Black.ToArgb(), bg.GetPixel(5, 5));
         }
 
@@ -147,7 +131,7 @@ namespace YouDoodle.Tests.Jobs
         public void SolidColorActivityReturnsTheColourOrTheTiledTexture()
         {
             var app = new AppRun();
-            string texture = Png(System.IO.Path.Combine(app.DataFolder, "tex.png"), 16, 16, Color.Blue);
+            string texture = app.Photo("tex.png", 16, 16, Color.Blue);
             Bitmap t = BitmapFactory.DecodeFile(texture).Copy(Bitmap.Config.Argb8888, true);
             new Canvas(t).DrawRect(0, 0, 8, 16, new Paint { Color = Color.Red });
             using (var s = File.Create(texture)) { t.Compress(Bitmap.CompressFormat.Png, 100, s); }
@@ -179,13 +163,13 @@ namespace YouDoodle.Tests.Jobs
         public void HarmlessMistakesGetTheCodesOwnAnswers()
         {
             var app = new AppRun();
-            string photo = Png(System.IO.Path.Combine(app.DataFolder, "photo.png"), 100, 100, Yellow);
+            string photo = app.Photo("photo.png", 100, 100, Yellow);
             // frames: no frame picked, OK
             Assert.Contains("dialog: Frames", app.Run("click ToolsButton", "click createNewAnimationButton", "cancel", "click okButton", "button 1"));
             // filter cancelled: the next import gets the picked photo, not the foreground the filter was given
             app.Run("click cancelButton", "click ToolsButton", "click applyFilterButton", "option 1", "click cancelButton");
             app.Run("menu MenuImportImageNormal", "pick " + photo, "click modalContentOkButton", "wait 300");
-            Assert.True(Near(((AndroidProjectView)app.Device.ProjectView).GetForegroundBitmap().GetPixel(50, 50), Yellow));
+            Assert.True(Near(app.Project.GetForegroundBitmap().GetPixel(50, 50), Yellow));
             // recording not allowed: nothing is recorded
             Assert.DoesNotContain("recording", app.Run("click ToolsButton", "click recordButton", "click modalContentOkButton", "cancel"));
             // colour picker cancelled

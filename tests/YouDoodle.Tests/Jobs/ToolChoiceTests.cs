@@ -14,36 +14,6 @@ using Xunit;
 
 namespace YouDoodle.Tests.Jobs
 {
-    /// <summary>What a user does on the tool settings: taps a swatch of a picker, chooses a tool, drags on the drawing.</summary>
-    internal static class ToolUi
-    {
-        /// <summary>Taps the i-th item of a picker or colour grid (the items of its first child), as laid out on the screen.</summary>
-        public static string Tap(AppRun app, string id, int i)
-        {
-            app.Device.Views();
-            var picker = (ViewGroup)app.Device.FindView(id);
-            View v = ((ViewGroup)picker.GetChildAt(0)).GetChildAt(i);
-            int x = v.Left + v.Width / 2 - picker.ScrollX, y = v.Top + v.Height / 2;
-            return app.Run($"touch {id} down {x} {y}", $"touch {id} up {x} {y}", "wait 100");
-        }
-
-        /// <summary>BrushButton, the tool's button, optionally a swatch of its colour strip, then OK (or Cancel).</summary>
-        public static string Choose(AppRun app, string tool, string picker = null, int swatch = 0, bool ok = true)
-        {
-            string shown = app.Run("click BrushButton", "wait 100", "click " + tool, "wait 100");
-            if (picker != null) { shown += Tap(app, picker, swatch); }
-            return shown + app.Run(ok ? "click modalContentOkButton" : "click modalContentCancelButton", "wait 200");
-        }
-
-        public static string[] Drag(params int[] xy)
-        {
-            var c = new System.Collections.Generic.List<string> { $"touch down {xy[0]} {xy[1]}" };
-            for (int i = 2; i < xy.Length; i += 2) { c.Add("wait 20"); c.Add($"touch move {xy[i]} {xy[i + 1]}"); }
-            c.Add("wait 20"); c.Add($"touch up {xy[^2]} {xy[^1]}"); c.Add("wait 100");
-            return c.ToArray();
-        }
-    }
-
     /// <summary>Choosing a tool and its options, colours and textures (J12-J14).</summary>
     public class ToolChoiceTests
     {
@@ -67,7 +37,7 @@ namespace YouDoodle.Tests.Jobs
             string[] buttons = "Pencil Eraser Eyedropper Fill Scissors AirBrush ShapePencil CalligraphyPen Smudge Blur CloneStamp Recolor SprayPaint Chalk".Split(' ');
             string[] tools = "Brush Eraser EyeDropper FloodFill Scissors AirBrush ShapeBrush CalligraphyPen Smudge Blur CloneStamp Recolor SprayPaint Chalk".Split(' ');
             var app = new AppRun();
-            var pv = (AndroidProjectView)app.Device.ProjectView;
+            var pv = app.Project;
             for (int i = 0; i < buttons.Length; i++)
             {
                 string shown = app.Run("click BrushButton", "wait 100", "click " + buttons[i], "wait 100");
@@ -129,7 +99,7 @@ namespace YouDoodle.Tests.Jobs
         public void TextureAndImportedPhotoPaintAsTheToolColour()
         {
             var app = Launch();
-            var pv = (AndroidProjectView)app.Device.ProjectView;
+            var pv = app.Project;
             // a texture of Assets/Textures: the swatch below the first row (colour index 33)
             ToolUi.Choose(app, "Pencil", "FillColor", 32);
             app.Run(ToolUi.Drag(100, 100, 200, 100, 300, 100));
@@ -137,10 +107,7 @@ namespace YouDoodle.Tests.Jobs
             Assert.Equal(texture, pv.DrawView.Bitmap.GetPixel(200, 100));
 
             // a photo imported as a custom texture
-            string photo = Path.Combine(app.DataFolder, "photo.png");
-            Bitmap b = Bitmap.CreateBitmap(40, 40, Bitmap.Config.Argb8888);
-            new Canvas(b).DrawColor(Color.Blue);
-            using (Stream s = File.Create(photo)) { b.Compress(Bitmap.CompressFormat.Png, 100, s); }
+            string photo = app.Photo("photo.png", 40, 40, Color.Blue);
             app.Run("click BrushButton", "wait 100");
             ToolUi.Tap(app, "FillColor", 0);
             Assert.Contains("intent sent outside", app.Run("click colorPickerMainImportButton"));

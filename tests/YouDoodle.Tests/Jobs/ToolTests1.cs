@@ -1,5 +1,4 @@
 using Android.Graphics;
-using com.digitalruby.youdoodle;
 using DigitalRubyShared.YouDoodle;
 using Xunit;
 
@@ -10,10 +9,6 @@ namespace YouDoodle.Tests.Jobs
     {
         private const int Red = 3, Blue = 5; // swatches of a tool's colour strip: custom, white, black, red, green, blue...
 
-        private static (AppRun, AndroidProjectView) Start() { var app = new AppRun(); return (app, (AndroidProjectView)app.Device.ProjectView); }
-
-        private static int Px(AndroidProjectView pv, int x, int y) => pv.DrawView.Bitmap.GetPixel(x, y);
-
         private static void Stroke(AppRun app, int swatch, int y, int x0 = 100, int x1 = 300)
         {
             ToolUi.Choose(app, "Pencil", "FillColor", swatch);
@@ -23,31 +18,31 @@ namespace YouDoodle.Tests.Jobs
         [Fact]
         public void BrushStrokePaintsTheColourAndIsOneUndoStep()
         {
-            var (app, pv) = Start();
+            var app = new AppRun();
             Stroke(app, Red, 100);
-            Assert.Equal(unchecked((int)0xFFFF0000), Px(pv, 200, 100));
-            Assert.Equal(0, Px(pv, 200, 120));
-            Assert.True(pv.CanUndo);
+            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(200, 100));
+            Assert.Equal(0, app.DrawPixel(200, 120));
+            Assert.True(app.Project.CanUndo);
             app.Run("click UndoButton", "wait 300");
-            Assert.Equal(0, Px(pv, 200, 100));
-            Assert.False(pv.CanUndo);
+            Assert.Equal(0, app.DrawPixel(200, 100));
+            Assert.False(app.Project.CanUndo);
         }
 
         [Fact]
         public void EraserClearsWhereItIsDragged()
         {
-            var (app, pv) = Start();
+            var app = new AppRun();
             Stroke(app, Red, 100);
             ToolUi.Choose(app, "Eraser");
             app.Run(ToolUi.Drag(200, 20, 200, 150, 200, 250));
-            Assert.Equal(0, Color.GetAlphaComponent(Px(pv, 200, 100)));
-            Assert.Equal(unchecked((int)0xFFFF0000), Px(pv, 150, 100));
+            Assert.Equal(0, Color.GetAlphaComponent(app.DrawPixel(200, 100)));
+            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(150, 100));
         }
 
         [Fact]
         public void EyeDropperTakesTheColourUnderTheFinger()
         {
-            var (app, pv) = Start();
+            var app = new AppRun();
             Stroke(app, Blue, 100);
             ToolUi.Choose(app, "Pencil", "FillColor", Red);
             ToolUi.Choose(app, "Eyedropper");
@@ -59,65 +54,65 @@ namespace YouDoodle.Tests.Jobs
         [Fact]
         public void FloodFillFillsTheTouchedRegionOnly()
         {
-            var (app, pv) = Start();
+            var app = new AppRun();
             ToolUi.Choose(app, "Pencil", "FillColor", Red);
             app.Run(ToolUi.Drag(300, 300, 0, 300, -20, 300, 400, 300, 800, 300, 820, 300));
             ToolUi.Choose(app, "Fill", "colorPicker", Blue);
             string shown = app.Run("touch down 300 100", "touch up 300 100", "wait 400");
-            Assert.Equal(unchecked((int)0xFF0000FF), Px(pv, 300, 100));
-            Assert.Equal(unchecked((int)0xFF0000FF), Px(pv, 5, 5));
-            Assert.Equal(unchecked((int)0xFFFF0000), Px(pv, 300, 300));
-            Assert.Equal(0, Px(pv, 300, 500));
+            Assert.Equal(unchecked((int)0xFF0000FF), app.DrawPixel(300, 100));
+            Assert.Equal(unchecked((int)0xFF0000FF), app.DrawPixel(5, 5));
+            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(300, 300));
+            Assert.Equal(0, app.DrawPixel(300, 500));
             Assert.DoesNotContain("dialog", shown);
         }
 
         [Fact]
         public void RecolorGivesTheStrokeTheNewHue()
         {
-            var (app, pv) = Start();
+            var app = new AppRun();
             Stroke(app, Red, 100);
             ToolUi.Choose(app, "Recolor", "colorPicker", Blue);
             app.Run(ToolUi.Drag(100, 100, 200, 100, 300, 100));
-            int c = Px(pv, 200, 100);
+            int c = app.DrawPixel(200, 100);
             Assert.True(Color.GetBlueComponent(c) > 200 && Color.GetRedComponent(c) < 50, c.ToString("X8"));
-            Assert.Equal(0, Px(pv, 200, 130));
+            Assert.Equal(0, app.DrawPixel(200, 130));
         }
 
         [Fact]
         public void BlurSoftensTheStrokeEdgesWhereDragged()
         {
-            var (app, pv) = Start();
+            var app = new AppRun();
             Stroke(app, Red, 100);
             ToolUi.Choose(app, "Blur");
             app.Run(ToolUi.Drag(200, 20, 200, 150, 200, 250));
             // RGB is averaged with the clear pixels beside the stroke (alpha is kept), along the drag only
-            Assert.True(Color.GetRedComponent(Px(pv, 200, 104)) < 200, Px(pv, 200, 104).ToString("X8"));
-            Assert.Equal(unchecked((int)0xFFFF0000), Px(pv, 150, 104));
-            Assert.Equal(0, Px(pv, 200, 130));
+            Assert.True(Color.GetRedComponent(app.DrawPixel(200, 104)) < 200, app.DrawPixel(200, 104).ToString("X8"));
+            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(150, 104));
+            Assert.Equal(0, app.DrawPixel(200, 130));
         }
 
         [Fact]
         public void SmudgeDragsColourAlong()
         {
-            var (app, pv) = Start();
+            var app = new AppRun();
             Stroke(app, Red, 100);
             Stroke(app, Blue, 108);
             ToolUi.Choose(app, "Smudge");
             app.Run(ToolUi.Drag(200, 40, 200, 150, 200, 250));
-            int c = Px(pv, 200, 110);
+            int c = app.DrawPixel(200, 110);
             Assert.True(Color.GetRedComponent(c) > 0, c.ToString("X8"));
-            Assert.Equal(unchecked((int)0xFF0000FF), Px(pv, 150, 110));
+            Assert.Equal(unchecked((int)0xFF0000FF), app.DrawPixel(150, 110));
         }
 
         [Fact]
         public void TapsAndAnEmptyLayerGiveTheToolsOwnAnswers()
         {
-            var (app, pv) = Start();
+            var app = new AppRun();
             // a brush tap is a dot of the brush width
             ToolUi.Choose(app, "Pencil", "FillColor", Red);
             app.Run("touch down 50 50", "touch up 50 50", "wait 400");
-            Assert.Equal(unchecked((int)0xFFFF0000), Px(pv, 50, 50));
-            Assert.Equal(0, Px(pv, 50, 60));
+            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(50, 50));
+            Assert.Equal(0, app.DrawPixel(50, 60));
             // the eye dropper over a bare foreground takes the background's white
             ToolUi.Choose(app, "Eyedropper");
             app.Run("touch down 400 400", "touch up 400 400", "wait 400");
@@ -129,13 +124,13 @@ namespace YouDoodle.Tests.Jobs
                 ToolUi.Choose(app, tool);
                 Assert.DoesNotContain("crash", app.Run(ToolUi.Drag(1, 1, 1, 200, 1, 400)));
             }
-            Assert.Equal(0, Px(pv, 1, 200));
-            Assert.Equal(0, Px(pv, 50, 50));
+            Assert.Equal(0, app.DrawPixel(1, 200));
+            Assert.Equal(0, app.DrawPixel(50, 50));
             // flood fill of an empty layer fills it all and warns that the tools work on the foreground
             ToolUi.Choose(app, "Fill", "colorPicker", Blue);
             string shown = app.Run("touch down 300 100", "touch up 300 100", "wait 400");
             Assert.Contains("The draw tools work on the foreground only.", shown);
-            Assert.Equal(unchecked((int)0xFF0000FF), Px(pv, 50, 50));
+            Assert.Equal(unchecked((int)0xFF0000FF), app.DrawPixel(50, 50));
         }
     }
 }

@@ -15,24 +15,15 @@ namespace YouDoodle.Tests.Jobs
     {
         private readonly AppRun app = new AppRun();
 
-        private AndroidProjectView Project => (AndroidProjectView)app.Device.ProjectView;
+        private AndroidProjectView Project => app.Project;
 
         private BaseDrawTool Tool => Project.DrawManager.DrawTool;
 
-        private string Choose(string toolButton) => app.Run("click BrushButton", "wait 100", "click " + toolButton, "wait 100", "click modalContentOkButton", "wait 200");
+        private string Choose(string toolButton) => ToolUi.Choose(app, toolButton);
 
-        /// <summary>One finger: down at the first point, moves through the others, up at the last.</summary>
-        private string Drag(params int[] xy)
-        {
-            string shown = app.Run($"touch down {xy[0]} {xy[1]}");
-            for (int i = 2; i < xy.Length; i += 2)
-            {
-                shown += app.Run("wait 20", $"touch move {xy[i]} {xy[i + 1]}");
-            }
-            return shown + app.Run("wait 20", $"touch up {xy[^2]} {xy[^1]}", "wait 100");
-        }
+        private string Drag(params int[] xy) => app.Run(ToolUi.Drag(xy));
 
-        private int Alpha(int x, int y) => Color.GetAlphaComponent(Project.DrawView.Bitmap.GetPixel(x, y));
+        private int Alpha(int x, int y) => Color.GetAlphaComponent(app.DrawPixel(x, y));
 
         /// <summary>Pixels of the draw layer with some alpha in [x0, x1) x [y0, y1).</summary>
         private int Painted(int x0 = 0, int y0 = 0, int x1 = 768, int y1 = 1024)
