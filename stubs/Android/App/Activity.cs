@@ -161,8 +161,6 @@ namespace Android.App
         public string Label { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
-        public bool LargeHeap { get; set; }
-        public bool HardwareAccelerated { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -180,8 +178,6 @@ namespace Android.App
         public string[] Actions { get; }
         public string[] Categories { get; set; }
         public string DataMimeType { get; set; }
-        public string[] DataMimeTypes { get; set; }
-        public string DataScheme { get; set; }
         public string Label { get; set; }
         public string Icon { get; set; }
     }

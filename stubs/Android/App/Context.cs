@@ -11,12 +11,9 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string WindowService = "window";
         public const string MediaProjectionService = "media_projection";
-        public const string DownloadService = "download";
-        public const string ActivityService = "activity";
 
         public virtual Resources Resources => Resources.System;
         public virtual AssetManager Assets => Resources.Assets;
-        public virtual Context ApplicationContext => Android.App.Application.Current ?? this;
         public virtual string PackageName => "com.digitalruby.youdoodle";
         public virtual Java.IO.File FilesDir => AndroidStub.Host.Folder(AndroidStub.Host.FilesFolder);
         public virtual Java.IO.File CacheDir => AndroidStub.Host.Folder("internal/cache");

@@ -79,7 +79,6 @@ namespace Android.App
         public string Message { get; private set; }
         public View View { get; private set; }
         public IReadOnlyList<string> Options => items ?? new string[0];
-        public IReadOnlyList<string> Buttons => buttons.ConvertAll(b => b.Text);
 
         public void SetMessage(string message) => Message = message;
         public void SetView(View view) { View = view; SetContentView(view); }

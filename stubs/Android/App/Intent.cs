@@ -27,7 +27,6 @@ namespace Android.Content
         public const string ExtraTitle = "android.intent.extra.TITLE";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraInitialIntents = "android.intent.extra.INITIAL_INTENTS";
-        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
 
         private readonly Dictionary<string, object> extras = new Dictionary<string, object>();
 
@@ -68,7 +67,6 @@ namespace Android.Content
 
         public bool HasExtra(string name) => extras.ContainsKey(name);
         private T Get<T>(string name, T defaultValue) => extras.TryGetValue(name, out object v) && v is T t ? t : defaultValue;
-        public string GetStringExtra(string name) => Get<string>(name, null);
         public bool GetBooleanExtra(string name, bool defaultValue) => Get(name, defaultValue);
         public int GetIntExtra(string name, int defaultValue) => Get(name, defaultValue);
         public Java.Lang.Object GetParcelableExtra(string name) => Get<object>(name, null) as Java.Lang.Object;
@@ -183,7 +181,6 @@ namespace Android.Content.PM
     public class ApplicationInfo : Java.Lang.Object
     {
         public string PackageName { get; set; } = "com.digitalruby.youdoodle";
-        public string DataDir => AndroidStub.Host.Folder(AndroidStub.Host.FilesFolder).AbsolutePath;
     }
 
     public class ActivityInfo : Java.Lang.Object
@@ -204,7 +201,6 @@ namespace Android.Content.PM
     public class PackageManager : Java.Lang.Object
     {
         public const string FeatureMicrophone = "android.hardware.microphone";
-        public const string FeatureCamera = "android.hardware.camera";
 
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) =>
             new PackageInfo { PackageName = packageName, VersionName = "1.0", VersionCode = 1 };

@@ -7,7 +7,6 @@ namespace Java.IO
     public class File : Java.Lang.Object
     {
         public static readonly string Separator = "/";
-        public static readonly char SeparatorChar = '/';
 
         public File(string pathname) { Path = pathname; }
         public File(string parent, string child) { Path = System.IO.Path.Combine(parent, child); }
@@ -83,7 +82,6 @@ namespace Java.Nio
     {
         public ByteBuffer(byte[] array) { Array = array; Capacity = array.Length; }
         public byte[] Array { get; }
-        public bool HasArray => true;
         public static ByteBuffer Wrap(byte[] array) => new ByteBuffer(array);
         public static ByteBuffer AllocateDirect(int capacity) => new ByteBuffer(new byte[capacity]);
         public ByteBuffer Order(ByteOrder order) => this;
@@ -116,7 +114,6 @@ namespace Android.Runtime
         public RegisterAttribute(string name) { Name = name; }
         public RegisterAttribute(string name, string signature, string connector) { Name = name; }
         public string Name { get; }
-        public bool DoNotGenerateAcw { get; set; }
     }
 
     public static class Extensions

@@ -60,7 +60,6 @@ namespace Android.Media
         public void SetVideoFrameRate(int rate) { }
         public void SetCaptureRate(double fps) { }
         public void SetVideoEncodingBitRate(int bitRate) { }
-        public void SetAudioEncodingBitRate(int bitRate) { }
         public void SetOutputFile(string path) => outputFile = path;
         public void Prepare() { }
         public void Start()

@@ -38,7 +38,6 @@ namespace Android.Net
         public string Host => Authority;
         public string Path { get; }
         public string Query { get; }
-        public bool IsAbsolute => Scheme != null;
 
         public override string ToString() => text;
         public override bool Equals(object obj) => obj is Uri u && u.text == text;
@@ -51,7 +50,6 @@ namespace Android.Provider
     public static class MediaStore
     {
         public const string ExtraOutput = "output";
-        public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
 
         public static class Images
         {

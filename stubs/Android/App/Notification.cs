@@ -14,7 +14,6 @@ namespace Android.App
         public Intent Intent { get; }
         public int RequestCode { get; }
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent, requestCode);
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent, requestCode);
         public override string ToString() => Intent?.ToString();
     }
 
@@ -32,7 +31,6 @@ namespace Android.App
     public class Notification : Java.Lang.Object
     {
         public const int PriorityHigh = 1;
-        public const int PriorityDefault = 0;
 
         public sealed class Action : Java.Lang.Object
         {
@@ -68,8 +66,6 @@ namespace Android.App
             public Builder SetContentText(string text) { n.ContentText = text; return this; }
             public Builder SetPriority(int priority) { n.Priority = priority; return this; }
             public Builder SetVibrate(long[] pattern) => this;
-            public Builder SetAutoCancel(bool autoCancel) => this;
-            public Builder SetOngoing(bool ongoing) => this;
             public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
             public Builder AddAction(int icon, string title, PendingIntent intent) { n.Actions.Add(new Action(icon, title, intent)); return this; }
             public Notification Build() => n;
@@ -91,7 +87,6 @@ namespace Android.App
             AndroidStub.Host.Print("notification removed");
         }
 
-        public void CancelAll() => AndroidStub.Host.Notifications.Clear();
     }
 }
 
@@ -110,9 +105,7 @@ namespace Android
 
         public sealed class Layout
         {
-            public const int SimpleListItem1 = 17367043;
             public const int SimpleSpinnerItem = 17367048;
-            public const int SimpleSpinnerDropDownItem = 17367049;
         }
     }
 }

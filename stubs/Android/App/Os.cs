@@ -31,14 +31,9 @@ namespace Android.OS
 
     public static class Environment
     {
-        public const string DirectoryPictures = "Pictures";
-        public const string DirectoryDcim = "DCIM";
-        public const string DirectoryMovies = "Movies";
-        public const string MediaMounted = "mounted";
         public static Java.IO.File DataDirectory => AndroidStub.Host.Folder("internal");
         public static Java.IO.File RootDirectory => AndroidStub.Host.Folder("system");
         public static Java.IO.File ExternalStorageDirectory => AndroidStub.Host.Folder("external");
-        public static string ExternalStorageState => MediaMounted;
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => AndroidStub.Host.Folder("external/" + type);
     }
 
@@ -76,7 +71,6 @@ namespace Android.OS
         private LooperSynchronizationContext context = new LooperSynchronizationContext();
 
         public static Looper MainLooper => main ??= new Looper();
-        public static Looper MyLooper() => Thread.CurrentThread == MainLooper.Thread ? MainLooper : null;
         public static void Prepare() { }
 
         /// <summary>Makes the calling thread the UI thread: it runs the queue, and async code of the app started on it
@@ -217,7 +211,6 @@ namespace Android.OS
         public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) { Looper.Enqueue(r.Run, delayMillis, r); return true; }
         public void RemoveCallbacks(Java.Lang.IRunnable r) => Looper.Remove(r, null);
         public void RemoveCallbacks(Action action) => Looper.Remove(null, action);
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Looper.Remove(this, null);
     }
 
     public static class SystemClock

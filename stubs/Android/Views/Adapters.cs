@@ -114,7 +114,6 @@ namespace Android.Widget
         internal virtual void OnDataChanged() { dataChanged = true; RequestLayout(); }
 
         public int Count => adapter?.Count ?? 0;
-        public Java.Lang.Object GetItemAtPosition(int position) => position >= 0 && position < Count ? adapter.GetItem(position) : null;
         public long GetItemIdAtPosition(int position) => position >= 0 && position < Count ? adapter.GetItemId(position) : long.MinValue;
 
         public virtual bool PerformItemClick(View view, int position, long id)

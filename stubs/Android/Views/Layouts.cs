@@ -1,4 +1,4 @@
-// Stands in for Android.Widget FrameLayout, LinearLayout, RelativeLayout (with their LayoutParams), Orientation and LayoutRules: plain measure and layout rules.
+// Stands in for Android.Widget FrameLayout, LinearLayout, RelativeLayout (with their LayoutParams), and Orientation: plain measure and layout rules.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -153,8 +153,6 @@ namespace Android.Widget
         }
     }
 
-    public enum LayoutRules { AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15 }
-
     /// <summary>Children placed by their rules against the parent (alignParent..., center...); rules against siblings are not kept (the app uses none).</summary>
     public class RelativeLayout : ViewGroup
     {
@@ -170,8 +168,6 @@ namespace Android.Widget
             {
                 for (int i = 0; i < Attrs.Length; i++) rules[i + 9] = (attrs as XmlAttributeSet)?.Android(Attrs[i]) == "true";
             }
-            public void AddRule(LayoutRules verb) => rules[(int)verb] = true;
-            public void RemoveRule(LayoutRules verb) => rules[(int)verb] = false;
 
             // right/bottom win over centring, as Android places a child by its edges first
             internal GravityFlags Gravity => (rules[11] && !rules[9] ? GravityFlags.Right : rules[13] || rules[14] ? GravityFlags.CenterHorizontal : 0)

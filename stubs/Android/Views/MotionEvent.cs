@@ -38,7 +38,6 @@ namespace Android.Views
         public float GetX(int pointerIndex) => xs[pointerIndex];
         public float GetY(int pointerIndex) => ys[pointerIndex];
         public int GetPointerId(int pointerIndex) => ids[pointerIndex];
-        public int FindPointerIndex(int pointerId) => Array.IndexOf(ids, pointerId);
         public void Recycle() { }
 
         internal void SetRaw(float dx, float dy)

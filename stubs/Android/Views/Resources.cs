@@ -104,9 +104,6 @@ namespace Android.Content.Res
             return new BitmapDrawable(this, b);
         }
 
-        /// <summary>The values of a styleable (e.g. Resource.Styleable.SliderWithText) on one layout element; Context.ObtainStyledAttributes hands on to it.</summary>
-        public TypedArray ObtainAttributes(IAttributeSet set, int[] attrs) => new TypedArray(this, set, attrs);
-
         /// <summary>"#rgb", "#argb", "#rrggbb", "#aarrggbb".</summary>
         public static Color ParseColor(string v)
         {
@@ -159,7 +156,6 @@ namespace Android.Content.Res
         public bool HasValue(int index) => Raw(index) != null;
         public string GetString(int index) => set?.ResolveString(Raw(index));
         public bool GetBoolean(int index, bool defValue) { string v = Raw(index); return v == null ? defValue : v == "true"; }
-        public int GetInt(int index, int defValue) => int.TryParse(Raw(index), out int i) ? i : defValue;
         public Drawable GetDrawable(int index) => set?.ResolveDrawable(Raw(index));
         public void Recycle() { }
     }

@@ -76,14 +76,6 @@ namespace Android.Widget
         }
         public void SetTextColor(Color color) => paint.Color = color;
 
-        /// <summary>Stand-in helper: the keyboard's action key (Done) on this text: raises EditorAction.</summary>
-        public bool OnEditorAction(ImeAction actionCode)
-        {
-            var args = new EditorActionEventArgs(false, actionCode, null);
-            EditorAction?.Invoke(this, args);
-            return args.Handled;
-        }
-
         // ---- measure and draw: lines broken at spaces within the width ----
         private float LineHeight => paint.TextSize * 1.2f;
 

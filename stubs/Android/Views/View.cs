@@ -80,7 +80,6 @@ namespace Android.Views
         public virtual Context Context { get; }
         public virtual Resources Resources => Context?.Resources ?? Resources.System;
         public virtual int Id { get; set; } = -1;
-        public virtual Java.Lang.Object Tag { get; set; }
         public virtual bool Enabled { get; set; } = true;
         public virtual bool Clickable { get; set; }
         public virtual bool Focusable { get; set; }
@@ -367,8 +366,6 @@ namespace Android.Views
             }
             PostOnAnimation(Frame);
         }
-
-        public void ClearAnimation() => Animation = null;
 
         // ---- the main looper ----
         public virtual bool Post(Action action) => AndroidStub.ViewRoot.Handler.Post(action);
