@@ -26,12 +26,11 @@ namespace AndroidHost
         private readonly object outputLock = new object();
 
         /// <param name="dataFolder">The device's storage (files, cache, external storage and pictures live under it).</param>
-        /// <param name="appPath">Folder with the app's Resources/ and Assets/; by default the app assembly's folder.</param>
-        public Device(string dataFolder, string appPath = null)
+        public Device(string dataFolder)
         {
             Host.Reset();
             Host.AppAssembly = typeof(com.digitalruby.youdoodle.Resource).Assembly;
-            Host.AppPath = appPath ?? AppFolder(Path.GetDirectoryName(Host.AppAssembly.Location));
+            Host.AppPath = AppFolder(Path.GetDirectoryName(Host.AppAssembly.Location));
             Host.SetDataPath(dataFolder);
             Host.Print = line => { lock (outputLock) { output.AppendLine(line); } };
             ResetAppStatics();

@@ -71,11 +71,11 @@ namespace Android.Util
 
 namespace AndroidStub
 {
-    /// <summary>Part of the Android stand-in (not Android API): the size and density of the pretend screen; the host may set them before starting.</summary>
+    /// <summary>Part of the Android stand-in (not Android API): the size and density of the pretend screen.</summary>
     public static class Screen
     {
-        public static int Width { get; set; } = 1080;
-        public static int Height { get; set; } = 1920;
-        public static float Density { get; set; } = 3f;
+        public static int Width { get; } = 1080;
+        public static int Height { get; } = 1920;
+        public static float Density { get; } = 3f;
     }
 }
