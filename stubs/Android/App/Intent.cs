@@ -196,8 +196,8 @@ namespace Android.Content.PM
 
     [Flags] public enum PackageInfoFlags { Activities = 1, MetaData = 128 }
 
-    /// <summary>The device's package manager: the app is the only package; no other app answers an intent by name; the app's
-    /// activities answer the actions of their [IntentFilter].</summary>
+    /// <summary>The device's package manager: the app is the only package, labelled as its manifest says; no other app answers an
+    /// intent by name; the app's activities answer the actions of their [IntentFilter].</summary>
     public class PackageManager : Java.Lang.Object
     {
         public const string FeatureMicrophone = "android.hardware.microphone";
@@ -206,7 +206,11 @@ namespace Android.Content.PM
             new PackageInfo { PackageName = packageName, VersionName = "1.0", VersionCode = 1 };
         public PackageInfo GetPackageInfo(string packageName, int flags) => GetPackageInfo(packageName, (PackageInfoFlags)flags);
         public bool HasSystemFeature(string name) => name == FeatureMicrophone;
-        public string GetApplicationLabel(ApplicationInfo info) => "You Doodle";
+        public string GetApplicationLabel(ApplicationInfo info)
+        {
+            var application = new AndroidStub.XmlAttributeSet(AndroidStub.Host.ManifestApplication);
+            return application.ResolveString(application.Android("label"));
+        }
         public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => (AndroidStub.Host.AppAssembly?.GetTypes() ?? new Type[0])
             .Where(t => t.GetCustomAttributes(typeof(Android.App.IntentFilterAttribute), false).Any(f => ((Android.App.IntentFilterAttribute)f).Actions.Contains(intent.Action)))
             .Select(t => new ResolveInfo { ActivityInfo = new ActivityInfo { PackageName = "com.digitalruby.youdoodle", Name = t.FullName } }).ToList();

@@ -17,6 +17,10 @@ namespace AndroidStub
         /// <summary>Folder holding the app's Resources/ and Assets/ (the app's build output).</summary>
         public static string AppPath { get; set; } = AppContext.BaseDirectory;
 
+        /// <summary>The application element of the app's AndroidManifest.xml (copied beside Resources/).</summary>
+        public static System.Xml.Linq.XElement ManifestApplication =>
+            System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(AppPath, "AndroidManifest.xml")).Root.Element("application");
+
         /// <summary>Folder holding the device's storage (files, cache, external storage, pictures).</summary>
         public static string DataPath { get; set; }
 

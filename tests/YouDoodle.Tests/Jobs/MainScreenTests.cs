@@ -95,6 +95,7 @@ namespace YouDoodle.Tests.Jobs
             string file = Directory.GetFiles(Pictures(app), "*.jpg").Single();
             Assert.Contains("android.intent.action.SEND type=image/jpeg android.intent.extra.STREAM=content://com.digitalruby.youdoodle.fileprovider/", shown);
             Assert.Contains(file, shown);
+            Assert.Contains("android.intent.extra.SUBJECT=Shared from YouDoodle ", shown); // the manifest's application label
             app.Run("back", "wait 100");
             Assert.False(File.Exists(file));
         }
