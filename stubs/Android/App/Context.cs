@@ -17,7 +17,7 @@ namespace Android.Content
         public virtual string PackageName => "com.digitalruby.youdoodle";
         public virtual Java.IO.File FilesDir => AndroidStub.Host.Folder(AndroidStub.Host.FilesFolder);
         public virtual Java.IO.File CacheDir => AndroidStub.Host.Folder("internal/cache");
-        public virtual ContentResolver ContentResolver { get; } = new ContentResolver();
+        public virtual ContentResolver ContentResolver => new ContentResolver(this);
         public virtual Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
         public virtual Android.Content.PM.ApplicationInfo ApplicationInfo { get; } = new Android.Content.PM.ApplicationInfo();
 

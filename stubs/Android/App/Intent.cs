@@ -105,10 +105,13 @@ namespace Android.Content
         public string ClassName { get; }
     }
 
-    /// <summary>Opens Uris as streams: file Uris, and content Uris of the stand-in's FileProvider, both map to files.</summary>
+    /// <summary>Opens Uris as streams: file Uris, and content Uris of the app's FileProvider, both map to files.</summary>
     public class ContentResolver : Java.Lang.Object
     {
-        public System.IO.Stream OpenInputStream(Android.Net.Uri uri) => System.IO.File.OpenRead(AndroidStub.Uris.FileOf(uri));
+        private readonly Context context;
+        public ContentResolver(Context context) { this.context = context; }
+        public System.IO.Stream OpenInputStream(Android.Net.Uri uri) => System.IO.File.OpenRead(uri.Scheme != "content" ? uri.Path
+            : Android.Support.V4.Content.FileProvider.FileOf(context, uri) ?? throw new Java.IO.FileNotFoundException("No content provider: " + uri));
         public int Delete(Android.Net.Uri url, string where, string[] selectionArgs)
         {
             AndroidStub.Host.Print("media store delete: " + string.Join(", ", selectionArgs ?? new string[0]));

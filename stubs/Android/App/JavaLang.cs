@@ -63,6 +63,10 @@ namespace Java.Lang
         public RuntimeException() { }
         public RuntimeException(string message) : base(message) { }
     }
+    public class IllegalArgumentException : RuntimeException
+    {
+        public IllegalArgumentException(string message) : base(message) { }
+    }
 }
 
 namespace Java.Lang.Reflect

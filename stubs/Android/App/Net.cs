@@ -1,6 +1,9 @@
-// Stands in for Android.Net.Uri, Android.Provider.MediaStore and Android.Support.V4 (FileProvider): a Uri is its string; file and FileProvider content Uris map back to files under the host's folders.
+// Stands in for Android.Net.Uri, Android.Provider.MediaStore and Android.Support.V4 (FileProvider): a Uri is its string; FileProvider maps files under the host's folders to content Uris through the app's paths resource, and back.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
+using AndroidStub;
 
 namespace Android.Net
 {
@@ -71,26 +74,37 @@ namespace Android.Provider
 
 namespace Android.Support.V4.Content
 {
-    /// <summary>Gives a content Uri for a file (content://AUTHORITY/root/ABSOLUTE/PATH) that ContentResolver maps back.</summary>
+    /// <summary>Gives a content Uri for a file, content://AUTHORITY/NAME/RELATIVE/PATH, through the paths resource the app's manifest
+    /// names for the provider of that authority (its external-path, files-path and cache-path entries), and refuses a file outside
+    /// them; ContentResolver maps such a Uri back to the file.</summary>
     public static class FileProvider
     {
-        public static Android.Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file) =>
-            Android.Net.Uri.Parse("content://" + authority + "/root" + string.Join("/", file.AbsolutePath.Split('/').Select(System.Uri.EscapeDataString)));
+        public static Android.Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file)
+        {
+            string path = file.AbsolutePath;
+            (string name, string root) = Roots(context, authority).FirstOrDefault(r => path.StartsWith(r.Root + "/", StringComparison.Ordinal));
+            if (name == null) { throw new Java.Lang.IllegalArgumentException("Failed to find configured root that contains " + path); }
+            return Android.Net.Uri.Parse("content://" + authority + "/" + string.Join("/", (name + path.Substring(root.Length)).Split('/').Select(System.Uri.EscapeDataString)));
+        }
+
+        /// <summary>Stand-in helper: the file of a content Uri that GetUriForFile gave, or null.</summary>
+        internal static string FileOf(Android.Content.Context context, Android.Net.Uri uri) => Roots(context, uri.Authority)
+            .Where(r => uri.Path.StartsWith("/" + r.Name + "/", StringComparison.Ordinal)).Select(r => r.Root + uri.Path.Substring(r.Name.Length + 1)).FirstOrDefault();
+
+        /// <summary>(name, folder) of each entry of the paths resource (meta-data android.support.FILE_PROVIDER_PATHS) of the provider.</summary>
+        private static IEnumerable<(string Name, string Root)> Roots(Android.Content.Context context, string authority)
+        {
+            XElement provider = Host.ManifestApplication.Elements("provider").FirstOrDefault(p => new XmlAttributeSet(p).Android("authorities") == authority);
+            XmlAttributeSet meta = provider?.Elements("meta-data").Select(m => new XmlAttributeSet(m)).FirstOrDefault(m => m.Android("name") == "android.support.FILE_PROVIDER_PATHS");
+            string file = ResourceNames.ParseReference(meta?.Android("resource"), out _, out string name) ? ResourceNames.FindFile("xml", name) : null;
+            foreach (XElement e in file == null ? new XElement[0] : XDocument.Load(file).Root.Elements())
+            {
+                Java.IO.File top = e.Name.LocalName == "external-path" ? Android.OS.Environment.ExternalStorageDirectory : e.Name.LocalName == "files-path" ? context.FilesDir : context.CacheDir;
+                yield return ((string)e.Attribute("name"), System.IO.Path.GetFullPath(System.IO.Path.Combine(top.AbsolutePath, (string)e.Attribute("path"))).TrimEnd('/'));
+            }
+        }
     }
 }
 
 namespace Android.Support.V4.App { internal static class Namespace { } }
 namespace Android.Support.V4.View { internal static class Namespace { } }
-
-namespace AndroidStub
-{
-    public static class Uris
-    {
-        /// <summary>The file a Uri stands for: file Uris, FileProvider content Uris, else the Uri's path.</summary>
-        public static string FileOf(Android.Net.Uri uri)
-        {
-            if (uri.Scheme == "content" && uri.Path.StartsWith("/root/", StringComparison.Ordinal)) { return uri.Path.Substring(5); }
-            return uri.Path;
-        }
-    }
-}

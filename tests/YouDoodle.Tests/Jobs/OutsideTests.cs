@@ -152,7 +152,7 @@ namespace YouDoodle.Tests.Jobs
             var app = new AppRun();
             app.Run("menu MenuSave", "option 2", "button 1", "wait 100");
             string saved = Directory.GetFiles(app.DataFolder, "youdoodle-*.png", SearchOption.AllDirectories).Single();
-            Assert.Contains("action.VIEW data=content://com.digitalruby.youdoodle.fileprovider/root" + saved + " type=image/png", app.Run("notification 0", "back"));
+            Assert.Contains("action.VIEW data=content://com.digitalruby.youdoodle.fileprovider/external/" + System.IO.Path.GetRelativePath(System.IO.Path.Combine(app.DataFolder, "external"), saved) + " type=image/png", app.Run("notification 0", "back"));
             Assert.Contains("action.SEND type=image/png", app.Run("notification 2", "back"));
             Assert.Contains("activity finished: UriActionActivity\nactivity shown: MainActivity", app.Run("notification").Replace("\r", ""));
             Assert.Contains("notification removed", app.Run("notification 1"));
