@@ -1,14 +1,12 @@
 // Stands in for the drawing web service that the app's YouDoodleApi calls (stamp packs).
-// Serves one pack from a folder of images: each subfolder is a category, each png file in it an image
-// (an optional <category>/thumbnails/<file>.png is served as its thumbnail). Binds to 127.0.0.1 only.
+// Serves one pack from a folder of images: each subfolder is a category, each png file in it an image (and its own
+// thumbnail). Binds to 127.0.0.1 only.
 //   dotnet run --project stubs/DrawingService -- --urls http://127.0.0.1:5055 FOLDER
-// FOLDER may instead come from the environment variable YOUDOODLE_STAMP_FOLDER.
 // The app reaches it with YOUDOODLE_API_URL=http://127.0.0.1:5055/api/
 //   GET /api/packages/{packageId}                              the pack's list (JSON below)
 //   GET /api/packages/{packageId}/images/{category}/{file}     an image (png)
-//   GET /api/packages/{packageId}/thumbnails/{category}/{file} its thumbnail (png)
-// {"id":"…","categories":[{"name":"…","images":[{"name":"…","url":"packages/…","thumbnailUrl":"packages/…"}]}]}
-// Urls are relative to the api url.
+// {"id":"…","categories":[{"name":"…","images":[{"name":"…","url":"packages/…"}]}]}
+// Urls are relative to the api url; with no thumbnailUrl the app shows the image as its thumbnail.
 
 using System;
 using System.IO;
@@ -20,13 +18,12 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Logging;
 
 string folderArg = args.FirstOrDefault(Directory.Exists);
-string folder = folderArg ?? Environment.GetEnvironmentVariable("YOUDOODLE_STAMP_FOLDER");
-if (string.IsNullOrWhiteSpace(folder) || !Directory.Exists(folder))
+if (folderArg == null)
 {
-    Console.Error.WriteLine("usage: DrawingService [--urls http://127.0.0.1:PORT] FOLDER (or YOUDOODLE_STAMP_FOLDER)");
+    Console.Error.WriteLine("usage: DrawingService [--urls http://127.0.0.1:PORT] FOLDER");
     return 1;
 }
-folder = Path.GetFullPath(folder);
+string folder = Path.GetFullPath(folderArg);
 
 WebApplicationBuilder builder = WebApplication.CreateBuilder(args.Where(a => a != folderArg).ToArray());
 string urls = builder.Configuration["urls"] ?? "http://127.0.0.1:5055";
@@ -54,8 +51,7 @@ app.MapGet("/api/packages/{packageId}", (string packageId) => Results.Json(new
         images = Images(c).Select(f => new
         {
             name = Path.GetFileNameWithoutExtension(f),
-            url = $"packages/{Uri.EscapeDataString(packageId)}/images/{Uri.EscapeDataString(c)}/{Uri.EscapeDataString(f)}",
-            thumbnailUrl = $"packages/{Uri.EscapeDataString(packageId)}/thumbnails/{Uri.EscapeDataString(c)}/{Uri.EscapeDataString(f)}"
+            url = $"packages/{Uri.EscapeDataString(packageId)}/images/{Uri.EscapeDataString(c)}/{Uri.EscapeDataString(f)}"
         })
     })
 }));
@@ -64,13 +60,6 @@ app.MapGet("/api/packages/{packageId}/images/{category}/{file}", (string package
 {
     string path = FindImage(category, file);
     return path == null ? Results.NotFound() : Results.File(path, "image/png");
-});
-
-app.MapGet("/api/packages/{packageId}/thumbnails/{category}/{file}", (string packageId, string category, string file) =>
-{
-    string path = FindImage(category, file);
-    string thumbnail = (path == null ? null : Path.Combine(folder, category, "thumbnails", file));
-    return path == null ? Results.NotFound() : Results.File(File.Exists(thumbnail) ? thumbnail : path, "image/png");
 });
 
 app.Lifetime.ApplicationStarted.Register(() => Console.WriteLine("DrawingService: serving {0} on {1}", folder, urls));
