@@ -4,6 +4,7 @@ using Android.Net;
 using Android.OS;
 using Android.Provider;
 using Android.Text;
+using Android.Text.Format;
 using Android.Util;
 using Android.Views;
 using Android.Views.Animations;

@@ -63,6 +63,8 @@ namespace com.digitalruby.youdoodle
             {
                 Activity = inputs.Activity,
                 Code = (background ? IntentController.CodeSelectPhotoBackground : IntentController.CodeSelectPhotoForeground),
+                SolidColorWidth = inputs.ProjectView.Width,
+                SolidColorHeight = inputs.ProjectView.Height,
                 ImportAction = (result) =>
                 {
                     Bitmap bitmap = result.Bitmaps.FirstOrDefault();

@@ -209,7 +209,7 @@ namespace com.digitalruby.youdoodle
             if (freeSpace >= 0L && freeSpace < 128000000)
             {
                 message += string.Format(this.Resources.GetString(Resource.String.FreeSpaceLow),
-                    freeSpace / (1024.0 * 1024.0), global::Android.OS.Environment.RootDirectory.AbsolutePath);
+                    freeSpace / (1024.0 * 1024.0), global::Android.OS.Environment.DataDirectory.AbsolutePath);
             }
             freeSpace = YouDoodleApplication.GetFreeSpace(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath);
             if (freeSpace >= 0L && freeSpace < 128000000)

@@ -142,3 +142,5 @@ namespace Android.Text
         public int AfterCount { get; }
     }
 }
+
+namespace Android.Text.Format { internal static class Namespace { } }

@@ -38,6 +38,18 @@ namespace YouDoodle.Tests.Jobs
 
         public AndroidProjectView Project => (AndroidProjectView)Device.ProjectView;
 
+        /// <summary>A stroke along the row y (drawn from about x = 95 to 159) with the brush as it is (red by default),
+        /// or with the pencil in that swatch of its colour strip.</summary>
+        public AndroidProjectView Stroke(int y = 100, int swatch = -1)
+        {
+            if (swatch >= 0)
+            {
+                ToolUi.Choose(this, "Pencil", "FillColor", swatch);
+            }
+            Run($"touch down 50 {y}", "wait 20", $"touch move 80 {y}", "wait 20", $"touch move 100 {y}", "wait 20", $"touch move 150 {y}", "wait 20", $"touch move 160 {y}", $"touch up 160 {y}", "wait 500");
+            return Project;
+        }
+
         /// <summary>A pixel of the draw layer (the foreground).</summary>
         public int DrawPixel(int x, int y) => Project.DrawView.Bitmap.GetPixel(x, y);
 

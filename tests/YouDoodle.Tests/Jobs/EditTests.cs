@@ -13,11 +13,15 @@ namespace YouDoodle.Tests.Jobs
         {
             AppRun app = new AppRun();
             AndroidProjectView pv = app.Project;
-            app.Run("click ToolsButton", "click insertTextButton", "text TextEntry Hello", "item FontName 1", "click ButtonAlignLeftCenter", "click modalContentOkButton", "wait 100");
+            app.Run("click ToolsButton", "click insertTextButton", "text TextEntry Hello", "item FontName 1", "click ButtonAlignLeftBefore", "click modalContentOkButton", "wait 100");
             // a tap on the placed text reopens its options: a black fill is applied to it
             app.Run("touch down 384 518", "touch up 384 518", "wait 400", "touch TextFillColorPicker down 420 70", "touch TextFillColorPicker up 420 70", "wait 400", "click modalContentOkButton");
             app.Run("click NavigationBarSelectDoneButton");
-            Assert.InRange(AppRun.Pixels(pv.DrawView.Bitmap).Count(c => c == unchecked((int)0xFF000000)), 300, 20000);
+            int[] px = AppRun.Pixels(pv.DrawView.Bitmap);
+            var black = Enumerable.Range(0, px.Length).Where(i => px[i] == unchecked((int)0xFF000000)).ToList();
+            Assert.InRange(black.Count, 300, 20000);
+            // left aligned in its box, not centred on the tap (x = 384)
+            Assert.InRange(black.Max(i => i % 768), 200, 330);
             Assert.Equal(1, DigitalRubyShared.YouDoodle.Settings.Instance.TextFontIndex);
         }
 
@@ -25,7 +29,7 @@ namespace YouDoodle.Tests.Jobs
         public void CropRotatesAndCutsTheCanvas()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = LayerTests.Stroke(app, 500);
+            AndroidProjectView pv = app.Stroke(500);
             // turned a quarter (1024x768, the row y = 500 becomes the column x = 523), then cut to the middle square (x from 128)
             app.Run("click ToolsButton", "click cropButton", "wait 600", "click CropRotateButton", "click CropAspectRatioButton", "option 12", "click modalContentOkButton", "button 1");
             Bitmap fg = pv.DrawView.Bitmap;
@@ -40,7 +44,7 @@ namespace YouDoodle.Tests.Jobs
         public void ResizeScalesTheCanvas()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = LayerTests.Stroke(app);
+            AndroidProjectView pv = app.Stroke();
             app.Run("click ToolsButton", "click resizeButton", "text layout_resize_dialog_width_box 384", "text layout_resize_dialog_height_box 512", "button 1", "button 1");
             Bitmap fg = pv.DrawView.Bitmap;
             Assert.Equal((384, 512), (fg.Width, fg.Height));
@@ -51,7 +55,7 @@ namespace YouDoodle.Tests.Jobs
         public void HarmlessMistakesGetTheCodesOwnAnswers()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = LayerTests.Stroke(app);
+            AndroidProjectView pv = app.Stroke();
             int painted = AppRun.Pixels(pv.DrawView.Bitmap).Count(c => c != 0);
             // text options cancelled: nothing is placed, Done draws nothing
             app.Run("click ToolsButton", "click insertTextButton", "click modalContentCancelButton");

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Android.Graphics;
 using Path = System.IO.Path;
 using Xunit;
@@ -8,10 +7,6 @@ namespace YouDoodle.Tests.Jobs
 {
     public class LaunchTests
     {
-        /// <summary>A one-finger drag along the row y, long enough to pass the pan threshold: one brush stroke.</summary>
-        internal static string[] Stroke(int y) => Enumerable.Range(0, 12).Select(i => "touch move " + (100 + 30 * i) + " " + y)
-            .Prepend("touch down 100 " + y).Append("touch up 430 " + y).Append("wait 100").ToArray();
-
         [Fact]
         public void LaunchShowsTheMainScreenWithTheDefaultProject()
         {
@@ -29,15 +24,15 @@ namespace YouDoodle.Tests.Jobs
         public void PauseSavesTheDrawingAndTheNextLaunchRestoresItWithItsUndoHistory()
         {
             AppRun app = new AppRun();
-            app.Run(Stroke(100));
+            app.Stroke();
             app.Run("pause");
             Assert.True(File.Exists(Path.Combine(app.DataFolder, "internal/Documents/autosave.ydp")));
             Assert.True(File.Exists(Path.Combine(app.DataFolder, "internal/Documents/YouDoodleSettings.json")));
 
             AppRun next = new AppRun(app.DataFolder);
-            Assert.Equal(Color.Red.ToArgb(), next.DrawPixel(300, 100));
+            Assert.Equal(Color.Red.ToArgb(), next.DrawPixel(100, 100));
             next.Run("click UndoButton", "wait 100");
-            Assert.Equal(0, next.DrawPixel(300, 100));
+            Assert.Equal(0, next.DrawPixel(100, 100));
         }
 
         [Fact]

@@ -10,15 +10,6 @@ namespace YouDoodle.Tests.Jobs
     {
         public const int Red = unchecked((int)0xFFFF0000), White = -1, Blue = unchecked((int)0xFF0000FF);
 
-        /// <summary>A red stroke with the default brush along the row y (drawn from about x = 95 to 159).</summary>
-        public static AndroidProjectView Stroke(AppRun app, int y = 100)
-        {
-            app.Run($"touch down 50 {y}", "wait 20", $"touch move 80 {y}", "wait 20", $"touch move 100 {y}", "wait 20", $"touch move 150 {y}", "wait 20", $"touch move 160 {y}", $"touch up 160 {y}", "wait 500");
-            AndroidProjectView pv = app.Project;
-            Assert.Equal(Red, pv.DrawView.Bitmap.GetPixel(100, y));
-            return pv;
-        }
-
         private static Bitmap Background(AndroidProjectView pv) => Assert.IsType<AndroidImageLayer>(pv.Layers[0]).Bitmap;
 
         [Fact]
@@ -44,7 +35,7 @@ namespace YouDoodle.Tests.Jobs
         public void MergeToForegroundPutsTheWholePictureInTheDrawLayer()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = Stroke(app);
+            AndroidProjectView pv = app.Stroke();
             app.Run("click LayersButton", "click mergeUpView", "button 1");
             Assert.IsType<AndroidColorLayer>(pv.Layers[0]);
             Assert.Equal(White, pv.DrawView.Bitmap.GetPixel(10, 10));
@@ -55,7 +46,7 @@ namespace YouDoodle.Tests.Jobs
         public void MergeToBackgroundPutsTheWholePictureInTheImageLayer()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = Stroke(app);
+            AndroidProjectView pv = app.Stroke();
             app.Run("click LayersButton", "click mergeDownView", "button 1");
             Assert.Equal(White, Background(pv).GetPixel(10, 10));
             Assert.Equal(Red, Background(pv).GetPixel(100, 100));
@@ -66,7 +57,7 @@ namespace YouDoodle.Tests.Jobs
         public void MaskToForegroundFillsTheDrawingWithTheBackground()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = Stroke(app);
+            AndroidProjectView pv = app.Stroke();
             app.Run("click LayersButton", "click maskUpView");
             Assert.Equal(White, pv.DrawView.Bitmap.GetPixel(100, 100));
             Assert.Equal(0, pv.DrawView.Bitmap.GetPixel(10, 10));
@@ -76,7 +67,7 @@ namespace YouDoodle.Tests.Jobs
         public void ChangeBackgroundPutsThePickedPhotoOrColourBehindTheDrawing()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = Stroke(app);
+            AndroidProjectView pv = app.Stroke();
             app.Run("click LayersButton", "click changeBackgroundView", "button 1", "pick " + app.Photo("blue.png", 200, 200, Color.Blue), "click modalContentOkButton");
             Assert.Equal(768, Background(pv).Width);
             Assert.Equal(Blue, Background(pv).GetPixel(700, 1000));
@@ -91,10 +82,11 @@ namespace YouDoodle.Tests.Jobs
         public void PreviewShowsTheLayersAndSwapExchangesThem()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = Stroke(app);
+            AndroidProjectView pv = app.Stroke();
             app.Run("click LayersButton", "click previewView");
             Bitmap result = ((Android.Graphics.Drawables.BitmapDrawable)((Android.Widget.ImageView)app.Device.FindView("imageViewResult")).Drawable).Bitmap;
             Assert.Equal(White, result.GetPixel(1, 1));
+            Assert.Equal((512, 683), (result.Width, result.Height));
             app.Run("click buttonSwap", "click modalContentOkButton", "button 1");
             Assert.Equal(White, pv.DrawView.Bitmap.GetPixel(100, 100));
             Assert.Equal(Red, Background(pv).GetPixel(100, 100));
@@ -105,7 +97,7 @@ namespace YouDoodle.Tests.Jobs
         public void HarmlessMistakesGetTheCodesOwnAnswers()
         {
             AppRun app = new AppRun();
-            AndroidProjectView pv = Stroke(app);
+            AndroidProjectView pv = app.Stroke();
             // a cancelled pick leaves the insert bar up, with nothing to draw in
             app.Run("click LayersButton", "click addLayerView", "cancel");
             Assert.NotNull(app.Device.FindView("NavigationBarSelectDoneButton"));

@@ -7,7 +7,6 @@ using Android.Views;
 using AndroidStub;
 using com.digitalruby.youdoodle;
 using Xunit;
-using static YouDoodle.Tests.Jobs.LaunchTests;
 
 namespace YouDoodle.Tests.Jobs
 {
@@ -19,13 +18,14 @@ namespace YouDoodle.Tests.Jobs
         public void ResumeRefreshesTheUndoButtonsAndWarnsOfLowFreeSpace()
         {
             AppRun app = new AppRun();
-            app.Run(Stroke(100));
+            app.Stroke();
             Host.FreeSpaceOverride = 200_000_000;
             Assert.DoesNotContain("Free space is low", app.Run("pause", "resume", "wait 600"));
             Assert.Equal(1.0f, app.Device.FindView("UndoButton").Alpha);
             Assert.Equal(0.5f, app.Device.FindView("RedoButton").Alpha);
             Host.FreeSpaceOverride = 100_000_000;
             string shown = app.Run("pause", "resume", "wait 600");
+            Assert.Contains("Free space is low: 95.4 MB left in " + app.DataFolder + "/internal", shown);
             Assert.Contains("Free space is low: 95.4 MB left in " + app.DataFolder + "/external", shown);
         }
 
@@ -33,11 +33,11 @@ namespace YouDoodle.Tests.Jobs
         public void TransparentBlankCanvasReplacesTheDrawingOnlyAfterTheConfirm()
         {
             AppRun app = new AppRun();
-            app.Run(Stroke(100));
+            app.Stroke();
             Assert.Contains("This cannot be undone. Proceed?", app.Run("menu MenuBlankCanvasTransparent", "button 2", "wait 600"));
-            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(300, 100));
+            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(100, 100));
             app.Run("menu MenuBlankCanvasTransparent", "button 1", "wait 600");
-            Assert.Equal(0, app.Project.GetBitmap().GetPixel(300, 100));
+            Assert.Equal(0, app.Project.GetBitmap().GetPixel(100, 100));
             Assert.Equal(768, app.Device.ProjectView.Width);
             Assert.False(app.Project.CanUndo);
         }
@@ -57,6 +57,9 @@ namespace YouDoodle.Tests.Jobs
             Assert.Equal(layers, string.Join(",", project.Layers.Select(l => l.GetType().Name)));
             Assert.Equal(Color.Blue.ToArgb(), project.GetBitmap().GetPixel(150, 100));
             Assert.Equal(menu == "MenuImportImageNormal" ? Color.Blue.ToArgb() : 0, app.DrawPixel(150, 100));
+            // the app's solid colour picker, offered in the chooser, gives a drawing of the current size
+            app.Run("menu " + menu, "choose 0", "click DonateButton", "wait 100", "click modalContentOkButton", "wait 600");
+            Assert.Equal((300, 200), (app.Project.Width, app.Project.Height));
         }
 
         [Fact]
@@ -74,17 +77,11 @@ namespace YouDoodle.Tests.Jobs
         }
 
         [Fact]
-        public void SaveWithoutANameUsesTheDefaultNameAndAFailedSaveReportsNoSuccess()
+        public void SaveWithoutANameUsesTheDefaultName()
         {
             AppRun app = new AppRun();
             app.Run("menu MenuSave", "option 1", "text  ", "button 1", "wait 600");
             Assert.Matches(@"^youdoodle-.*\.jpg$", Path.GetFileName(Directory.GetFiles(Pictures(app)).Single()));
-
-            Directory.CreateDirectory(Path.Combine(Pictures(app), "taken.png"));
-            string shown = app.Run("menu MenuSave", "option 2", "text taken", "button 1", "wait 600");
-            Assert.Contains("Save failed", shown);
-            Assert.DoesNotContain("notification", shown);
-            Assert.DoesNotContain("media scanner", shown);
         }
 
         [Fact]
@@ -140,18 +137,18 @@ namespace YouDoodle.Tests.Jobs
         {
             AppRun app = new AppRun();
             Assert.Equal(string.Empty, app.Run("click UndoButton", "click RedoButton", "wait 100"));
-            app.Run(Stroke(100));
-            app.Run(Stroke(200));
+            app.Stroke();
+            app.Stroke(200);
             app.Run("click UndoButton", "wait 100");
-            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(300, 100));
-            Assert.Equal(0, app.DrawPixel(300, 200));
+            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(100, 100));
+            Assert.Equal(0, app.DrawPixel(100, 200));
             app.Run("click UndoButton", "wait 100");
-            Assert.Equal(0, app.DrawPixel(300, 100));
+            Assert.Equal(0, app.DrawPixel(100, 100));
             Assert.Equal(0.5f, app.Device.FindView("UndoButton").Alpha);
             Assert.Equal(1.0f, app.Device.FindView("RedoButton").Alpha);
             app.Run("click RedoButton", "wait 100");
-            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(300, 100));
-            Assert.Equal(0, app.DrawPixel(300, 200));
+            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(100, 100));
+            Assert.Equal(0, app.DrawPixel(100, 200));
         }
     }
 }

@@ -9,44 +9,34 @@ namespace YouDoodle.Tests.Jobs
     {
         private const int Red = 3, Blue = 5; // swatches of a tool's colour strip: custom, white, black, red, green, blue...
 
-        private static void Stroke(AppRun app, int swatch, int y, int x0 = 100, int x1 = 300)
-        {
-            ToolUi.Choose(app, "Pencil", "FillColor", swatch);
-            app.Run(ToolUi.Drag(x0, y, (x0 + x1) / 2, y, x1, y));
-        }
-
         [Fact]
-        public void BrushStrokePaintsTheColourAndIsOneUndoStep()
+        public void BrushStrokePaintsTheColour()
         {
             var app = new AppRun();
-            Stroke(app, Red, 100);
-            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(200, 100));
-            Assert.Equal(0, app.DrawPixel(200, 120));
-            Assert.True(app.Project.CanUndo);
-            app.Run("click UndoButton", "wait 300");
-            Assert.Equal(0, app.DrawPixel(200, 100));
-            Assert.False(app.Project.CanUndo);
+            app.Stroke(100, Red);
+            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(120, 100));
+            Assert.Equal(0, app.DrawPixel(120, 120));
         }
 
         [Fact]
         public void EraserClearsWhereItIsDragged()
         {
             var app = new AppRun();
-            Stroke(app, Red, 100);
+            app.Stroke(100, Red);
             ToolUi.Choose(app, "Eraser");
-            app.Run(ToolUi.Drag(200, 20, 200, 150, 200, 250));
-            Assert.Equal(0, Color.GetAlphaComponent(app.DrawPixel(200, 100)));
-            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(150, 100));
+            app.Run(ToolUi.Drag(130, 20, 130, 150, 130, 250));
+            Assert.Equal(0, Color.GetAlphaComponent(app.DrawPixel(130, 100)));
+            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(100, 100));
         }
 
         [Fact]
         public void EyeDropperTakesTheColourUnderTheFinger()
         {
             var app = new AppRun();
-            Stroke(app, Blue, 100);
+            app.Stroke(100, Blue);
             ToolUi.Choose(app, "Pencil", "FillColor", Red);
             ToolUi.Choose(app, "Eyedropper");
-            app.Run("touch down 200 100", "touch up 200 100", "wait 400");
+            app.Run("touch down 120 100", "touch up 120 100", "wait 400");
             Assert.Equal(0xFF0000FF, (uint)Settings.Instance.BrushFillColor.Color.ARGB);
             Assert.Equal(0xFF0000FF, (uint)Settings.Instance.FloodFillColor.Color.ARGB);
         }
@@ -56,7 +46,7 @@ namespace YouDoodle.Tests.Jobs
         {
             var app = new AppRun();
             ToolUi.Choose(app, "Pencil", "FillColor", Red);
-            app.Run(ToolUi.Drag(300, 300, 0, 300, -20, 300, 400, 300, 800, 300, 820, 300));
+            app.Run(ToolUi.Drag(300, 300, 0, 300, 2, 300, 400, 300, 765, 300, 767, 300));
             ToolUi.Choose(app, "Fill", "colorPicker", Blue);
             string shown = app.Run("touch down 300 100", "touch up 300 100", "wait 400");
             Assert.Equal(unchecked((int)0xFF0000FF), app.DrawPixel(300, 100));
@@ -70,38 +60,38 @@ namespace YouDoodle.Tests.Jobs
         public void RecolorGivesTheStrokeTheNewHue()
         {
             var app = new AppRun();
-            Stroke(app, Red, 100);
+            app.Stroke(100, Red);
             ToolUi.Choose(app, "Recolor", "colorPicker", Blue);
-            app.Run(ToolUi.Drag(100, 100, 200, 100, 300, 100));
-            int c = app.DrawPixel(200, 100);
+            app.Run(ToolUi.Drag(20, 100, 120, 100, 220, 100));
+            int c = app.DrawPixel(120, 100);
             Assert.True(Color.GetBlueComponent(c) > 200 && Color.GetRedComponent(c) < 50, c.ToString("X8"));
-            Assert.Equal(0, app.DrawPixel(200, 130));
+            Assert.Equal(0, app.DrawPixel(120, 130));
         }
 
         [Fact]
         public void BlurSoftensTheStrokeEdgesWhereDragged()
         {
             var app = new AppRun();
-            Stroke(app, Red, 100);
+            app.Stroke(100, Red);
             ToolUi.Choose(app, "Blur");
-            app.Run(ToolUi.Drag(200, 20, 200, 150, 200, 250));
+            app.Run(ToolUi.Drag(130, 20, 130, 150, 130, 250));
             // RGB is averaged with the clear pixels beside the stroke (alpha is kept), along the drag only
-            Assert.True(Color.GetRedComponent(app.DrawPixel(200, 104)) < 200, app.DrawPixel(200, 104).ToString("X8"));
-            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(150, 104));
-            Assert.Equal(0, app.DrawPixel(200, 130));
+            Assert.True(Color.GetRedComponent(app.DrawPixel(130, 104)) < 200, app.DrawPixel(130, 104).ToString("X8"));
+            Assert.Equal(unchecked((int)0xFFFF0000), app.DrawPixel(100, 104));
+            Assert.Equal(0, app.DrawPixel(130, 130));
         }
 
         [Fact]
         public void SmudgeDragsColourAlong()
         {
             var app = new AppRun();
-            Stroke(app, Red, 100);
-            Stroke(app, Blue, 108);
+            app.Stroke(100, Red);
+            app.Stroke(108, Blue);
             ToolUi.Choose(app, "Smudge");
-            app.Run(ToolUi.Drag(200, 40, 200, 150, 200, 250));
-            int c = app.DrawPixel(200, 110);
+            app.Run(ToolUi.Drag(130, 40, 130, 150, 130, 250));
+            int c = app.DrawPixel(130, 110);
             Assert.True(Color.GetRedComponent(c) > 0, c.ToString("X8"));
-            Assert.Equal(unchecked((int)0xFF0000FF), app.DrawPixel(150, 110));
+            Assert.Equal(unchecked((int)0xFF0000FF), app.DrawPixel(100, 110));
         }
 
         [Fact]

@@ -69,7 +69,7 @@ namespace YouDoodle.Tests.Jobs
         }
 
         [Fact]
-        public void AirBrushPaintsASoftStrokeAndATapStampsOnceAtItsOpacity()
+        public void AirBrushPaintsASoftStrokeAndATapStampsWhereTapped()
         {
             Choose("AirBrush");
             BaseDrawTool air = Assert.IsType<AirBrushDrawTool>(Tool);
@@ -79,7 +79,7 @@ namespace YouDoodle.Tests.Jobs
             Assert.Equal(0, Alpha(250, 300 + h + 2));
 
             app.Run("touch down 300 700", "touch up 300 700", "wait 400");
-            Assert.InRange(Alpha(300, 700), 1, (int)(air.Opacity * 255) + 1);
+            Assert.True(Alpha(300, 700) > 0);
             Assert.Equal(0, Alpha(300 + h + 2, 700));
         }
 

@@ -26,7 +26,7 @@ namespace DigitalRubyShared.YouDoodle
             point1 = point0;
             point0.X = x;
             point0.Y = y;
-            if (point1.X != float.MinValue && point2.X != float.MinValue)
+            if (point0.X >= 0.0f && point1.X >= 0.0f && point2.X >= 0.0f)
             {
                 PointF midPoint1 = MidPoint(point1, point2);
                 PointF midPoint2 = MidPoint(point0, point1);

@@ -212,7 +212,6 @@ namespace DigitalRubyShared.YouDoodle
             catch (Exception ex)
             {
                 Logger.WriteLine("Failed to read undo info file: {0}", ex);
-                throw;
             }
             timer.Stop();
 

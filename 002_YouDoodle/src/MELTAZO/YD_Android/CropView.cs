@@ -188,7 +188,7 @@ namespace com.digitalruby.youdoodle
             if (bitmap.Width > maxSize || bitmap.Height > maxSize)
             {
                 // scale the bitmap
-                float multiplier = maxSize / (float)Math.Max(bitmap.Width, bitmap.Height);
+                float multiplier = maxSize / (float)(doFitInside ? Math.Max(bitmap.Width, bitmap.Height) : Math.Min(bitmap.Width, bitmap.Height));
                 int targetWidth = (int)Math.Round(bitmap.Width * multiplier);
                 int targetHeight = (int)Math.Round(bitmap.Height * multiplier);
                 Bitmap resizedBitmap = Bitmap.CreateScaledBitmap(bitmap, targetWidth, targetHeight, true);

@@ -4,10 +4,10 @@ using System.IO;
 using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
-using System.Text.Json;
 using System.Threading.Tasks;
 
 using DigitalRubyShared;
+using Newtonsoft.Json.Linq;
 
 namespace com.digitalruby.youdoodle
 {
@@ -100,22 +100,20 @@ namespace com.digitalruby.youdoodle
         private static PackageImageList ParseList(byte[] json)
         {
             PackageImageList list = new PackageImageList();
-            using (JsonDocument doc = JsonDocument.Parse(json))
+            JObject doc = JObject.Parse(Encoding.UTF8.GetString(json));
+            foreach (JToken category in doc["categories"])
             {
-                foreach (JsonElement category in doc.RootElement.GetProperty("categories").EnumerateArray())
+                List<PackageImage> images = new List<PackageImage>();
+                foreach (JToken image in category["images"])
                 {
-                    List<PackageImage> images = new List<PackageImage>();
-                    foreach (JsonElement image in category.GetProperty("images").EnumerateArray())
-                    {
-                        string url = ApiUrl(image.GetProperty("url").GetString());
-                        string thumbnailUrl = (image.TryGetProperty("thumbnailUrl", out JsonElement t) ? ApiUrl(t.GetString()) : url);
-                        images.Add(new PackageImage { Url = url, ThumbnailUrl = thumbnailUrl });
-                    }
-                    if (images.Count != 0)
-                    {
-                        list.Categories.Add(category.GetProperty("name").GetString());
-                        list.Images.Add(images);
-                    }
+                    string url = ApiUrl((string)image["url"]);
+                    string thumbnailUrl = (image["thumbnailUrl"] != null ? ApiUrl((string)image["thumbnailUrl"]) : url);
+                    images.Add(new PackageImage { Url = url, ThumbnailUrl = thumbnailUrl });
+                }
+                if (images.Count != 0)
+                {
+                    list.Categories.Add((string)category["name"]);
+                    list.Images.Add(images);
                 }
             }
             return list;

@@ -31,8 +31,6 @@ namespace com.digitalruby.youdoodle
             { UIText.Debug, Resource.String.DrawText_Debug },
             { UIText.Cut, Resource.String.Cut },
             { UIText.Save, Resource.String.Save },
-            { UIText.Undo, Resource.String.Undo },
-            { UIText.Reset, Resource.String.Reset },
             { UIText.Important, Resource.String.Important },
             { UIText.CloneStampReady, Resource.String.Text_CloneStampReady },
             { UIText.DrawToolsWorkOnTheForegroundOnly, Resource.String.Text_DrawToolsWorkOnTheForegroundOnly }

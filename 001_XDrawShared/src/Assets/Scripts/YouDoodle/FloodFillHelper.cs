@@ -187,11 +187,6 @@ namespace DigitalRubyShared.YouDoodle
                         PushPixel(new PixelIndex { Index = pixel.Index + width, JumpCount = pixel.JumpCount + 1 }, stackVert, maskData);
                     }
                 }
-                else
-                {
-                    // not filled, clear the visited mark so the mask is drawn as fill or nothing
-                    maskData[pixel.Index] = MaskEmptyValue;
-                }
 
                 currentStack = (stackHorizLeft.Count == 0 ? (stackHorizRight.Count == 0 ? stackVert : stackHorizRight) : stackHorizLeft);
             }

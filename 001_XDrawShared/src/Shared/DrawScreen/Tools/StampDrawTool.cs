@@ -41,8 +41,7 @@ namespace DigitalRubyShared.YouDoodle
         {
             base.Tapped(x, y);
 
-            leftOverDistance = 0.0f;
-            Spacing = Math.Max(1.0f, Math.Min(Width * SpacingModifier, MaxSpacing));
+            leftOverDistance = Spacing = Math.Min(Width * SpacingModifier, Math.Max(1.0f, MaxSpacing));
             bool oldStampAtEndPoint = StampAtEndPoint;
             StampAtEndPoint = true;
             DoStamps(x, y, x, y);

@@ -35,13 +35,44 @@ namespace DigitalRubyShared.YouDoodle
         /// </summary>
         CircleCC,
 
-        LeftBefore,
-        LeftCenter,
-        LeftAfter,
-        RightBefore,
-        RightCenter,
-        RightAfter,
+        /// <summary>
+        /// Left, the first alignment button
+        /// </summary>
+        LeftBefore = Left,
+
+        /// <summary>
+        /// Center, the second alignment button
+        /// </summary>
+        LeftCenter = Center,
+
+        /// <summary>
+        /// Right, the third alignment button
+        /// </summary>
+        LeftAfter = Right,
+
+        /// <summary>
+        /// Full, the fourth alignment button
+        /// </summary>
+        RightBefore = Full,
+
+        /// <summary>
+        /// Circle, the fifth alignment button
+        /// </summary>
+        RightCenter = Circle,
+
+        /// <summary>
+        /// Circle counter clockwise, the sixth alignment button
+        /// </summary>
+        RightAfter = CircleCC,
+
+        /// <summary>
+        /// Justify, same as full
+        /// </summary>
         Justify = Full,
+
+        /// <summary>
+        /// Reverse circle, same as circle counter clockwise
+        /// </summary>
         ReverseCircle = CircleCC
     }
 }

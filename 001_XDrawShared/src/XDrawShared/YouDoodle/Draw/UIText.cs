@@ -55,13 +55,44 @@ namespace DigitalRubyShared.YouDoodle
         /// </summary>
         DrawToolsWorkOnTheForegroundOnly,
 
+        /// <summary>
+        /// Select all
+        /// </summary>
         SelectAll,
+
+        /// <summary>
+        /// Error
+        /// </summary>
         Error,
+
+        /// <summary>
+        /// Error, file not found
+        /// </summary>
         ErrorFileNotFound,
+
+        /// <summary>
+        /// Error, insufficient storage
+        /// </summary>
         ErrorInsufficientStorage,
+
+        /// <summary>
+        /// Error, malformed JSON
+        /// </summary>
         ErrorMalformedJSON,
+
+        /// <summary>
+        /// Settings
+        /// </summary>
         Settings,
+
+        /// <summary>
+        /// Debug
+        /// </summary>
         Debug,
+
+        /// <summary>
+        /// No text, same as null
+        /// </summary>
         None = Null
     }
 }

@@ -30,8 +30,19 @@ namespace DigitalRubyShared.YouDoodle
         /// </summary>
         Draw,
 
+        /// <summary>
+        /// Color layer, same as color
+        /// </summary>
         ColorLayer = Color,
+
+        /// <summary>
+        /// Image layer, same as image
+        /// </summary>
         ImageLayer = Image,
+
+        /// <summary>
+        /// Draw layer, same as draw
+        /// </summary>
         DrawLayer = Draw
     }
 }

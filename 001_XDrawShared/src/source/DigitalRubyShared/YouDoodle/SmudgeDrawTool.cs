@@ -22,7 +22,6 @@ namespace DigitalRubyShared.YouDoodle
                 // copy the last point to the sub-region
                 RectangleF last = new RectangleF(lastRenderPoint.X + 0.5f, lastRenderPoint.Y + 0.5f, Width, Width);
                 RectangleF dst = new RectangleF(0.0f, 0.0f, Width, Width);
-                subRegion = subRegion ?? GraphicsUtility.CreateDrawCanvas((int)Width, (int)Width);
                 GraphicsUtility.CopyToCanvas(DrawManager.Canvas, last, subRegion, dst);
 
                 // draw sub-region with mask to actual canvas

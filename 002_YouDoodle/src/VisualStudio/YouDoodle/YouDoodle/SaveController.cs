@@ -186,14 +186,13 @@ namespace com.digitalruby.youdoodle
                 catch (Exception ex)
                 {
                     UIUtility.ShowError(ex, activity.Resources.GetString(Resource.String.savefailed));
-                    f = null;
                 }
             });
 
             // save the file and generate a uri for it
             progress.Dismiss();
 
-            return (f == null ? null : Uri.FromFile(f));
+            return Uri.FromFile(f);
         }
 
         public static void Share(Activity activity, AndroidProjectView projectView)
@@ -201,7 +200,6 @@ namespace com.digitalruby.youdoodle
             GetBitmap(activity, projectView, async (bitmap, mimeType) =>
             {
                 Uri uri = await SaveBitmap(activity, bitmap, null, mimeType);
-                if (uri == null) { return; }
                 Share(activity, uri, mimeType,
                     activity.Resources.GetString(Resource.String.sharedrawing), null, true);
             });
@@ -210,7 +208,6 @@ namespace com.digitalruby.youdoodle
         public static async void Share(Activity activity, Bitmap bitmap, string mimeType)
         {
             Uri uri = await SaveBitmap(activity, bitmap, null, mimeType);
-            if (uri == null) { return; }
             Share(activity, uri, mimeType, activity.Resources.GetString(Resource.String.sharedrawing), null, true);
         }
 
@@ -258,7 +255,6 @@ namespace com.digitalruby.youdoodle
                 UIUtility.AskForFileName(activity.Resources.GetString(Resource.String.savefile), f.Name, async (fileName) =>
                 {
                     Uri uri = await SaveBitmap(activity, bitmap, fileName, mimeType);
-                    if (uri == null) { return; }
                     activity.Scan(uri.Path);
                     if (completion != null)
                     {
