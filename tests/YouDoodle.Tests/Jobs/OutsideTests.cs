@@ -51,7 +51,7 @@ namespace YouDoodle.Tests.Jobs
             try
             {
                 var app = new AppRun();
-                string shown = app.Run("click ToolsButton", "click insertStampButton", "views");
+                string shown = app.Run("click ToolsButton", "click insertStampButton", "wait 100", "views");
                 Assert.Contains("#PackageImageCategoryLabel \"Animals\"", shown);
                 var thumbnail = (ThumbnailImageView)app.Device.FindView("PackageImageCategoryImageView");
                 Assert.NotNull(((Android.Widget.ImageView)thumbnail.GetChildAt(0)).Drawable);
