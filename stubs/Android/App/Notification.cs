@@ -86,7 +86,6 @@ namespace Android.App
             AndroidStub.Host.Notifications.RemoveAll(n => n.Id == id);
             AndroidStub.Host.Print("notification removed");
         }
-
     }
 }
 
