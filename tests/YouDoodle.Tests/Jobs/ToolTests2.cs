@@ -84,11 +84,11 @@ namespace YouDoodle.Tests.Jobs
         }
 
         [Theory]
-        [InlineData("SprayPaint")]
-        [InlineData("Chalk")]
-        public void SprayPaintAndChalkScatterDropletsInsideTheBrushAlongTheDrag(string toolButton)
+        [InlineData("SprayPaint", 3, 0xFF0000)] // swatches of the colour strip: 3 red, 5 blue
+        [InlineData("Chalk", 5, 0x0000FF)]
+        public void SprayPaintAndChalkScatterDropletsInsideTheBrushAlongTheDrag(string toolButton, int swatch, int rgb)
         {
-            Choose(toolButton);
+            ToolUi.Choose(app, toolButton, toolButton + "ColorPicker", swatch);
             SprayPaintDrawTool spray = Assert.IsAssignableFrom<SprayPaintDrawTool>(Tool);
             Assert.Equal(toolButton + "DrawTool", spray.GetType().Name);
             Drag(100, 400, 250, 400, 400, 400);
@@ -100,6 +100,9 @@ namespace YouDoodle.Tests.Jobs
             // a lone droplet has the tool's opacity
             int lone = (int)Math.Round(spray.Opacity * 255);
             Assert.Contains(Enumerable.Range(100, 300).SelectMany(x => Enumerable.Range(400 - reach, 2 * reach).Select(y => Alpha(x, y))), a => Math.Abs(a - lone) <= 1);
+            // in the colour chosen in the tool's own options, not the other tool's
+            int strongest = Enumerable.Range(100, 300).Select(x => Project.DrawView.Bitmap.GetPixel(x, 400)).OrderBy(Color.GetAlphaComponent).Last();
+            Assert.Equal(rgb, strongest & 0xFFFFFF);
         }
 
         [Fact]

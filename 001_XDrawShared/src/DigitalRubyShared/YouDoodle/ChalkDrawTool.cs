@@ -13,11 +13,11 @@ namespace DigitalRubyShared.YouDoodle
 
         public override void UpdateFromSettings()
         {
+            base.UpdateFromSettings();
             Color = Settings.Instance.ChalkColor;
             Width = Settings.Instance.ChalkWidth;
             Opacity = Settings.Instance.ChalkOpacity;
             Density = Settings.Instance.ChalkDensity;
-            base.UpdateFromSettings();
         }
 
         public override float DensityMultiplier { get { return 4.0f; } }
