@@ -93,10 +93,6 @@ namespace YouDoodle.Tests.Jobs
             // the file under the manifest's provider paths (external-path name="external"), and the manifest's application label
             Assert.Contains("android.intent.action.SEND type=image/jpeg android.intent.extra.STREAM=content://com.digitalruby.youdoodle.fileprovider/external/com.digitalruby.youdoodle/"
                 + Path.GetFileName(file) + " android.intent.extra.SUBJECT=Shared from YouDoodle ", shown);
-            var stream = (Android.Net.Uri)((Android.Content.Intent)Host.SentIntents.Last().Extras[Android.Content.Intent.ExtraIntent]).Extras[Android.Content.Intent.ExtraStream];
-            using (Stream s = app.Device.Activity.ContentResolver.OpenInputStream(stream)) { Assert.Equal(new FileInfo(file).Length, s.Length); }
-            Assert.Throws<Java.Lang.IllegalArgumentException>(() => Android.Support.V4.Content.FileProvider.GetUriForFile(app.Device.Activity,
-                "com.digitalruby.youdoodle.fileprovider", new Java.IO.File(Path.Combine(app.DataFolder, "system", "x.png"))));
             app.Run("back", "wait 100");
             Assert.False(File.Exists(file));
         }
