@@ -190,6 +190,8 @@ namespace DigitalRubyShared.YouDoodle
             catch (Exception ex)
             {
                 Logger.WriteLine("Failed to read stack file: {0}", ex);
+                undoStack.Clear();
+                undoIndex = 0;
             }
         }
 
@@ -323,15 +325,19 @@ namespace DigitalRubyShared.YouDoodle
             {
                 WaitForQueue();
                 UndoInfo undoInfo = new UndoInfo();
-                undoInfo.ReadFromFile(path, undoStack[--undoIndex]);
+                if (!undoInfo.ReadFromFile(path, undoStack[undoIndex - 1]))
+                {
+                    return false;
+                }
                 IntPtr canvasBytes = Canvas.LockBytes();
-                SaveRedoFile(undoStack[undoIndex], ref undoInfo, canvasBytes);
+                SaveRedoFile(undoStack[--undoIndex], ref undoInfo, canvasBytes);
                 Canvas.UnlockBytes();
                 ReplaceCanvasBytes(undoInfo);
             }
             catch (Exception ex)
             {
                 Logger.WriteLine("Failed to undo: {0}", ex);
+                return false;
             }
             return true;
         }
@@ -350,12 +356,17 @@ namespace DigitalRubyShared.YouDoodle
                 WaitForQueue();
                 UndoInfo undoInfo = new UndoInfo();
                 undoInfo.IsRedo = true;
-                undoInfo.ReadFromFile(path, undoStack[undoIndex++]);
+                if (!undoInfo.ReadFromFile(path, undoStack[undoIndex]))
+                {
+                    return false;
+                }
                 ReplaceCanvasBytes(undoInfo);
+                undoIndex++;
             }
             catch (Exception ex)
             {
                 Logger.WriteLine("Failed to redo: {0}", ex);
+                return false;
             }
             return true;
         }

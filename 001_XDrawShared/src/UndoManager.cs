@@ -92,6 +92,8 @@ namespace DigitalRubyShared.YouDoodle
                 }
             }
             canvases.Clear();
+            current = null;
+            DrawManagerCanvasChanged(DrawManager, null, DrawManager.Canvas);
         }
 
         /// <summary>

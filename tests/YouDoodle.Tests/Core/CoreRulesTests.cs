@@ -57,6 +57,32 @@ namespace YouDoodle.Tests.Core
         }
 
         [Fact]
+        public void SerialTaskQueueGoesOnAfterAFailedAction()
+        {
+            SerialTaskQueue queue = new SerialTaskQueue();
+            bool ran = false;
+            queue.AddAction(() => throw new IOException("disk full"));
+            queue.AddAction(() => ran = true);
+            Task wait = Task.Run(() => queue.WaitForEmpty());
+            Assert.Same(wait, Task.WhenAny(wait, Task.Delay(5000)).Result);
+            Assert.True(ran);
+            queue.Dispose();
+        }
+
+        [Fact]
+        public void FileUtilityRegisteredWithoutAnImplementationUsesStandardIO()
+        {
+            FileUtility.Register(null, folder);
+            string file = FileUtility.Combine(folder, "UndoState", "undostack.dat");
+            Assert.True(FileUtility.CreateFolder(Path.GetDirectoryName(file)));
+            using (Stream stream = FileUtility.CreateFile(file))
+            {
+                stream.WriteByte(1);
+            }
+            Assert.True(FileUtility.FileExists(file));
+        }
+
+        [Fact]
         public void SettingsSaveToAPathAndLoadBack()
         {
             Settings settings = new Settings

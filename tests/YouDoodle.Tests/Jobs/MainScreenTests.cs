@@ -145,6 +145,12 @@ namespace YouDoodle.Tests.Jobs
             app.Run("click RedoButton", "wait 100");
             Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(100, 100));
             Assert.Equal(0, app.DrawPixel(100, 200));
+            // a reset that keeps the current canvas: the next stroke is still an undo step of its own
+            app.Project.DrawManager.Reset(false);
+            app.Stroke(300);
+            app.Run("click UndoButton", "wait 100");
+            Assert.Equal(0, app.DrawPixel(100, 300));
+            Assert.Equal(Color.Red.ToArgb(), app.DrawPixel(100, 100));
         }
     }
 }

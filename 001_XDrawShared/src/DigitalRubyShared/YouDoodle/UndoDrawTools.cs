@@ -212,6 +212,7 @@ namespace DigitalRubyShared.YouDoodle
             catch (Exception ex)
             {
                 Logger.WriteLine("Failed to read undo info file: {0}", ex);
+                return false;
             }
             timer.Stop();
 

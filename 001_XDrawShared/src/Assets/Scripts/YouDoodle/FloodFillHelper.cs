@@ -136,7 +136,7 @@ namespace DigitalRubyShared.YouDoodle
                 Color p = pixels[pixel.Index];
                 if (MatchesToleranceSquared(p, toleranceMultiplierForAlphaOnly))
                 {
-                    x = pixel.Index % width;
+                    int x = pixel.Index % width;
 
                     maskData[pixel.Index] = MaskFillValue;
 
@@ -168,7 +168,7 @@ namespace DigitalRubyShared.YouDoodle
                 else if (JumpPixelCount > 0 && p.Alpha <= JumpPixelMaximumAlpha && pixel.JumpCount < JumpPixelCount)
                 {
                     // allow skipping - look more aggressively for a color match by checking nearby matching colored pixels
-                    x = pixel.Index % width;
+                    int x = pixel.Index % width;
 
                     if (x != maxWidthIndex)
                     {

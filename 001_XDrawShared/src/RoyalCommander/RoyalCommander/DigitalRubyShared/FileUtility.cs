@@ -34,7 +34,7 @@ namespace DigitalRubyShared
             {
                 throw new ArgumentException("documentsPath must not be null");
             }
-            FileUtility.i = i;
+            FileUtility.i = i ?? new FileUtilityImplementationSynchronous();
             DocumentsPath = documentsPath;
             FileUtility.CreateFolder(documentsPath);
         }

@@ -99,7 +99,14 @@ namespace DigitalRubyShared
                     Task.Delay(20).Wait();
                     continue;
                 }
-                action();
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    Logger.WriteLine("Serial task queue action failed: {0}", ex);
+                }
                 lock (this.tasks)
                 {
                     this.tasks.RemoveFirst();

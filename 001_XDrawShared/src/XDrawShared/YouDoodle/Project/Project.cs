@@ -56,8 +56,14 @@ namespace DigitalRubyShared.YouDoodle.Project
                 for (int count = reader.ReadInt32(); count > 0; count--)
                 {
                     Layer layer = Layer.Deserialize(reader);
-                    yield return layer;
-                    layer.Dispose();
+                    try
+                    {
+                        yield return layer;
+                    }
+                    finally
+                    {
+                        layer.Dispose();
+                    }
                 }
             }
         }

@@ -17,7 +17,7 @@ namespace DigitalRubyShared.YouDoodle
         {
             float offset = Width * 0.5f;
             PointF pt = new PointF(x - offset, y - offset);
-            if ((lastRenderPoint.X != 0.0f && lastRenderPoint.Y != 0.0f) && (lastRenderPoint.X != x || lastRenderPoint.Y != y))
+            if ((lastRenderPoint.X != 0.0f || lastRenderPoint.Y != 0.0f) && (lastRenderPoint.X != pt.X || lastRenderPoint.Y != pt.Y))
             {
                 // copy the last point to the sub-region
                 RectangleF last = new RectangleF(lastRenderPoint.X + 0.5f, lastRenderPoint.Y + 0.5f, Width, Width);

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace DigitalRubyShared
 {
-    internal class FileUtilityImplementationSynchronous : IFileInterface
+    public class FileUtilityImplementationSynchronous : IFileInterface
     {
         public bool FileExists(string file)
         {
