@@ -112,7 +112,7 @@ namespace com.digitalruby.youdoodle
         {
             Bitmap bitmap = Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888);
             Canvas canvas = new Canvas(bitmap);
-            canvas.ClipRect(0.0f, 0.0f, 1.0f, 1.0f, Region.Op.Replace);
+            canvas.ClipRect(0.0f, 0.0f, 1.0f, 1.0f, Region.Op.Intersect);
             canvas.Translate(-x, -y);
             RenderTo(canvas, false);
             var pixel = bitmap.GetPixel(0, 0);

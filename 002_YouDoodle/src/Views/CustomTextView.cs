@@ -108,7 +108,7 @@ namespace com.digitalruby.youdoodle
             }
 
             float spaceRemaining = width - lineWidth;
-            float spacePerChar = spaceRemaining / line.Length - 1.0f;
+            float spacePerChar = spaceRemaining / (line.Length - 1);
 
             for (int i = 0; i < line.Length; i++)
             {
@@ -305,7 +305,7 @@ namespace com.digitalruby.youdoodle
         protected override void OnDraw(Canvas canvas)
         {
             canvas.Save();
-            canvas.ClipRect(0f, 0f, Width, Height, Region.Op.Replace);
+            canvas.ClipRect(0f, 0f, Width, Height, Region.Op.Intersect);
             DrawBackground(canvas);
             DrawBorder(canvas);
             DrawText(canvas);

@@ -46,8 +46,12 @@ namespace Android.Graphics
 
         public bool ClipRect(Rect r) { sk.ClipRect(new SKRect(r.Left, r.Top, r.Right, r.Bottom), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
         public bool ClipRect(float left, float top, float right, float bottom) { sk.ClipRect(new SKRect(left, top, right, bottom), SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
-        /// <summary>Region.Op.Replace cannot widen a Skia clip: it intersects.</summary>
-        public bool ClipRect(float left, float top, float right, float bottom, Region.Op op) { return ClipRect(left, top, right, bottom); }
+        /// <summary>As on Android 9 and later for an app that targets API 28: Region.Op.Replace is refused.</summary>
+        public bool ClipRect(float left, float top, float right, float bottom, Region.Op op)
+        {
+            if (op == Region.Op.Replace) throw new Java.Lang.IllegalArgumentException("Invalid Region.Op - only INTERSECT and DIFFERENCE are allowed");
+            return ClipRect(left, top, right, bottom);
+        }
         public bool ClipPath(Path path) { sk.ClipPath(path.Sk, SKClipOperation.Intersect, true); return !sk.IsClipEmpty; }
 
         // ---- drawing ----

@@ -203,6 +203,7 @@ namespace Android.Graphics
         {
             private readonly string name;
             private Op(string n) { name = n; }
+            public static readonly Op Intersect = new Op("INTERSECT");
             public static readonly Op Replace = new Op("REPLACE");
             public override string ToString() { return name; }
         }

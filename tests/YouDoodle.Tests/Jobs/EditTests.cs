@@ -26,6 +26,21 @@ namespace YouDoodle.Tests.Jobs
         }
 
         [Fact]
+        public void JustifiedTextRunsEachWrappedLineToTheRightEdge()
+        {
+            AppRun app = new AppRun();
+            CustomTextView view = new CustomTextView(app.Device.Activity) { Text = "aaaa bbbb cccc dddd eeee ffff gggg hhhh", TextSizePx = 20.0f };
+            view.TextAlignment = DigitalRubyShared.YouDoodle.TextAlignment.Justify;
+            view.Layout(0, 0, 200, 100);
+            Bitmap b = Bitmap.CreateBitmap(200, 100, Bitmap.Config.Argb8888);
+            view.Draw(new Canvas(b));
+            int[] px = AppRun.Pixels(b);
+            int top = Enumerable.Range(0, px.Length).First(i => px[i] != 0) / 200;
+            int right = Enumerable.Range(0, 200 * 10).Where(i => px[(top * 200) + i] != 0).Max(i => i % 200);
+            Assert.InRange(right, 185, 199);
+        }
+
+        [Fact]
         public void CropRotatesAndCutsTheCanvas()
         {
             AppRun app = new AppRun();

@@ -74,6 +74,9 @@ namespace YouDoodle.Tests.Jobs
             Assert.Equal(768, saved.Width);
             Assert.Equal(Color.White.ToArgb(), saved.GetPixel(5, 5));
             Assert.Contains(Enumerable.Range(400, 368), x => saved.GetPixel(x, 1000) != Color.White.ToArgb());
+            // an export of a part of the drawing starts at that part's corner
+            Bitmap part = app.Project.GetBitmap(700, 1000, 60, 20, null);
+            Assert.Equal(Color.White.ToArgb(), part.GetPixel(59, 19));
         }
 
         [Fact]
@@ -126,6 +129,17 @@ namespace YouDoodle.Tests.Jobs
             Assert.False(app.Project.CanUndo);
             app.Run("touch2 down 300 300 310 300", "touch2 move 300 300 309 300", "touch2 move 300 300 300.1 300", "touch2 up 300 300 300.1 300");
             Assert.Equal(fit * 0.5f, scroll.ZoomScale);
+        }
+
+        [Fact]
+        public void AMainScreenMadeAnewShowsTheToolPreviewInItsOwnWindow()
+        {
+            AppRun app = new AppRun();
+            // the activity made anew (as after a rotation) builds a new drawing in its own window
+            Host.Launch(new MainActivity { Intent = new Android.Content.Intent(Android.Content.Intent.ActionMain) });
+            app.Run("wait 1000");
+            app.Project.DrawManager.UI.ShowPreview(100, 100);
+            Assert.Contains("AndroidPreviewView", app.Run("views"));
         }
 
         [Fact]

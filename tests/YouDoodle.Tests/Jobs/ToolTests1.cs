@@ -1,4 +1,5 @@
 using Android.Graphics;
+using com.digitalruby.youdoodle;
 using DigitalRubyShared.YouDoodle;
 using Xunit;
 
@@ -121,6 +122,21 @@ namespace YouDoodle.Tests.Jobs
             string shown = app.Run("touch down 300 100", "touch up 300 100", "wait 400");
             Assert.Contains("The draw tools work on the foreground only.", shown);
             Assert.Equal(unchecked((int)0xFF0000FF), app.DrawPixel(50, 50));
+            // an alert may go without a title
+            app.Project.DrawManager.UI.ShowAlert(UIText.None, UIText.DrawToolsWorkOnTheForegroundOnly);
+            Assert.Contains("The draw tools work on the foreground only.", app.Run("wait 100"));
+        }
+
+        [Fact]
+        public void ADrawCanvasOverAPlatformCanvasDrawsIntoItWithinItsBounds()
+        {
+            Bitmap bitmap = Bitmap.CreateBitmap(40, 30, Bitmap.Config.Argb8888);
+            AndroidDrawCanvas canvas = new AndroidDrawCanvas(new Canvas(bitmap));
+            float right = 0.0f;
+            canvas.RectChanged += (c, x, y, w, h) => right = x + w;
+            canvas.AddCircle(35.0f, 15.0f, 10.0f, DigitalRubyShared.LineDrawMode.Fill, true);
+            Assert.Equal(255, Color.GetAlphaComponent(bitmap.GetPixel(35, 15)));
+            Assert.Equal(40.0f, right);
         }
     }
 }

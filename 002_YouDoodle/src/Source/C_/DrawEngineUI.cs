@@ -45,7 +45,7 @@ namespace com.digitalruby.youdoodle
             this.inputs = inputs;
             this.rootView = rootView;
 
-            if (AndroidDrawManagerUI.previewView == null)
+            if (AndroidDrawManagerUI.previewView == null || AndroidDrawManagerUI.previewView.Parent != this.rootView)
             {
                 AndroidDrawManagerUI.previewView = new AndroidPreviewView(inputs.Activity);
                 this.rootView.AddView(AndroidDrawManagerUI.previewView);
@@ -87,8 +87,8 @@ namespace com.digitalruby.youdoodle
             {
                 if (text == UIText.None || textToString.TryGetValue(text, out textId))
                 {
-                    string titleString = inputs.Activity.Resources.GetString(stringId);
-                    string textString = inputs.Activity.Resources.GetString(textId);
+                    string titleString = (title == UIText.None ? null : inputs.Activity.Resources.GetString(stringId));
+                    string textString = (text == UIText.None ? null : inputs.Activity.Resources.GetString(textId));
                     UIUtility.ShowAlert(titleString, textString);
                 }
             }

@@ -485,7 +485,7 @@ namespace com.digitalruby.youdoodle
             if (clipWidth > 0 && clipHeight > 0)
             {
                 canvas.Translate(-clipX, -clipY);
-                canvas.ClipRect(0.0f, 0.0f, clipWidth, clipHeight, Region.Op.Replace);
+                canvas.ClipRect(clipX, clipY, clipX + clipWidth, clipY + clipHeight, Region.Op.Intersect);
             }
             if (layer == null)
             {

@@ -42,7 +42,7 @@ namespace com.digitalruby.youdoodle
 
         private void CommonInit()
         {
-            this.bounds = new RectF(0, 0, this.bitmap.Width, this.bitmap.Height);
+            this.bounds = (this.bitmap == null ? new RectF(0, 0, this.canvas.Width, this.canvas.Height) : new RectF(0, 0, this.bitmap.Width, this.bitmap.Height));
             this.copyPainter.SetXfermode(new PorterDuffXfermode(PorterDuff.Mode.Src));
             this.painter = new AndroidDrawCanvasPainter();
         }
