@@ -161,20 +161,25 @@ namespace com.digitalruby.youdoodle
             {
                 var dlg = ProgressDialog.Show(this, Resources.GetString(Resource.String.wait_saving), string.Empty);
 
-                for (int i = 0; i < bitmaps.Length; i++)
+                try
                 {
-                    if (i == 1)
+                    for (int i = 0; i < bitmaps.Length; i++)
                     {
-                        // if secondary uri and bitmap are available, return the main result to the caller
-                        result.PutExtra(BaseActivity.SecondUriKey, (IParcelable)uris[1]);
-                    }
-                    using (System.IO.Stream s = FileUtility.CreateFile(uris[i].Path))
-                    {
-                        await bitmaps[i].CompressAsync(Bitmap.CompressFormat.Png, 20, s);
+                        if (i == 1)
+                        {
+                            // if secondary uri and bitmap are available, return the main result to the caller
+                            result.PutExtra(BaseActivity.SecondUriKey, (IParcelable)uris[1]);
+                        }
+                        using (System.IO.Stream s = FileUtility.CreateFile(uris[i].Path))
+                        {
+                            await bitmaps[i].CompressAsync(Bitmap.CompressFormat.Png, 20, s);
+                        }
                     }
                 }
-
-                dlg.Dismiss();
+                finally
+                {
+                    dlg.Dismiss();
+                }
             }
 
             SetResult(Result.Ok, result);

@@ -131,12 +131,12 @@ namespace com.digitalruby.youdoodle
                     LayoutParams lp = (LayoutParams)child.LayoutParameters;
                     if (xpos + childWidth > width)
                     {
-                        center = (r - l - xpos) / 2;
                         break;
                     }
                     xpos += childWidth + lp.horizontal_spacing;
                 }
             }
+            center = (r - l - xpos) / 2;
             xpos = PaddingLeft + center;
 
             for (int i = 0; i < count; i++)

@@ -242,7 +242,7 @@ namespace com.digitalruby.youdoodle
 
         private void InvalidateRect(IDrawCanvas canvas, float x, float y, float w, float h)
         {
-            if (w < 1 || Height < 1 || x + w < 0 || y + h < 0 || x >= Width || y >= Height)
+            if (w < 1 || h < 1 || x + w < 0 || y + h < 0 || x >= Width || y >= Height)
             {
                 return;
             }

@@ -107,7 +107,7 @@ namespace com.digitalruby.youdoodle
             }
             else
             {
-                cropRect.Offset((int)deltaX, (int)deltaY);
+                cropRect.Offset(deltaX, deltaY);
                 Invalidate();
             }
         }
@@ -127,7 +127,7 @@ namespace com.digitalruby.youdoodle
 
                     float xTest = cropRect.Left + (cropRect.Width() * (col / 2.0f));
                     float yTest = cropRect.Top + (cropRect.Height() * (row / 2.0f));
-                    panResizeRect.Set(xTest - resizeWidthHeight, yTest - resizeWidthHeight, xTest + (resizeWidthHeight * 2), yTest + (resizeWidthHeight * 2));
+                    panResizeRect.Set(xTest - resizeWidthHeight, yTest - resizeWidthHeight, xTest + resizeWidthHeight, yTest + resizeWidthHeight);
                     if (panResizeRect.Contains(x, y))
                     {
                         panResizeIndex = ((row * 3) + col) * 4;

@@ -155,7 +155,7 @@ namespace com.digitalruby.youdoodle
                     Logger.WriteLine("Error downloading package {0} from {1}: {2}", packageId, BaseApiUrl, ex);
                     try
                     {
-                        list = (cacheFile != null && File.Exists(cacheFile) ? ParseList(File.ReadAllBytes(cacheFile)) : null);
+                        list = list ?? (cacheFile != null && File.Exists(cacheFile) ? ParseList(File.ReadAllBytes(cacheFile)) : null);
                     }
                     catch (Exception ex2)
                     {

@@ -87,7 +87,7 @@ namespace com.digitalruby.youdoodle
             int yPadding = padding;
 
             LayoutView(captionView, padding, yPadding, (int)UIUtility.PointsToPixels(110.0f), (int)UIUtility.PointsToPixels(38.0f));
-            LayoutView(sliderValueView, captionView.Right + (int)UIUtility.PointsToPixels(4.0f), captionView.Top, width, captionView.Height);
+            LayoutView(sliderValueView, captionView.Right + (int)UIUtility.PointsToPixels(4.0f), captionView.Top, width, captionView.Bottom);
 
             if (circleView.Visibility != ViewStates.Gone)
             {

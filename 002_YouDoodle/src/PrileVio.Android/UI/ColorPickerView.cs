@@ -95,6 +95,10 @@ namespace com.digitalruby.youdoodle
         }
         private void UpdateStateFromCurrentColor(bool setText)
         {
+            if (setText)
+            {
+                this.color.Color.HSBToRGB(hue, saturation, brightness);
+            }
             Android.Graphics.Color c = new Android.Graphics.Color(color.Color.Red, color.Color.Green, color.Color.Blue, color.Color.Alpha);
 
             if (previewView.Handle != IntPtr.Zero)
@@ -111,7 +115,6 @@ namespace com.digitalruby.youdoodle
 
             if (setText)
             {
-                this.color.Color.HSBToRGB(hue, saturation, brightness);
                 if (!this.color.Color.RGB.ToString("X6").Equals(rgbTextField.Text, StringComparison.OrdinalIgnoreCase))
                 {
                     listenForTextChanges = false;

@@ -163,6 +163,7 @@ namespace com.digitalruby.youdoodle
                     requestingLayout = true;
                     UIUtility.RunOnUIThreadWithDelay(50, () =>
                     {
+                        requestingLayout = false;
                         RecalculateLayout();
                     });
                 }

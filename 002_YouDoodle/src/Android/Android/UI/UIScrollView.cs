@@ -104,6 +104,7 @@ namespace com.digitalruby.youdoodle
                     sv.contentCenter.X = startCenterX - deltaCenterX;
                     sv.contentCenter.Y = startCenterY - deltaCenterY;
                     sv.UpdateContentBounds();
+                    sv.RequestLayout();
                 }
 
                 if (t >= 1.0f)

@@ -124,7 +124,10 @@ namespace com.digitalruby.youdoodle
             {
                 throw new ApplicationException("Invalid context");
             }
-            CreateSurface();
+            if (!CreateSurface())
+            {
+                throw new ApplicationException("eglCreateWindowSurface failed");
+            }
             if (!egl.EglMakeCurrent(eglDisplay, eglSurface, eglSurface, eglContext))
             {
                 throw new RuntimeException("eglMakeCurrent failed");
@@ -139,10 +142,10 @@ namespace com.digitalruby.youdoodle
                 return;
             }
             End?.Invoke(this, EventArgs.Empty);
+            DestroySurface();
             egl.EglDestroyContext(eglDisplay, eglContext);
             eglContext = null;
             egl.EglTerminate(eglDisplay);
-            DestroySurface();
             eglDisplay = null;
         }
 

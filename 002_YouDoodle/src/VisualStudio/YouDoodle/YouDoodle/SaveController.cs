@@ -186,13 +186,14 @@ namespace com.digitalruby.youdoodle
                 catch (Exception ex)
                 {
                     UIUtility.ShowError(ex, activity.Resources.GetString(Resource.String.savefailed));
+                    f = null;
                 }
             });
 
-            // save the file and generate a uri for it
+            // save the file and generate a uri for it, or null if it could not be saved
             progress.Dismiss();
 
-            return Uri.FromFile(f);
+            return (f == null ? null : Uri.FromFile(f));
         }
 
         public static void Share(Activity activity, AndroidProjectView projectView)
@@ -223,6 +224,11 @@ namespace com.digitalruby.youdoodle
         public static void Share(Activity activity, Uri uri, string mimeType, string shareDialogTitle, string fileName, bool cleanup)
         {
             Uri sendUri;
+
+            if (uri == null)
+            {
+                return;
+            }
 
             if (cleanup)
             {
@@ -255,6 +261,10 @@ namespace com.digitalruby.youdoodle
                 UIUtility.AskForFileName(activity.Resources.GetString(Resource.String.savefile), f.Name, async (fileName) =>
                 {
                     Uri uri = await SaveBitmap(activity, bitmap, fileName, mimeType);
+                    if (uri == null)
+                    {
+                        return;
+                    }
                     activity.Scan(uri.Path);
                     if (completion != null)
                     {

@@ -40,7 +40,7 @@ namespace com.digitalruby.youdoodle
             }
             for (int i = 0; i < grayRows; i++)
             {
-                byte gray = (byte)(((float)i / (float)grayRows) * 255.0f);
+                byte gray = (byte)(((float)i / (float)(grayRows - 1)) * 255.0f);
                 SelectedColor color = new SelectedColor { Color = new DigitalRubyShared.Color(gray, gray, gray, 255) };
                 AddColor(color);
             }
