@@ -403,13 +403,13 @@ namespace com.digitalruby.youdoodle
                         ViewGroup parent = this.Parent as ViewGroup;
                         if (parent != null)
                         {
-                            for (int i = 0; i < parent.ChildCount; i++)
+                            for (int i = parent.IndexOfChild(this) + 1; i < parent.ChildCount; i++)
                             {
                                 View child = parent.GetChildAt(i);
                                 if (child != this && child is RotateScaleMoveView)
                                 {
                                     parent.RemoveView(this);
-                                    parent.AddView(this, parent.IndexOfChild(child));
+                                    parent.AddView(this, parent.IndexOfChild(child) + 1);
                                     break;
                                 }
                             }

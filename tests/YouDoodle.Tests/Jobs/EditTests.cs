@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using Android.Graphics;
+using Android.Views;
 using com.digitalruby.youdoodle;
 using Xunit;
 
@@ -23,6 +25,25 @@ namespace YouDoodle.Tests.Jobs
             // left aligned in its box, not centred on the tap (x = 384)
             Assert.InRange(black.Max(i => i % 768), 200, 330);
             Assert.Equal(1, DigitalRubyShared.YouDoodle.Settings.Instance.TextFontIndex);
+        }
+
+        /// <summary>Two texts in one insert session, both placed in the middle (540, 888 of ScrollViewContainer), World on top;
+        /// returns the texts of the placed items from the bottom up.</summary>
+        private static Func<string> TwoTexts(AppRun app)
+        {
+            app.Run("click ToolsButton", "click insertTextButton", "text TextEntry Hello", "click modalContentOkButton", "wait 100", "click NavigationBarSelectAddButton", "text TextEntry World", "click modalContentOkButton", "wait 100");
+            ViewGroup container = (ViewGroup)app.Device.FindView("ScrollViewContainer");
+            return () => string.Join(",", Enumerable.Range(0, container.ChildCount).Select(i => ((container.GetChildAt(i) as RotateScaleMoveView)?.ContentView as CustomTextView)?.Text).Where(t => t != null));
+        }
+
+        [Fact]
+        public void MoveUpLeavesTheTopTextOnTop()
+        {
+            AppRun app = new AppRun();
+            Func<string> texts = TwoTexts(app);
+            // World's more menu (its top right icon), Move Up: World stays above Hello; its text options, opened by the same tap, are cancelled
+            app.Run("touch ScrollViewContainer down 729 699", "touch ScrollViewContainer up 729 699", "wait 400", "option 1", "click modalContentCancelButton");
+            Assert.Equal("Hello,World", texts());
         }
 
         [Fact]
