@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Android.Graphics;
 using Android.Views;
+using Android.Widget;
 using com.digitalruby.youdoodle;
 using Xunit;
 
@@ -44,6 +45,20 @@ namespace YouDoodle.Tests.Jobs
             // World's more menu (its top right icon), Move Up: World stays above Hello; its text options, opened by the same tap, are cancelled
             app.Run("touch ScrollViewContainer down 729 699", "touch ScrollViewContainer up 729 699", "wait 400", "option 1", "click modalContentCancelButton");
             Assert.Equal("Hello,World", texts());
+        }
+
+        [Fact]
+        public void ATextReopensWithItsOwnText()
+        {
+            AppRun app = new AppRun();
+            Func<string> texts = TwoTexts(app);
+            // World dragged down off Hello; a tap on Hello (which brings it to the front) shows Hello in the edit box, and Hello stays
+            // after the box loses focus
+            app.Run("touch ScrollViewContainer down 540 888", "wait 20", "touch ScrollViewContainer move 540 1000", "wait 20", "touch ScrollViewContainer move 540 1200", "wait 20", "touch ScrollViewContainer up 540 1200", "wait 400");
+            app.Run("touch ScrollViewContainer down 540 700", "touch ScrollViewContainer up 540 700", "wait 400");
+            Assert.Equal("Hello", ((EditText)app.Device.FindView("TextEntry")).Text);
+            app.Run("click TextPreview", "touch TextPreview down 500 300", "touch TextPreview up 500 300", "click modalContentOkButton");
+            Assert.Equal("World,Hello", texts());
         }
 
         [Fact]

@@ -410,6 +410,7 @@ namespace com.digitalruby.youdoodle
             public void SetTextView(CustomTextView v)
             {
                 v.CopyPropertiesTo(textPreview);
+                textBox.Text = v.Text;
                 fontName.SetSelection(v.Settings.FontIndex);
                 sizeSlider.Value = v.TextSizePx / DeviceInfo.ScreenScale;
                 fillColorPicker.SelectedColor = v.Settings.FillColor;
