@@ -81,6 +81,10 @@ namespace YouDoodle.Tests.Jobs
             ToolUi.Tap(app, "FillColor", 0);
             ToolUi.Tap(app, "colorPickerMainStandardColors", 0);
             app.Run("click colorPickerMainFavoritesButton", "wait 200");
+            // a layout pass that leaves the grid no width (collapsed) reloads it without a crash
+            View favourites = app.Device.FindView("ColorPickerGridView");
+            favourites.Layout(favourites.Left, favourites.Top, favourites.Left, favourites.Bottom);
+            Assert.DoesNotContain("crash", app.Run("wait 200"));
             ToolUi.Tap(app, "ColorPickerGridView", 0);
             Assert.Equal(0xFF3366CCu, Argb(Current().Color));
             ToolUi.Tap(app, "colorPickerMainStandardColors", 0);

@@ -265,6 +265,10 @@ namespace com.digitalruby.youdoodle
                 ColorPickerGridView grid = (ColorPickerGridView)Parent;
 
                 visiblePages.Clear();
+                if (grid.Width == 0)
+                {
+                    return;
+                }
                 int minPage = grid.ScrollX / grid.Width;
                 for (int maxPage = Math.Min(this.Width - 1, grid.ScrollX + grid.Width) / grid.Width, i = minPage; i <= maxPage; i++)
                 {
