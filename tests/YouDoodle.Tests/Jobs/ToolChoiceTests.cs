@@ -4,6 +4,7 @@ using Android.Graphics;
 using Color = Android.Graphics.Color;
 using Path = System.IO.Path;
 using Android.Graphics.Drawables;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidStub;
@@ -114,6 +115,20 @@ namespace YouDoodle.Tests.Jobs
             string photo = app.Photo("photo.png", 40, 40, Color.Blue);
             app.Run("click BrushButton", "wait 100");
             ToolUi.Tap(app, "FillColor", 0);
+            // a texture of an earlier launch, then a plain colour before its thumbnail has decoded: the plain colour shows
+            var current = (ColorPickerIndividualColorView)app.Device.FindView("colorPickerMainCurrentColorView");
+            var picker = (ColorPickerView)current.Parent.Parent.Parent;
+            string hash = System.Guid.NewGuid().ToString("N");
+            AppRun.Png(ColorPickerSettings.GetThumbnailPath(hash), 88, 88, Color.Blue);
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                picker.Color = new SelectedColor { Color = new DigitalRubyShared.Color(255, 255, 255, 255), CustomFileName = hash };
+                picker.Color = new SelectedColor { Color = new DigitalRubyShared.Color(0, 255, 0, 255) };
+            });
+            app.Run("wait 100");
+            Bitmap shown = Bitmap.CreateBitmap(current.Width, current.Height, Bitmap.Config.Argb8888);
+            current.Draw(new Canvas(shown));
+            Assert.Equal(unchecked((int)0xFF00FF00), shown.GetPixel(current.Width / 2, current.Height / 2));
             Assert.Contains("intent sent outside", app.Run("click colorPickerMainImportButton"));
             app.Run("pick " + photo, "wait 300", "click modalContentOkButton", "wait 300"); // the crop view's OK
             Assert.Single(Directory.GetFiles(app.DataFolder, "*_full.img", SearchOption.AllDirectories));

@@ -92,6 +92,10 @@ namespace com.digitalruby.youdoodle
                 loadingBitmap = true;
                 this.Invalidate();
                 Bitmap b = await BitmapFactory.DecodeFileAsync(ColorPickerSettings.GetThumbnailPath(hash));
+                if (color?.CustomFileName != hash)
+                {
+                    return;
+                }
                 loadingBitmap = false;
                 if (b != null && b.Handle != IntPtr.Zero)
                 {
