@@ -194,6 +194,12 @@ namespace YouDoodle.Tests.Jobs
             app.Run("back", "wait 200");
             Assert.Equal("no dialog is shown", app.Run("option 1").Trim());
             Assert.False(File.Exists(ClipboardFile));
+
+            // scissors Paste with nothing on the clipboard: nothing is placed
+            Drag(80, 80, 180, 80, 180, 120, 80, 120, 80, 80);
+            string pasted = app.Run("option 3", "wait 200", "views");
+            Assert.DoesNotContain("crash", pasted);
+            Assert.DoesNotContain("RotateScaleMoveView", pasted);
         }
     }
 }

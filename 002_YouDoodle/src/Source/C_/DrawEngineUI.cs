@@ -151,7 +151,11 @@ namespace com.digitalruby.youdoodle
         public void Paste()
         {
             ClipboardManager clipboard = UIUtility.Activity.GetSystemService(Context.ClipboardService) as ClipboardManager;
-            Android.Net.Uri uri = clipboard.PrimaryClip.GetItemAt(0).Uri;
+            Android.Net.Uri uri = clipboard.PrimaryClip?.GetItemAt(0).Uri;
+            if (uri == null)
+            {
+                return;
+            }
             Bitmap img = MediaStore.Images.Media.GetBitmap(inputs.Activity.ContentResolver, uri);
             BaseInsertController.StartControllerWithImage<InsertImageController>(inputs, img);
         }
