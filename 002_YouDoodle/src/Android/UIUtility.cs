@@ -136,8 +136,19 @@ namespace com.digitalruby.youdoodle
         public static async void ShowGenericProgress(string text, Action background, Action completion)
         {
             ProgressDialog progress = ProgressDialog.Show(Activity, text, string.Empty);
-            await Task.Factory.StartNew(background);
-            progress.Dismiss();
+            try
+            {
+                await Task.Factory.StartNew(background);
+            }
+            catch (Exception ex)
+            {
+                ShowError(ex, null);
+                return;
+            }
+            finally
+            {
+                progress.Dismiss();
+            }
             completion();
         }
 

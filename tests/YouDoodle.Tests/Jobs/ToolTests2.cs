@@ -171,6 +171,16 @@ namespace YouDoodle.Tests.Jobs
             Assert.Contains("type=image/png", shown);
             Assert.False(File.Exists(ClipboardFile));
             Assert.Equal(before, Painted());
+
+            // the app's external folder removed meanwhile: Copy shows the error, closes its progress and leaves the clipboard
+            Directory.Delete(System.IO.Path.GetDirectoryName(ClipboardFile), true);
+            app.Run("back");
+            Drag(80, 80, 180, 80, 180, 120, 80, 120, 80, 80);
+            shown = app.Run("option 2", "wait 200");
+            Assert.Contains("progress closed", shown);
+            Assert.Contains("dialog: Error", shown);
+            Assert.DoesNotContain("clipboard:", shown);
+            Assert.DoesNotContain("crash", shown);
         }
 
         [Fact]
