@@ -171,6 +171,16 @@ namespace YouDoodle.Tests.Jobs
             Assert.Contains("type=image/png", shown);
             Assert.False(File.Exists(ClipboardFile));
             Assert.Equal(before, Painted());
+
+            // the app's external folder removed meanwhile: Copy shows the error, closes its progress and leaves the clipboard
+            Directory.Delete(System.IO.Path.GetDirectoryName(ClipboardFile), true);
+            app.Run("back");
+            Drag(80, 80, 180, 80, 180, 120, 80, 120, 80, 80);
+            shown = app.Run("option 2", "wait 200");
+            Assert.Contains("progress closed", shown);
+            Assert.Contains("dialog: Error", shown);
+            Assert.DoesNotContain("clipboard:", shown);
+            Assert.DoesNotContain("crash", shown);
         }
 
         [Fact]
@@ -194,6 +204,12 @@ namespace YouDoodle.Tests.Jobs
             app.Run("back", "wait 200");
             Assert.Equal("no dialog is shown", app.Run("option 1").Trim());
             Assert.False(File.Exists(ClipboardFile));
+
+            // scissors Paste with nothing on the clipboard: nothing is placed
+            Drag(80, 80, 180, 80, 180, 120, 80, 120, 80, 80);
+            string pasted = app.Run("option 3", "wait 200", "views");
+            Assert.DoesNotContain("crash", pasted);
+            Assert.DoesNotContain("RotateScaleMoveView", pasted);
         }
     }
 }
