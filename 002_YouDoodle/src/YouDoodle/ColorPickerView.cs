@@ -1,237 +1,221 @@
 using System;
-
-using Android.Animation;
-using Android.App;
-using Android.Content;
-using Android.Content.Res;
-using Android.Database;
-using Android.Gestures;
-using Android.Graphics;
-using Android.OS;
-using Android.Provider;
-using Android.Runtime;
-using Android.Support.V4.App;
-using Android.Text;
-using Android.Util;
-using Android.Views;
-using Android.Views.InputMethods;
-using Android.Widget;
+using System.Linq;
+using System.Text;
+using System.Runtime.CompilerServices;
+using System.IO;
 
 using DigitalRubyShared;
 using DigitalRubyShared.YouDoodle;
 
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Graphics;
+using Android.Provider;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Util;
+using Android.Media;
+using Android.Support.V4.View;
+using Android.Text;
+
+using System.Security.Cryptography;
+
+using Java.Net;
+using Java.IO;
+using Java.Security;
+
 namespace com.digitalruby.youdoodle
 {
-    public class ColorPickerWheelView : ModalView, IColorChooser
+    /// <summary>
+    /// Color picker
+    /// </summary>
+    [DigitalRubyShared.Preserve]
+    public class ColorPickerView : RelativeLayout
     {
-        private float hue;
-        private float saturation;
-        private float brightness;
-        private SelectedColor color;
-        private EditText rgbTextField;
-        private View previewView;
-        private ImageView hueImageView;
-        private ColorPickerGradientView brightnessImageView;
-        private ImageView brightnessCrossHair;
-        private ColorPickerGradientView saturationImageView;
-        private ImageView saturationCrossHair;
-        private ColorPickerIndividualColorView bubbleView;
-        private bool listenForTextChanges = true;
+        private ColorPickerIndividualColorView currentColor;
+        private ColorPickerStandardColors mainColors;
+        private ColorPickerFavoritesView favorites;
+        private ColorPickerRecentView recents;
+        private ColorPickerHueView hue;
+        private ColorPickerWheelView wheel;
+        bool favoritesDirty;
 
-        private void CreateGestures()
+        private ImageButton addToFavoritesButton;
+        private ImageButton favoritesButton;
+        private ImageButton recentButton;
+        private ImageButton hueButton;
+        private ImageButton wheelButton;
+        private ImageButton importButton;
+
+        /// <summary>
+        /// Max width and height for images the user sends in
+        /// </summary>
+        public int MaxSize { get; set; } = 1024;
+
+        public ColorPickerView(Context context) : base(context) { Initialize(); }
+        public ColorPickerView(Context context, IAttributeSet attrs) : base(context, attrs) { Initialize(); }
+		public ColorPickerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { Initialize(); }
+
+        void ShowColorChooser(IColorChooser chooser)
         {
-            PanGestureRecognizer hueGesture = new PanGestureRecognizer();
-            hueGesture.Updated += (gesture, touches) =>
+            View chooserView = (View)chooser;
+            chooser.Dismissed = (v, cancel) =>
             {
-                if (gesture.State == GestureRecognizerState.Executing)
+                if (!cancel)
                 {
-                    UpdateStateFromHuePosition(hueGesture.FocusX, hueGesture.FocusY);
+                    Color = chooser.Color;
                 }
+                UIUtility.PopView(chooserView);
             };
-            hueImageView.Touch += (object sender, View.TouchEventArgs e) =>
+            chooser.Color = currentColor.Color;
+            if (favoritesDirty && chooser == favorites)
             {
-                hueImageView.ProcessMotionEvent(hueGesture, e.Event);
-                e.Handled = true;
-            };
-
-            PanGestureRecognizer brightnessGesture = new PanGestureRecognizer();
-            brightnessGesture.Updated += (gesture, touches) =>
-            {
-                UpdateStateFromBrightnessPosition(brightnessGesture.FocusX);
-            };
-            brightnessImageView.Touch += (object sender, View.TouchEventArgs e) =>
-            {
-                brightnessImageView.ProcessMotionEvent(brightnessGesture, e.Event);
-                e.Handled = true;
-            };
-
-            PanGestureRecognizer saturationGesture = new PanGestureRecognizer();
-            saturationGesture.Updated += (gesture, touches) =>
-            {
-                UpdateStateFromSaturationPosition(saturationGesture.FocusX);
-            };
-            saturationImageView.Touch += (object sender, View.TouchEventArgs e) =>
-            {
-                saturationImageView.ProcessMotionEvent(saturationGesture, e.Event);
-                e.Handled = true;
-            };
-        }
-
-        private void UpdateStateFromHuePosition(float x, float y)
-        {
-            hue = Math.Max(0.0f, Math.Min(1.0f, x / hueImageView.Width));
-            saturation = Math.Max(0.0f, Math.Min(1.0f, 1.0f - (y / hueImageView.Height)));
-            UpdateStateFromCurrentColor(true);
-        }
-        private void UpdateStateFromBrightnessPosition(float x)
-        {
-            brightness = Math.Max(0.0f, Math.Min(1.0f, (x / brightnessImageView.Width)));
-            UpdateStateFromCurrentColor(true);
-        }
-        private void UpdateStateFromSaturationPosition(float x)
-        {
-            saturation = Math.Max(0.0f, Math.Min(1.0f, (x / saturationImageView.Width)));
-            UpdateStateFromCurrentColor(true);
-        }
-        private void UpdateStateFromCurrentColor(bool setText)
-        {
-            if (setText)
-            {
-                this.color.Color.HSBToRGB(hue, saturation, brightness);
+                favoritesDirty = false;
+                favorites.ReloadColors();
             }
-            Android.Graphics.Color c = new Android.Graphics.Color(color.Color.Red, color.Color.Green, color.Color.Blue, color.Color.Alpha);
+            UIUtility.PushView(chooserView);
+        }
 
-            if (previewView.Handle != IntPtr.Zero)
+        void ShowColorChooserOnButtonClick(ImageButton button, IColorChooser chooser)
+        {
+            button.Click += (sender, e) => { ShowColorChooser(chooser); };
+        }
+
+        private void CreateRecentColorImage()
+        {
+            DigitalRubyShared.Color c = currentColor.Color.Color;
+            float pixelSize = UIUtility.PointsToPixels(44.0f);
+            float pixelSize2 = pixelSize * 0.5f;
+            Bitmap b = Bitmap.CreateBitmap((int)pixelSize, (int)pixelSize, Bitmap.Config.Argb8888);
+            Canvas canvas = new Canvas(b);
+            Android.Graphics.Path p = new Android.Graphics.Path();
+            if (c.Alpha == 0)
             {
-                previewView.SetBackgroundColor(c);
+                c.Alpha = c.Red = 255;
             }
-
-            bubbleView.Color = color;
-            var p = bubbleView.LayoutParameters as RelativeLayout.LayoutParams;
-            var x = ((int)(hueImageView.Width * this.hue)) - (int)(p.Width * 0.375f);
-            var y = ((int)((1.0f - this.saturation) * hueImageView.Height)) - (int)(p.Height * 0.375f);
-            p.SetMargins(x, y, -p.Width, -p.Height);
-            (bubbleView.Parent as View).RequestLayout();
-
-            if (setText)
+            p.AddCircle(pixelSize2, pixelSize2, pixelSize2, Android.Graphics.Path.Direction.Cw);
+            canvas.ClipPath(p);
+            if (string.IsNullOrWhiteSpace(currentColor.Color.CustomFileName))
             {
-                if (!this.color.Color.RGB.ToString("X6").Equals(rgbTextField.Text, StringComparison.OrdinalIgnoreCase))
+                canvas.DrawColor(new Android.Graphics.Color(c.Red, c.Green, c.Blue, c.Alpha));
+            }
+            else
+            {
+                Bitmap b2 = (Bitmap)BitmapFactory.DecodeFile(ColorPickerSettings.GetThumbnailPath(currentColor.Color.CustomFileName));
+                canvas.DrawBitmap(b2, 0.0f, 0.0f, null);
+            }
+            recentButton.SetImageBitmap(b);
+        }
+
+        private void OnColorChanged()
+        {
+            CreateRecentColorImage();
+        }
+
+        private void HandleImport(Bitmap b)
+        {
+            if (b == null)
+            {
+                return;
+            }
+            MemoryStream imageStream = new MemoryStream();
+            Bitmap sourceBitmap = CropView.ResizeBitmap(b, MaxSize, true);
+            sourceBitmap.Compress(Bitmap.CompressFormat.Webp, 100, imageStream);
+            var md5 = MD5.Create();
+            byte[] hash = md5.ComputeHash(imageStream.GetBuffer(), 0, (int)imageStream.Length);
+            string hashString = BitConverter.ToString(hash).Replace("-", string.Empty);
+            string fullPath = ColorPickerSettings.GetFullPath(hashString);
+            if (!FileUtility.FileExists(fullPath))
+            {
+                using (Stream stream = FileUtility.CreateFile(fullPath))
                 {
-                    listenForTextChanges = false;
-                    var selectionStart = rgbTextField.SelectionStart;
-                    rgbTextField.Text = this.color.Color.RGB.ToString("X6");
-                    rgbTextField.SetSelection(selectionStart);
-                    listenForTextChanges = true;
+                    imageStream.Position = 0;
+                    imageStream.WriteTo(stream);
+                }
+                Bitmap thumbnailBitmap = Bitmap.CreateScaledBitmap(sourceBitmap, 88, 88, false);
+                using (Stream thumbnailStream = FileUtility.CreateFile(ColorPickerSettings.GetThumbnailPath(hashString)))
+                {
+                    thumbnailBitmap.Compress(Bitmap.CompressFormat.Jpeg, 90, thumbnailStream);
                 }
             }
-            UpdateGradients(c);
+            Color = new SelectedColor { Color = new DigitalRubyShared.Color(255, 255, 255, 255), CustomFileName = hashString };
         }
-        private void UpdateGradients(Android.Graphics.Color color)
+
+        private void HandleImport()
         {
-            var p = brightnessCrossHair.LayoutParameters as RelativeLayout.LayoutParams;
-            p.LeftMargin = Math.Min(brightnessImageView.Width - brightnessCrossHair.Width, (int)(brightnessImageView.Width * brightness));
-            (brightnessImageView.Parent as View).RequestLayout();
-
-            p = saturationCrossHair.LayoutParameters as RelativeLayout.LayoutParams;
-            p.LeftMargin = Math.Min(saturationImageView.Width - saturationCrossHair.Width, (int)(saturationImageView.Width * saturation));
-            (saturationCrossHair.Parent as View).RequestLayout();
-
-            float h = hue * 360.0f;
-            Android.Graphics.Color leftColor = Android.Graphics.Color.HSVToColor(new float[] { h, saturation, 0.0f });
-            Android.Graphics.Color rightColor = Android.Graphics.Color.HSVToColor(new float[] { h, saturation, 1.0f });
-            Android.Graphics.Color topColor = Android.Graphics.Color.HSVToColor(new float[] { h, 0.0f, brightness });
-            Android.Graphics.Color bottomColor = Android.Graphics.Color.HSVToColor(new float[] { h, 1.0f, brightness });
-            brightnessImageView.StartColor = leftColor;
-            brightnessImageView.EndColor = rightColor;
-            saturationImageView.StartColor = topColor;
-            saturationImageView.EndColor = bottomColor;
+            ImportProperties properties = new ImportProperties { Code = 104 };
+            properties.Activity = this.Activity;
+            properties.AllowSolidColor = false;
+            properties.ImportAction = (result) => HandleImport(result.Bitmaps.FirstOrDefault());
+            IntentController.Instance.ImportPhoto(properties);
         }
-        private void TrySetColorFromTextBox()
+
+        private void Initialize()
         {
-            int value;
-            if (rgbTextField.Text.Length == 6 && int.TryParse(rgbTextField.Text, System.Globalization.NumberStyles.AllowHexSpecifier, null, out value))
+            Inflate(Context, Resource.Layout.colorpicker, this);
+
+            mainColors = UIUtility.FindViewByIdRecursive<ColorPickerStandardColors>(this, Resource.Id.colorPickerMainStandardColors);
+            currentColor = UIUtility.FindViewByIdRecursive<ColorPickerIndividualColorView>(this, Resource.Id.colorPickerMainCurrentColorView);
+            addToFavoritesButton = UIUtility.FindViewByIdRecursive<ImageButton>(this, Resource.Id.colorPickerMainAddFavorite);
+            favoritesButton = UIUtility.FindViewByIdRecursive<ImageButton>(this, Resource.Id.colorPickerMainFavoritesButton);
+            recentButton = UIUtility.FindViewByIdRecursive<ImageButton>(this, Resource.Id.colorPickerMainLastButton);
+            hueButton = UIUtility.FindViewByIdRecursive<ImageButton>(this, Resource.Id.colorPickerMainHueButton);
+            wheelButton = UIUtility.FindViewByIdRecursive<ImageButton>(this, Resource.Id.colorPickerMainWheelButton);
+            importButton = UIUtility.FindViewByIdRecursive<ImageButton>(this, Resource.Id.colorPickerMainImportButton);
+
+            TextView customColorsLabel = UIUtility.FindViewByIdRecursive<TextView>(this, Resource.Id.modalContentTitle);
+            customColorsLabel.Text = Context.Resources.GetString(Resource.String.colorPickerCustomColors);
+            mainColors.ColorSelected = (g, v) => this.Color = v.Color;
+            addToFavoritesButton.Click += (sender, e) =>
             {
-                color.Color = new DigitalRubyShared.Color((byte)((value & 0xff0000) >> 16), (byte)((value & 0xff00) >> 8), (byte)((value & 0xff)), 255);
-                OnColorChanged(false);
-            }
-        }
-        private void OnColorChanged(bool setText)
-        {
-            color.Color.GetHSB(out this.hue, out this.saturation, out this.brightness);
-            UpdateStateFromCurrentColor(setText);
-        }
-
-        protected override void Initialize(int layoutId)
-        {
-            base.Initialize(Resource.Layout.ColorPickerWheelView);
-            rgbTextField = UIUtility.FindViewByIdRecursive<EditText>(this, Resource.Id.ColorPickerWheelViewRGBEditText);
-            rgbTextField.TextChanged += (object sender, TextChangedEventArgs e) =>
-            {
-                if (listenForTextChanges)
-                {
-                    TrySetColorFromTextBox();
-                }
+                ColorPickerSettings.Instance.AddFavoriteColor(new ColorPickerColor(currentColor.Color));
+                Toast t = Toast.MakeText(Context, Resource.String.colorPickerAddImportSuccess, ToastLength.Short);
+				t.SetGravity(GravityFlags.Top | GravityFlags.CenterHorizontal, 0, 0);
+				t.Show();
+				favoritesDirty = true;
             };
-            rgbTextField.EditorAction += (object sender, TextView.EditorActionEventArgs e) =>
-            {
-                if (e.ActionId == ImeAction.Done)
-                {
-                    rgbTextField.HideKeyboard();
-                }
-            };
-            previewView = UIUtility.FindViewByIdRecursive<View>(this, Resource.Id.ColorPickerWheelViewPreview);
-            hueImageView = UIUtility.FindViewByIdRecursive<ImageView>(this, Resource.Id.ColorPickerWheelViewHueImage);
-            bubbleView = UIUtility.FindViewByIdRecursive<ColorPickerIndividualColorView>(this, Resource.Id.ColorPickerWheelViewBubbleView);
-            brightnessImageView = UIUtility.FindViewByIdRecursive<ColorPickerGradientView>(this, Resource.Id.ColorPickerWheelViewBrightnessImage);
-            brightnessCrossHair = UIUtility.FindViewByIdRecursive<ImageView>(this, Resource.Id.ColorPickerWheelViewBrightnessCrossHair);
-            saturationImageView = UIUtility.FindViewByIdRecursive<ColorPickerGradientView>(this, Resource.Id.ColorPickerWheelViewSaturationImage);
-            saturationCrossHair = UIUtility.FindViewByIdRecursive<ImageView>(this, Resource.Id.ColorPickerWheelViewSaturationCrossHair);
-            titleLabel.Text = Context.Resources.GetString(Resource.String.EditColor);
-            CreateGestures();
-        }
-        protected override void OnLayout(bool changed, int l, int t, int r, int b)
-        {
-            base.OnLayout(changed, l, t, r, b);
+            importButton.Click += (sender, e) => { HandleImport(); };
 
-            if (changed)
+            ShowColorChooserOnButtonClick(favoritesButton, favorites = new ColorPickerFavoritesView(Context));
+            ShowColorChooserOnButtonClick(recentButton, recents = new ColorPickerRecentView(Context));
+            ShowColorChooserOnButtonClick(hueButton, hue = new ColorPickerHueView(Context));
+            ShowColorChooserOnButtonClick(wheelButton, wheel = new ColorPickerWheelView(Context));
+        }
+
+        /// <summary>
+        /// Cleanup
+        /// </summary>
+        /// <param name="cancel">True if cancelled, false if okay.</param>
+        public void Cleanup(bool cancel)
+        {
+            if (!cancel)
             {
-                UIUtility.RunOnUIThreadWithDelay(150, () =>
-                {
-                    UpdateStateFromCurrentColor(false); // needed when we get a resize of the modal view
-                });
+                ColorPickerSettings.Instance.AddRecentColor(new ColorPickerColor(this.Color));
             }
-        }
-        protected override void OnDismiss(bool cancel)
-        {
-            rgbTextField.HideKeyboard();
-        }
-
-        public ColorPickerWheelView(Context context) : base(context)
-        {
-        }
-        public ColorPickerWheelView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-        public ColorPickerWheelView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
-        {
+            ColorPickerSettings.Instance.Save();
+            this.mainColors.Dispose();
         }
 
         public SelectedColor Color
         {
-            get
-            {
-                return color;
-            }
-            set
-            {
-                if (color != value)
-                {
-                    this.color = value;
-                    this.color.ColorIndex = 0;
-                    this.color.CustomFileName = null;
-                    OnColorChanged(true);
-                }
-            }
+            get { return currentColor.Color; }
+            set { if (currentColor.Color != value) { currentColor.Color = value; OnColorChanged(); } }
         }
+
+        /// <summary>
+        /// Specify whether import is allowed
+        /// </summary>
+        public bool AllowImport
+        {
+            get { return importButton.Visibility == ViewStates.Visible; }
+            set { importButton.Visibility = (value ? ViewStates.Visible : ViewStates.Gone); }
+        }
+
+        /// <summary>
+        /// Activity to allow launching other activities, for things like importing images
+        /// </summary>
+        public Activity Activity { get; set; }
     }
 }
