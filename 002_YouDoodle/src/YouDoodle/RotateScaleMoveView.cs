@@ -200,7 +200,7 @@ namespace com.digitalruby.youdoodle
                 return;
             }
             string text = textView.Text;
-            textView.Text = (string)null;
+            textView.Text = null;
             textView.Text = text;
         }
 
@@ -611,8 +611,8 @@ namespace com.digitalruby.youdoodle
                 editView.Layout(this.LayoutParameters.Width - width, 0, this.LayoutParameters.Width, height);
             }
 
-            float xOffset = ((float)this.LayoutParameters.Width - this.scaleWidth) * 0.5f;
-            float yOffset = ((float)this.LayoutParameters.Height - this.scaleHeight) * 0.5f;
+            float xOffset = (this.LayoutParameters.Width - this.scaleWidth) * 0.5f;
+            float yOffset = (this.LayoutParameters.Height - this.scaleHeight) * 0.5f;
             if (contentView != null)
             {
                 contentView.Layout(0, 0, (int)scaleWidth, (int)scaleHeight);
