@@ -324,7 +324,7 @@ namespace com.digitalruby.youdoodle
             {
                 textPreview.Settings.BackgroundColor = Settings.Instance.TextBackgroundColor = backgroundColorPicker.SelectedColor;
                 textPreview.BackgroundPaint.SetShader(TextureManager.Instance.GetFullImage<BitmapShader>(backgroundColorPicker.SelectedColor));
-                textPreview.BackgroundPaint.Alpha = (int)backgroundColorPicker.SelectedColor.Color.Alpha;
+                textPreview.BackgroundPaint.Alpha = backgroundColorPicker.SelectedColor.Color.Alpha;
                 textPreview.Invalidate();                
             }
 
@@ -332,7 +332,7 @@ namespace com.digitalruby.youdoodle
             {
                 textPreview.Settings.BorderColor = Settings.Instance.TextBorderColor = borderColorPicker.SelectedColor;
                 textPreview.BorderPaint.SetShader(TextureManager.Instance.GetFullImage<BitmapShader>(borderColorPicker.SelectedColor));
-                textPreview.BorderPaint.Alpha = (int)borderColorPicker.SelectedColor.Color.Alpha;
+                textPreview.BorderPaint.Alpha = borderColorPicker.SelectedColor.Color.Alpha;
                 textPreview.Invalidate();
             }
 
