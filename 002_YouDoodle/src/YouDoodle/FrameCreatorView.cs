@@ -93,7 +93,7 @@ namespace com.digitalruby.youdoodle
                 mask.UnlockPixels();
                 frameTextureView.Bitmap.UnlockPixels();
                 finalMask = Bitmap.CreateBitmap(mask, maskRect.X, maskRect.Y, maskRect.Width, maskRect.Height);
-                aspectRatio = (float)finalMask.Height / (float)finalMask.Width;
+                aspectRatio = (float)finalMask.Height / finalMask.Width;
             }
 
             // import a photo
