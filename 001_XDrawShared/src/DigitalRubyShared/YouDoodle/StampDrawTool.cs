@@ -109,8 +109,8 @@ namespace DigitalRubyShared.YouDoodle
             float dx = toX - startX;
             float dy = toY - startY;
             float distance = (float)Math.Sqrt((dx * dx) + (dy * dy));
-            float nextX = 0.0f;
-            float nextY = 0.0f;
+            float nextX;
+            float nextY;
             float normDX = 0.0f;
             float normDY = 0.0f;
             if (distance > 0.0f)
