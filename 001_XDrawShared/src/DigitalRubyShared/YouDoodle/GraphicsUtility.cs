@@ -153,13 +153,13 @@ namespace DigitalRubyShared.YouDoodle
             else
             {
                 // resize
-                BlendMode x = destCanvas.Painter.BlendMode;
+                BlendMode origBlendMode = destCanvas.Painter.BlendMode;
                 float origOpacity = destCanvas.Painter.Opacity;
                 destCanvas.Painter.BlendMode = BlendMode.Copy;
                 destCanvas.Painter.Opacity = 1.0f;
                 destCanvas.DrawCanvas(sourceCanvas, sourceRect, destRect);
                 destCanvas.Painter.Opacity = origOpacity;
-                destCanvas.Painter.BlendMode = x;
+                destCanvas.Painter.BlendMode = origBlendMode;
             }
         }
     }
