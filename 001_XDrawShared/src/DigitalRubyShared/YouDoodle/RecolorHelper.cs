@@ -162,7 +162,7 @@ namespace DigitalRubyShared.YouDoodle
             byte* ihfBlue
         )
         {
-            byte min;
+            byte max;
             float ihfValueSaturation;
             Color* ptr = (Color*)source.ToPointer() + startIndex;
             Color* end = ptr + (width * subHeight);
@@ -175,11 +175,11 @@ namespace DigitalRubyShared.YouDoodle
                 right = left + circle.Diff;
                 for (; left != right; left++)
                 {
-                    min = left->Blue;
-                    min -= (byte)(min - left->Red & (min - left->Red) >> 31);
-                    min -= (byte)(min - left->Green & (min - left->Green) >> 31);
-                    ihfValueSaturation = min;
-                    *ihfOne = min;
+                    max = left->Blue;
+                    max -= (byte)(max - left->Red & (max - left->Red) >> 31);
+                    max -= (byte)(max - left->Green & (max - left->Green) >> 31);
+                    ihfValueSaturation = max;
+                    *ihfOne = max;
                     *ihfTwo = (byte)(ihfValueSaturation * oneMinusSaturation);
                     *ihfThree = (byte)(ihfValueSaturation * oneMinusSaturationTimesF);
                     *ihfFour = (byte)(ihfValueSaturation * oneMinusSaturationTimesOneMinusF);
