@@ -202,11 +202,11 @@ namespace DigitalRubyShared.YouDoodle
                 using (Stream outputStream = FileUtility.CreateFile(FileUtility.Combine(path, "undostack.dat")))
                 {
                     BinaryWriter writer = new BinaryWriter(outputStream, FileUtility.UTF8EncodingNoBOM);
-                    writer.Write((int)undoStack.Count);
-                    writer.Write((int)undoIndex);
+                    writer.Write(undoStack.Count);
+                    writer.Write(undoIndex);
                     foreach (int i in undoStack)
                     {
-                        writer.Write((int)i);
+                        writer.Write(i);
                     }
                 }
             }
