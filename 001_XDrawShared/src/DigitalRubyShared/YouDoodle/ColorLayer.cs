@@ -35,10 +35,10 @@ namespace DigitalRubyShared.YouDoodle
         public override void Serialize(BinaryWriter writer)
         {
             base.Serialize(writer);
-            writer.Write((byte)color.Red);
-            writer.Write((byte)color.Green);
-            writer.Write((byte)color.Blue);
-            writer.Write((byte)color.Alpha);
+            writer.Write(color.Red);
+            writer.Write(color.Green);
+            writer.Write(color.Blue);
+            writer.Write(color.Alpha);
         }
 
         /// <summary>
