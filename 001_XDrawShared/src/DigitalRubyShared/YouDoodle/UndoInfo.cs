@@ -67,8 +67,7 @@ namespace DigitalRubyShared.YouDoodle
 
         private string GetPath(string basePath)
         {
-            string tempFile = FileUtility.Combine(basePath, (IsRedo ? "redo_" : "undo_") + FileName.ToString("G") + ".ydu");
-            return tempFile;
+            return FileUtility.Combine(basePath, (IsRedo ? "redo_" : "undo_") + FileName.ToString("G") + ".ydu");
         }
 
         private unsafe void Flush(string basePath, byte[] changeBuffer, int byteCount)
@@ -77,7 +76,7 @@ namespace DigitalRubyShared.YouDoodle
             string tempFile = GetPath(basePath);
             int outputMax = LZ4.LZ4Codec.MaximumOutputLength(byteCount);
 
-            int compressed = 0;
+            int compressed;
             byte[] compBytes = new byte[outputMax];
             GCHandle pinRead = GCHandle.Alloc(changeBuffer, GCHandleType.Pinned);
             GCHandle pinWrite = GCHandle.Alloc(compBytes, GCHandleType.Pinned);
