@@ -57,7 +57,7 @@ namespace com.digitalruby.youdoodle
                 }
             };
             properties.AllowSolidColorRGB = true;
-            properties.AspectRatio = (float)inputs.ProjectView.Height / (float)inputs.ProjectView.Width;
+            properties.AspectRatio = (float)inputs.ProjectView.Height / inputs.ProjectView.Width;
             properties.SolidColorWidth = inputs.ProjectView.Width;
             properties.SolidColorHeight = inputs.ProjectView.Height;
             properties.Code = 101;

@@ -219,7 +219,7 @@ namespace com.digitalruby.youdoodle
             int width = this.Width - HorizontalSpacing;
             int cellSpace = ColumnWidth + HorizontalSpacing;
             int columns = width / cellSpace;
-            return (int)Math.Ceiling((float)root.ChildCount / (float)columns);
+            return (int)Math.Ceiling((float)root.ChildCount / columns);
         }
 
         public bool CalculateRows(View parentView, int maxRows, int padding)
@@ -344,7 +344,7 @@ namespace com.digitalruby.youdoodle
         /// <summary>
         /// Get the number of columns
         /// </summary>
-        private int Columns { get { return (int)Math.Ceiling((float)children.Count / (float)Rows); } }
+        private int Columns { get { return (int)Math.Ceiling((float)children.Count / Rows); } }
 
         /// <summary>
         /// Get the width for the number of columns we have.

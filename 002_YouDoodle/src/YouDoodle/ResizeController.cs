@@ -17,26 +17,26 @@ namespace com.digitalruby.youdoodle
             if (aspectRatio > 1.0f)
             {
                 float hRatio = 1.0f / aspectRatio;
-                newHeight = (int)((float)newWidth * hRatio);
+                newHeight = (int)(newWidth * hRatio);
                 if (newHeight < minSize)
                 {
                     // larger width side is too small, enlarge the small side
                     newHeight = minSize;
-                    newWidth = (int)((float)newHeight * aspectRatio);
+                    newWidth = (int)(newHeight * aspectRatio);
                 }
-                newWidth = Math.Max(newWidth, (int)((float)newHeight * aspectRatio));
+                newWidth = Math.Max(newWidth, (int)(newHeight * aspectRatio));
             }
             else if (aspectRatio < 1.0f)
             {
                 float wRatio = 1.0f / aspectRatio;
-                newHeight = (int)((float)newWidth * wRatio);
+                newHeight = (int)(newWidth * wRatio);
                 if (newHeight > maxSize)
                 {
                     // smaller width side is too big, make it smaller
                     newHeight = maxSize;
-                    newWidth = (int)((float)newHeight * aspectRatio);
+                    newWidth = (int)(newHeight * aspectRatio);
                 }
-                newHeight = Math.Max(newHeight, (int)((float)newWidth * aspectRatio));
+                newHeight = Math.Max(newHeight, (int)(newWidth * aspectRatio));
             }
             newWidth = Math.Min(maxSize, Math.Max(minSize, newWidth));
             newHeight = Math.Min(maxSize, Math.Max(minSize, newHeight));
@@ -55,7 +55,7 @@ namespace com.digitalruby.youdoodle
             SliderWithText widthSlider = UIUtility.FindViewByIdRecursive<SliderWithText>(viewGroup, Resource.Id.layout_resize_dialog_width_slider);
             SliderWithText heightSlider = UIUtility.FindViewByIdRecursive<SliderWithText>(viewGroup, Resource.Id.layout_resize_dialog_height_slider);
             CheckBox aspectRatioOption = UIUtility.FindViewByIdRecursive<CheckBox>(viewGroup, Resource.Id.layout_resize_dialog_option_aspect);
-            float aspectRatio = (float)inputs.ProjectView.Width / (float)inputs.ProjectView.Height;
+            float aspectRatio = (float)inputs.ProjectView.Width / inputs.ProjectView.Height;
             int minSize = DigitalRubyShared.YouDoodle.Settings.Instance.MinImageSize;
             int maxSize = DigitalRubyShared.YouDoodle.Settings.Instance.MaxImageSize;
             maxSize = Math.Max(Math.Max(maxSize, inputs.ProjectView.Width), inputs.ProjectView.Height);
