@@ -60,7 +60,7 @@ namespace com.digitalruby.youdoodle
             properties.AspectRatio = (float)inputs.ProjectView.Height / inputs.ProjectView.Width;
             properties.SolidColorWidth = inputs.ProjectView.Width;
             properties.SolidColorHeight = inputs.ProjectView.Height;
-            properties.Code = 101;
+            properties.Code = IntentController.CodeSelectPhotoBackground;
             IntentController.Instance.ImportPhoto(properties);
         }
 

@@ -35,11 +35,11 @@ namespace com.digitalruby.youdoodle
             {
                 return;
             }
-            if (code == 106)
+            if (code == IntentController.CodeFilterForeground)
             {
                 inputs.ProjectView.ChangeForeground(bitmap);
             }
-            else if (code == 107)
+            else if (code == IntentController.CodeFilterBackground)
             {
                 await inputs.ProjectView.ChangeBackground(bitmap);
             }
@@ -50,7 +50,7 @@ namespace com.digitalruby.youdoodle
             ImportProperties properties = new ImportProperties
             {
                 Activity = inputs.Activity,
-                Code = 105,
+                Code = IntentController.CodeFrame,
                 AllowSolidColor = false,
                 ShowEditor = false,
                 ImportAction = (result) =>
@@ -73,7 +73,7 @@ namespace com.digitalruby.youdoodle
                 ImportProperties properties = new ImportProperties
                 {
                     Activity = inputs.Activity,
-                    Code = (index == 0 ? 106 : 107),
+                    Code = (index == 0 ? IntentController.CodeFilterForeground : IntentController.CodeFilterBackground),
                     AllowSolidColor=false,
                     ShowEditor=false,
                     ImportAction = (result) =>
