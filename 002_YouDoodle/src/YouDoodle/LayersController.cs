@@ -14,19 +14,19 @@ namespace com.digitalruby.youdoodle
         private void ShowLayersPreview()
         {
             AndroidLayersView v = new AndroidLayersView(inputs.Activity);
-            v.Dismissed = (v2, cancel) =>
+            v.Dismissed = (view, cancel) =>
             {
                 if (!cancel && v.SwapForegroundAndBackground)
                 {
                     UIUtility.ShowNotUndoableConfirm(async () =>
                     {
                         await inputs.ProjectView.SwapForegroundAndBackground();
-                        UIUtility.PopView(v2);
+                        UIUtility.PopView(view);
                     }, null);
                 }
                 else
                 {
-                    UIUtility.PopView(v2);
+                    UIUtility.PopView(view);
                 }
             };
             var foreground = inputs.ProjectView.GetForegroundPreviewBitmap(512);
@@ -76,17 +76,17 @@ namespace com.digitalruby.youdoodle
             builder.SetView(contents);
             builder.SetTitle(Resource.String.layers_alert_title);
             builder.SetCancelable(true);
-            builder.SetNegativeButton(Resource.String.cancel, (sender2, args2) =>
+            builder.SetNegativeButton(Resource.String.cancel, (sender, args) =>
             {
                 // do nothing, just dismiss
             });
             var alert = builder.Show();
-            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.addLayerView).Click += (sender3, args3) =>
+            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.addLayerView).Click += (sender, args) =>
             {
                 BaseInsertController.StartControllerWithImage<InsertImageController>(inputs, null);
                 alert.Dismiss();
             };
-            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.mergeUpView).Click += (sender3, args3) =>
+            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.mergeUpView).Click += (sender, args) =>
             {
                 UIUtility.ShowNotUndoableConfirm(() =>
                 {
@@ -94,7 +94,7 @@ namespace com.digitalruby.youdoodle
                     alert.Dismiss();
                 }, null);
             };
-            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.mergeDownView).Click += (sender3, args3) =>
+            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.mergeDownView).Click += (sender, args) =>
             {
                 UIUtility.ShowNotUndoableConfirm(() =>
                 {
@@ -102,12 +102,12 @@ namespace com.digitalruby.youdoodle
                     alert.Dismiss();
                 }, null);
             };
-            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.maskUpView).Click += (sender3, args3) =>
+            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.maskUpView).Click += (sender, args) =>
             {
                 inputs.ProjectView.MaskToForeground();
                 alert.Dismiss();
             };
-            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.changeBackgroundView).Click += (sender3, args3) =>
+            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.changeBackgroundView).Click += (sender, args) =>
             {
                 UIUtility.ShowNotUndoableConfirm(() =>
                 {
@@ -115,7 +115,7 @@ namespace com.digitalruby.youdoodle
                     alert.Dismiss();
                 }, null);
             };
-            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.previewView).Click += (sender3, args3) =>
+            UIUtility.FindViewByIdRecursive<Android.Views.View>(contents, Resource.Id.previewView).Click += (sender, args) =>
             {
                 ShowLayersPreview();
                 alert.Dismiss();

@@ -78,9 +78,9 @@ namespace com.digitalruby.youdoodle
                 modal.Category = list.Categories[e.Position];
                 modal.Title = modal.Category;
                 modal.StayVisibleOnImagePicked = StayVisibleOnImagePicked;
-                modal.ImagePicked += (arg1, arg2) =>
+                modal.ImagePicked += (bitmap, image) =>
                 {
-                    ImagePicked?.Invoke(arg1, arg2);
+                    ImagePicked?.Invoke(bitmap, image);
                 };
                 if (Container == null)
                 {

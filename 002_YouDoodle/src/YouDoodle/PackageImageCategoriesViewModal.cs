@@ -18,9 +18,9 @@ namespace com.digitalruby.youdoodle
             base.Initialize(0);
             OkButton.Visibility = Android.Views.ViewStates.Gone;
             categoriesView = view.CategoriesView;
-            categoriesView.ImagePicked += (obj, i) =>
+            categoriesView.ImagePicked += (bitmap, image) =>
             {
-                ImagePicked?.Invoke(obj, i);
+                ImagePicked?.Invoke(bitmap, image);
 
                 // clicking an item causes the dialog tap to trigger and the dialog to dismiss, not good.
                 if (!StayVisibleOnImagePicked)

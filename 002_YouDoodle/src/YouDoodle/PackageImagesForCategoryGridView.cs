@@ -74,9 +74,9 @@ namespace com.digitalruby.youdoodle
 
         private void DownloadImage(int index)
         {
-            UIUtility.DownloadPackageImage(List.Images[categoryIndex][index], (b, i2) =>
+            UIUtility.DownloadPackageImage(List.Images[categoryIndex][index], (bitmap, image) =>
             {
-                ImagePicked?.Invoke(b, i2);
+                ImagePicked?.Invoke(bitmap, image);
             });
         }
 

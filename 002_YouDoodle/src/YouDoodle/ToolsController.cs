@@ -109,7 +109,7 @@ namespace com.digitalruby.youdoodle
             builder.SetView(contents);
             builder.SetTitle(Resource.String.tools_alert_title);
             builder.SetCancelable(true);
-            builder.SetNegativeButton(Resource.String.cancel, (sender2, args2) =>
+            builder.SetNegativeButton(Resource.String.cancel, (sender, args) =>
             {
                 // do nothing, just dismiss
             });
