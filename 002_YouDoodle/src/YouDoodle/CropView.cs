@@ -272,9 +272,9 @@ namespace com.digitalruby.youdoodle
             layoutParams.Width = drawable.Bitmap.Width;
             layoutParams.Height = drawable.Bitmap.Height;
 
-            bool sameDimensions = (RotateDegrees == 90 || RotateDegrees == 270);
-            float layoutWidth = (sameDimensions ? layoutParams.Height : layoutParams.Width);
-            float layoutHeight = (sameDimensions ? layoutParams.Width : layoutParams.Height);
+            bool swapDimensions = (RotateDegrees == 90 || RotateDegrees == 270);
+            float layoutWidth = (swapDimensions ? layoutParams.Height : layoutParams.Width);
+            float layoutHeight = (swapDimensions ? layoutParams.Width : layoutParams.Height);
             float availableWidth = cropContainer.Width;
             float availableHeight = cropContainer.Height;
             float maxWidthMultiplier = availableWidth / layoutWidth;
@@ -292,7 +292,7 @@ namespace com.digitalruby.youdoodle
             bitmapView.ScaleY = (FlipVertical ? -1.0f : 1.0f);
             bitmapView.Rotation = RotateDegrees;
             cropOverlayView.CropRect.Set(layoutParams.LeftMargin, layoutParams.TopMargin, layoutParams.LeftMargin + layoutParams.Width, layoutParams.TopMargin + layoutParams.Height);
-            if (sameDimensions)
+            if (swapDimensions)
             {
                 Matrix flipRotateMatrix = new Matrix();
                 float cx = cropOverlayView.CropRect.Left + (cropOverlayView.CropRect.Width() / 2.0f);

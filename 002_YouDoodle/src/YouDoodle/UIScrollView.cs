@@ -301,30 +301,30 @@ namespace com.digitalruby.youdoodle
             else
             {
                 // check and constrain the bounds for the content
-                bool changed1 = false;
+                bool centerChanged = false;
                 float widthPadding = Width * 0.1f;
                 float heightPadding = Height * 0.1f;
                 if (contentBounds.Left > widthPadding && contentBounds.Right > Width - widthPadding)
                 {
                     contentCenter.X -= contentBounds.Left - widthPadding;
-                    changed1 = true;
+                    centerChanged = true;
                 }
                 else if (contentBounds.Right < Width - widthPadding && contentBounds.Left < widthPadding)
                 {
                     contentCenter.X += (Width - contentBounds.Right - widthPadding);
-                    changed1 = true;
+                    centerChanged = true;
                 }
                 if (contentBounds.Top > heightPadding && contentBounds.Bottom > Height - heightPadding)
                 {
                     contentCenter.Y -= contentBounds.Top - heightPadding;
-                    changed1 = true;
+                    centerChanged = true;
                 }
                 else if (contentBounds.Bottom < Height - heightPadding && contentBounds.Top < heightPadding)
                 {
                     contentCenter.Y += (Height - contentBounds.Bottom - heightPadding);
-                    changed1 = true;
+                    centerChanged = true;
                 }
-                if (changed1)
+                if (centerChanged)
                 {
                     UpdateContentBounds();
                 }
