@@ -73,7 +73,7 @@ namespace DigitalRubyShared
 
         public static void ProcessMotionEvent(this View view, MotionEvent e, params GestureRecognizer[] gestures)
         {
-            ProcessMotionEvent(view, e, (Rect)null, gestures);
+            ProcessMotionEvent(view, e, null, gestures);
         }
 
         /// <summary>

@@ -121,8 +121,8 @@ namespace com.digitalruby.youdoodle
             DeviceInfo.ScreenScale = Resources.DisplayMetrics.Density;
             DeviceInfo.ScreenMinDimensionPx = Math.Min(metrics.WidthPixels, metrics.HeightPixels);
             DeviceInfo.ScreenMaxDimensionPx = Math.Max(metrics.WidthPixels, metrics.HeightPixels);
-            DeviceInfo.ScreenMinDimension = (int)((float)DeviceInfo.ScreenMinDimensionPx / DeviceInfo.ScreenScale);
-            DeviceInfo.ScreenMaxDimension = (int)((float)DeviceInfo.ScreenMaxDimensionPx / DeviceInfo.ScreenScale);
+            DeviceInfo.ScreenMinDimension = (int)(DeviceInfo.ScreenMinDimensionPx / DeviceInfo.ScreenScale);
+            DeviceInfo.ScreenMaxDimension = (int)(DeviceInfo.ScreenMaxDimensionPx / DeviceInfo.ScreenScale);
             DeviceInfo.HasMicrophone = PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureMicrophone);
         }
 
@@ -168,7 +168,7 @@ namespace com.digitalruby.youdoodle
                         if (i == 1)
                         {
                             // if secondary uri and bitmap are available, return the main result to the caller
-                            result.PutExtra(BaseActivity.SecondUriKey, (IParcelable)uris[1]);
+                            result.PutExtra(BaseActivity.SecondUriKey, uris[1]);
                         }
                         using (System.IO.Stream s = FileUtility.CreateFile(uris[i].Path))
                         {

@@ -113,7 +113,7 @@ namespace com.digitalruby.youdoodle
         {
             GraphicsUtility.RegisterIDrawCanvas((width, height) =>
             {
-                return new AndroidDrawCanvas((int)width, (int)height);
+                return new AndroidDrawCanvas(width, height);
             });
             GraphicsUtility.RegisterAlphaMask((width, height) => 
             {

@@ -78,7 +78,7 @@ namespace com.digitalruby.youdoodle
             {
                 try
                 {
-                    Java.Lang.Reflect.Field staticField = ((Java.Lang.Object)newTypeface).Class.GetDeclaredField(staticTypefaceFieldName);
+                    Java.Lang.Reflect.Field staticField = newTypeface.Class.GetDeclaredField(staticTypefaceFieldName);
                     staticField.Accessible = true;
                     staticField.Set(null, newTypeface);
                 }
