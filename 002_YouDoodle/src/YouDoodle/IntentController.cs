@@ -48,8 +48,7 @@ namespace com.digitalruby.youdoodle
         {
             string path = BaseActivity.ExternalStorageDirectory + "myimportedphoto.img";
             file = new File(path);
-            Uri uri = Uri.Parse(file.ToURI().ToASCIIString());
-            FileUri = uri;
+            FileUri = Uri.Parse(file.ToURI().ToASCIIString());
         }
 
         private Bitmap FixOrientation(ImportProperties props, Bitmap bitmap, string path)
