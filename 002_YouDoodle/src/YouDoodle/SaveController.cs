@@ -83,8 +83,8 @@ namespace com.digitalruby.youdoodle
         {
             // add a watermark
             int w = src.Width, h = src.Height;
-            Paint boxPath = new Paint();
-            boxPath.Color = new Color(0, 0, 0, 150);
+            Paint boxPaint = new Paint();
+            boxPaint.Color = new Color(0, 0, 0, 150);
             Bitmap result = Bitmap.CreateBitmap(src);   // copy image
             Canvas canvas = new Canvas(result);
             Paint paint = new Paint(PaintFlags.AntiAlias);
@@ -109,7 +109,7 @@ namespace com.digitalruby.youdoodle
             {
                 float l = w - bounds.Width() - 30.0f, r = w, b = h;
                 float t = h - bounds.Height() - 30.0f;
-                canvas.DrawRect(l, t, r, b, boxPath);
+                canvas.DrawRect(l, t, r, b, boxPaint);
             }
 
             // draw watermark
@@ -249,7 +249,7 @@ namespace com.digitalruby.youdoodle
             intent.PutExtra(Intent.ExtraSubject, subject);
             intent.PutExtra(Intent.ExtraStream, sendUri);
             Intent chooser = Intent.CreateChooser(intent, shareDialogTitle);
-            activity.StartActivityForResult(chooser, 102);
+            activity.StartActivityForResult(chooser, IntentController.CodeSharePhoto);
         }
 
         public static void Save(Activity activity, AndroidProjectView projectView, Action completion)
