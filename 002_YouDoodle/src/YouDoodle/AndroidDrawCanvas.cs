@@ -370,7 +370,7 @@ namespace com.digitalruby.youdoodle
             }
 
             Android.Graphics.Color c = new Android.Graphics.Color(this.bitmap.GetPixel(x, y));
-            color = new DigitalRubyShared.Color((byte)c.R, (byte)c.G, (byte)c.B, (byte)c.A);
+            color = new DigitalRubyShared.Color(c.R, c.G, c.B, c.A);
             return true;
         }
 

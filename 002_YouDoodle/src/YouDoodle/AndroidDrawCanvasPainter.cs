@@ -76,7 +76,7 @@ namespace com.digitalruby.youdoodle
 			float x;
 			if (value < 0)
 			{
-				x = 127 + (float)value / 100.0F * 127;
+				x = 127 + value / 100.0F * 127;
 			}
 			else
 			{
@@ -323,7 +323,7 @@ namespace com.digitalruby.youdoodle
 
 		float IDrawCanvasPainter.Opacity
 		{
-			get { return (float)this.Alpha / 255.0f; }
+			get { return this.Alpha / 255.0f; }
 			set { this.Alpha = (int)(value * 255.0f); }
 		}
 	}

@@ -323,7 +323,7 @@ namespace com.digitalruby.youdoodle
                 return;
             }
             var otherCanvas = new AndroidDrawCanvas(b, true);
-            RectangleF bounds = new RectangleF(0.0f, 0.0f, (float)b.Width, (float)b.Height);
+            RectangleF bounds = new RectangleF(0.0f, 0.0f, b.Width, b.Height);
             GraphicsUtility.CopyToCanvas(otherCanvas, bounds, DrawView.Canvas, bounds);
             DrawView.Canvas.Invalidate();
             DrawView.Canvas.Flush();
