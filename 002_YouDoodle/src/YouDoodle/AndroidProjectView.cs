@@ -55,7 +55,7 @@ namespace com.digitalruby.youdoodle
             drawable.SetTileModeXY(Shader.TileMode.Repeat, Shader.TileMode.Repeat);
             Background = drawable;
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if ((int)Android.OS.Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.Lollipop)
             {
                 Elevation = 10;
             }
