@@ -294,14 +294,14 @@ namespace com.digitalruby.youdoodle
             for (int i = 0; i < ChildCount; i++)
             {
                 View child = GetChildAt(i);
-                IDrawBitmapView drawView2 = child as IDrawBitmapView;
-                if (drawView2 == null)
+                IDrawBitmapView childDrawView = child as IDrawBitmapView;
+                if (childDrawView == null)
                 {
                     child.Invalidate();
                 }
                 else
                 {
-                    drawView2.RefreshRect(0, 0, bitmap.Width, bitmap.Height);
+                    childDrawView.RefreshRect(0, 0, bitmap.Width, bitmap.Height);
                 }
             }
         }
