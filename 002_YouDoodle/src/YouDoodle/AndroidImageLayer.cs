@@ -42,14 +42,13 @@ namespace com.digitalruby.youdoodle
 
         public static void SetBitmapForProjectLayer(Bitmap bitmap, ImageLayer l)
         {
-            Bitmap copyBitmap = bitmap;
-            var bitmapPointer = copyBitmap.LockPixels();
-            var bitmapByteCount = copyBitmap.ByteCount;
+            var bitmapPointer = bitmap.LockPixels();
+            var bitmapByteCount = bitmap.ByteCount;
             l.ImageData = bitmapPointer;
             l.ImageDataLength = bitmapByteCount;
             l.ImageDataFree = () =>
             {
-                copyBitmap.UnlockPixels();
+                bitmap.UnlockPixels();
             };
         }
 
