@@ -55,7 +55,7 @@ namespace com.digitalruby.youdoodle
             drawable.SetTileModeXY(Shader.TileMode.Repeat, Shader.TileMode.Repeat);
             Background = drawable;
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if ((int)Android.OS.Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.Lollipop)
             {
                 Elevation = 10;
             }
@@ -323,7 +323,7 @@ namespace com.digitalruby.youdoodle
                 return;
             }
             var otherCanvas = new AndroidDrawCanvas(b, true);
-            RectangleF bounds = new RectangleF(0.0f, 0.0f, (float)b.Width, (float)b.Height);
+            RectangleF bounds = new RectangleF(0.0f, 0.0f, b.Width, b.Height);
             GraphicsUtility.CopyToCanvas(otherCanvas, bounds, DrawView.Canvas, bounds);
             DrawView.Canvas.Invalidate();
             DrawView.Canvas.Flush();
