@@ -28,8 +28,8 @@ namespace com.digitalruby.youdoodle
             int rowsPerPage = RowsPerPage;
             int columnsPerPage = ColumnsPerPage;
             int itemsPerPage = rowsPerPage * columnsPerPage;
-            float rowPercent = (1.0f / ((float)rowsPerPage * 2.0f)); // 1.0f / (rowsPerPage * 2.0f)
-            float colPercent = (1.0f / ((float)columnsPerPage * 2.0f)); // 1.0f / (columnsPerPage * 2.0f)
+            float rowPercent = (1.0f / (rowsPerPage * 2.0f));
+            float colPercent = (1.0f / (columnsPerPage * 2.0f));
             float[] hsv = new float[3];
 
             // http://stackoverflow.com/questions/6630920/most-prominent-hue-from-an-image
@@ -86,9 +86,9 @@ namespace com.digitalruby.youdoodle
             };
             hueView.ScrollChanged += delegate(object sender, EventArgs e)
             {
-                float pct = (float)hueView.ScrollX / (float)((ViewGroup)hueView.GetChildAt(0)).Width;
+                float pct = (float)hueView.ScrollX / ((ViewGroup)hueView.GetChildAt(0)).Width;
                 int xMargin = (int)(hueSlider.Width * pct);
-                ((ViewGroup.MarginLayoutParams)((crossHairs.LayoutParameters as RelativeLayout.LayoutParams))).LeftMargin = xMargin;
+                (crossHairs.LayoutParameters as RelativeLayout.LayoutParams).LeftMargin = xMargin;
                 hueSlider.RequestLayout();
             };
             View cancelButton = UIUtility.FindViewByIdRecursive<View>(this, Resource.Id.ColorPickerCancelButton);
@@ -99,8 +99,8 @@ namespace com.digitalruby.youdoodle
             {
                 if (panGesture.State == GestureRecognizerState.Executing)
                 {
-                    float pct = (float)panGesture.FocusX / (float)hueColorGuide.Width;
-                    int newScrollX = (int)Math.Min(((float)hueView.ContainerWidth) - (float)hueView.Width, hueView.ContainerWidth * pct);
+                    float pct = (float)panGesture.FocusX / hueColorGuide.Width;
+                    int newScrollX = (int)Math.Min(((float)hueView.ContainerWidth) - hueView.Width, hueView.ContainerWidth * pct);
                     hueView.ScrollX = newScrollX;
                 }
             };
