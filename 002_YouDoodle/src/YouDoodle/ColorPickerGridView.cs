@@ -84,7 +84,7 @@ namespace com.digitalruby.youdoodle
                 {
                     return 0;
                 }
-                return (int)Math.Ceiling((float)container.ColorCount / (float)itemsPerPage);
+                return (int)Math.Ceiling((float)container.ColorCount / itemsPerPage);
             }
         }
 

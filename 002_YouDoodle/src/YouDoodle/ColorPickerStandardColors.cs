@@ -34,13 +34,13 @@ namespace com.digitalruby.youdoodle
             float[] hsv = new float[] { 0.0f, 1.0f, 1.0f };
             for (int i = 0; i < colorRows; i++)
             {
-                hsv[0] = 360.0f * ((float)i / (float)colorRows);
+                hsv[0] = 360.0f * ((float)i / colorRows);
                 Android.Graphics.Color color = Android.Graphics.Color.HSVToColor(hsv);
                 AddColor(new SelectedColor { Color = new DigitalRubyShared.Color(color.R, color.G, color.B, color.A) });
             }
             for (int i = 0; i < grayRows; i++)
             {
-                byte gray = (byte)(((float)i / (float)(grayRows - 1)) * 255.0f);
+                byte gray = (byte)(((float)i / (grayRows - 1)) * 255.0f);
                 SelectedColor color = new SelectedColor { Color = new DigitalRubyShared.Color(gray, gray, gray, 255) };
                 AddColor(color);
             }

@@ -103,7 +103,7 @@ namespace com.digitalruby.youdoodle
             }
             else
             {
-                Bitmap b2 = (Bitmap)BitmapFactory.DecodeFile(ColorPickerSettings.GetThumbnailPath(currentColor.Color.CustomFileName));
+                Bitmap b2 = BitmapFactory.DecodeFile(ColorPickerSettings.GetThumbnailPath(currentColor.Color.CustomFileName));
                 canvas.DrawBitmap(b2, 0.0f, 0.0f, null);
             }
             recentButton.SetImageBitmap(b);
