@@ -36,8 +36,8 @@ namespace com.digitalruby.youdoodle
 
         protected override void OnDraw(Canvas canvas)
         {
-            float radiusToDraw = ((float)radius);
-            float maxRadiusPixels = (((float)Math.Min(Width, Height) - UIUtility.PointsToPixels(2.0f)) * 0.5f);
+            float radiusToDraw = radius;
+            float maxRadiusPixels = ((Math.Min(Width, Height) - UIUtility.PointsToPixels(2.0f)) * 0.5f);
             if (maxRadius > maxRadiusPixels)
             {
                 radiusToDraw *= (maxRadiusPixels / maxRadius);

@@ -109,7 +109,7 @@ namespace com.digitalruby.youdoodle
                 Color = Color.CornflowerBlue
             };
             ThumbPaint.SetStyle(Paint.Style.Fill);
-            thumbWiggleRoom = (float)(trackPadding * 4);
+            thumbWiggleRoom = trackPadding * 4;
 
             tapGesture.PlatformSpecificView = this;
             tapGesture.Updated += (GestureRecognizer gesture, ICollection<GestureTouch> touches) =>
@@ -171,7 +171,7 @@ namespace com.digitalruby.youdoodle
             base.OnSizeChanged(w, h, oldw, oldh);
 
             float by = plusMinusLen + 2.0f;
-            float x = (float)w;
+            float x = w;
             plusMinusLines = new float[] {
                 trackPadding,
                 by,
