@@ -121,7 +121,7 @@ namespace com.digitalruby.youdoodle
             int ypos = PaddingTop;
 
             // center the line
-            int center = 0;
+            int center;
             for (int i = 0; i < count; i++)
             {
                 View child = GetChildAt(i);
