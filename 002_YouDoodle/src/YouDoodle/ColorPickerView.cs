@@ -145,7 +145,7 @@ namespace com.digitalruby.youdoodle
 
         private void HandleImport()
         {
-            ImportProperties properties = new ImportProperties { Code = 104 };
+            ImportProperties properties = new ImportProperties { Code = IntentController.CodeSelectPhotoColor };
             properties.Activity = this.Activity;
             properties.AllowSolidColor = false;
             properties.ImportAction = (result) => HandleImport(result.Bitmaps.FirstOrDefault());
