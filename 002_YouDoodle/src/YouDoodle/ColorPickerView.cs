@@ -103,7 +103,7 @@ namespace com.digitalruby.youdoodle
             }
             else
             {
-                Bitmap b2 = (Bitmap)BitmapFactory.DecodeFile(ColorPickerSettings.GetThumbnailPath(currentColor.Color.CustomFileName));
+                Bitmap b2 = BitmapFactory.DecodeFile(ColorPickerSettings.GetThumbnailPath(currentColor.Color.CustomFileName));
                 canvas.DrawBitmap(b2, 0.0f, 0.0f, null);
             }
             recentButton.SetImageBitmap(b);
@@ -145,7 +145,7 @@ namespace com.digitalruby.youdoodle
 
         private void HandleImport()
         {
-            ImportProperties properties = new ImportProperties { Code = 104 };
+            ImportProperties properties = new ImportProperties { Code = IntentController.CodeSelectPhotoColor };
             properties.Activity = this.Activity;
             properties.AllowSolidColor = false;
             properties.ImportAction = (result) => HandleImport(result.Bitmaps.FirstOrDefault());
